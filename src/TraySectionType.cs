@@ -1,0 +1,12 @@
+namespace HYSYSHelper
+{
+    /// <summary>
+    /// Kinds of tray section.
+    /// </summary>
+    public enum TraySectionType
+    {
+       MAIN,
+       STRIPPER,
+       RECTIFIER
+    }
+}
