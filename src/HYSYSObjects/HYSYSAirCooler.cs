@@ -1,0 +1,9 @@
+namespace HYSYSObjects
+{
+    /// <summary>
+    /// An air cooler
+    /// </summary>
+    public class HYSYSAirCooler : HYSYSUnitOperationBase
+    {
+    }
+}

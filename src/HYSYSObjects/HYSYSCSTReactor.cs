@@ -1,0 +1,9 @@
+namespace HYSYSObjects
+{
+    /// <summary>
+    /// A continuous stirred tank reactor
+    /// </summary>
+    public class HYSYSCSTReactor : HYSYSUnitOperationBase
+    {
+    }
+}

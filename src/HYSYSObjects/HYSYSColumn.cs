@@ -1,0 +1,9 @@
+namespace HYSYSObjects
+{
+    /// <summary>
+    /// A column
+    /// </summary>
+    public class HYSYSColumn : HYSYSUnitOperationBase
+    {
+    }
+}

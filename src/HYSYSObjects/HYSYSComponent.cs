@@ -1,0 +1,9 @@
+namespace HYSYSObjects
+{
+    /// <summary>
+    /// The components of the case
+    /// </summary>
+    public class HYSYSComponent : HYSYSBaseObject
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace HYSYSObjects
+{
+    /// <summary>
+    /// A component splitter
+    /// </summary>
+    public class HYSYSComponentSplitter : HYSYSUnitOperationBase
+    {
+    }
+}

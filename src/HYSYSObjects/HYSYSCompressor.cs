@@ -1,0 +1,9 @@
+namespace HYSYSObjects
+{
+    /// <summary>
+    /// A compressor
+    /// </summary>
+    public class HYSYSCompressor : HYSYSUnitOperationBase
+    {
+    }
+}

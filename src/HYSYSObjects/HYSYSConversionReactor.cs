@@ -1,0 +1,9 @@
+namespace HYSYSObjects
+{
+    /// <summary>
+    /// A conversion reactor
+    /// </summary>
+    public class HYSYSConversionReactor : HYSYSUnitOperationBase
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace HYSYSObjects
+{
+    /// <summary>
+    /// A stream cutter
+    /// </summary>
+    public class HYSYSCutter : HYSYSUnitOperationBase
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace HYSYSObjects
+{
+    /// <summary>
+    /// A depressuring utility
+    /// </summary>
+    public class HYSYSDerpessureUtility : HYSYSBaseObject
+    {
+    }
+}

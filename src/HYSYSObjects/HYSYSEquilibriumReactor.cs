@@ -1,0 +1,9 @@
+namespace HYSYSObjects
+{
+    /// <summary>
+    /// An equilibrium reactor
+    /// </summary>
+    public class HYSYSEquilibriumReactor : HYSYSUnitOperationBase
+    {
+    }
+}

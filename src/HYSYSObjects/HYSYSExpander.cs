@@ -1,0 +1,9 @@
+namespace HYSYSObjects
+{
+    /// <summary>
+    /// An expander
+    /// </summary>
+    public class HYSYSExpander : HYSYSUnitOperationBase
+    {
+    }
+}

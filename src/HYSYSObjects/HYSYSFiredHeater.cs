@@ -1,0 +1,9 @@
+namespace HYSYSObjects
+{
+    /// <summary>
+    /// A fired heater
+    /// </summary>
+    public class HYSYSFiredHeater : HYSYSUnitOperationBase
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace HYSYSObjects
+{
+    /// <summary>
+    /// A Gibbs reactor
+    /// </summary>
+    public class HYSYSGibbsReactor : HYSYSUnitOperationBase
+    {
+    }
+}

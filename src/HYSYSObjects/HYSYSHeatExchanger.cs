@@ -1,0 +1,9 @@
+namespace HYSYSObjects
+{
+    /// <summary>
+    /// A heat exchanger
+    /// </summary>
+    public class HYSYSHeatExchanger : HYSYSUnitOperationBase
+    {
+    }
+}

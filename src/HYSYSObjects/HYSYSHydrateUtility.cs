@@ -1,0 +1,9 @@
+namespace HYSYSObjects
+{
+    /// <summary>
+    /// A hydrate utility
+    /// </summary>
+    public class HYSYSHydrateUtility : HYSYSBaseObject
+    {
+    }
+}

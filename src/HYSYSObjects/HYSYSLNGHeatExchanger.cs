@@ -1,0 +1,9 @@
+namespace HYSYSObjects
+{
+    /// <summary>
+    /// A multi-stream (LNG) heat exchanger
+    /// </summary>
+    public class HYSYSLNGHeatExchanger : HYSYSUnitOperationBase
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace HYSYSObjects
+{
+    /// <summary>
+    /// A mixer
+    /// </summary>
+    public class HYSYSMixer : HYSYSUnitOperationBase
+    {
+    }
+}

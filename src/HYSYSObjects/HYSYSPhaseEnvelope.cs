@@ -1,0 +1,9 @@
+namespace HYSYSObjects
+{
+    /// <summary>
+    /// A phase envelope utility
+    /// </summary>
+    public class HYSYSPhaseEnvelope : HYSYSBaseObject
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace HYSYSObjects
+{
+    /// <summary>
+    /// A pipe
+    /// </summary>
+    public class HYSYSPipe : HYSYSUnitOperationBase
+    {
+    }
+}

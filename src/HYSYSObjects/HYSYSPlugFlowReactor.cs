@@ -1,0 +1,9 @@
+namespace HYSYSObjects
+{
+    /// <summary>
+    /// A plug flow reactor
+    /// </summary>
+    public class HYSYSPlugFlowReactor : HYSYSUnitOperationBase
+    {
+    }
+}

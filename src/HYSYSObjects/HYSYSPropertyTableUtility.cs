@@ -1,0 +1,9 @@
+namespace HYSYSObjects
+{
+    /// <summary>
+    /// A property table utility
+    /// </summary>
+    public class HYSYSPropertyTableUtility : HYSYSBaseObject
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace HYSYSObjects
+{
+    /// <summary>
+    /// A pump
+    /// </summary>
+    public class HYSYSPump : HYSYSUnitOperationBase
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace HYSYSObjects
+{
+    /// <summary>
+    /// A reaction set
+    /// </summary>
+    public class HYSYSReactionSet : HYSYSBaseObject
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace HYSYSObjects
+{
+    /// <summary>
+    /// A separator (flash tank)
+    /// </summary>
+    public class HYSYSSeparator : HYSYSUnitOperationBase
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace HYSYSObjects
+{
+    /// <summary>
+    /// A splitter (tee)
+    /// </summary>
+    public class HYSYSSplitter : HYSYSUnitOperationBase
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace HYSYSObjects
+{
+    /// <summary>
+    /// A material stream
+    /// </summary>
+    public class HYSYSStream : HYSYSBaseObject
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace HYSYSObjects
+{
+    /// <summary>
+    /// The case's title
+    /// </summary>
+    public class HYSYSTitle : HYSYSBaseObject
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace HYSYSObjects
+{
+    /// <summary>
+    /// A valve
+    /// </summary>
+    public class HYSYSValve : HYSYSUnitOperationBase
+    {
+    }
+}

@@ -1,0 +1,162 @@
+// Stand-in for the simulator's automation library: not the real library. It keeps what the code
+// sets on it and computes nothing.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Aspentech.HYSYS
+{
+    /// <summary>
+    /// A named collection. Names arrives as an object holding string[], as over COM.
+    /// </summary>
+    public class HysysCollection : HysysObject, IEnumerable
+    {
+        public List<HysysObject> Items;
+
+        public HysysCollection()
+            : this(new List<HysysObject>())
+        {
+        }
+
+        public HysysCollection(List<HysysObject> items)
+        {
+            Items = items;
+        }
+
+        protected virtual IEnumerable<HysysObject> Visible
+        {
+            get { return Items; }
+        }
+
+        public object Names
+        {
+            get { return Visible.Select(i => i.name).ToArray(); }
+        }
+
+        public int Count
+        {
+            get { return Visible.Count(); }
+        }
+
+        /// <summary>
+        /// An item by its name or its index.
+        /// </summary>
+        public object this[object index]
+        {
+            get
+            {
+                if (index is int)
+                {
+                    return Visible.ElementAt((int)index);
+                }
+                return Visible.FirstOrDefault(i => i.name == (string)index);
+            }
+        }
+
+        public int get_index(string name)
+        {
+            return Visible.ToList().FindIndex(i => i.name == name);
+        }
+
+        /// <summary>
+        /// Makes the object of that type code, names it and keeps it.
+        /// </summary>
+        public virtual object Add(string name, object type)
+        {
+            HysysObject item = Create(type as string ?? "");
+            item.name = name;
+            item.TypeName = type as string ?? "";
+            Items.Add(item);
+            return item;
+        }
+
+        protected virtual HysysObject Create(string type)
+        {
+            return new HysysObject();
+        }
+
+        public void Remove(object index)
+        {
+            HysysObject item = this[index] as HysysObject;
+            if (item != null)
+            {
+                Items.Remove(item);
+            }
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return Visible.GetEnumerator();
+        }
+    }
+
+    public class Streams : HysysCollection
+    {
+        public Streams(List<HysysObject> items)
+            : base(items)
+        {
+        }
+
+        protected override HysysObject Create(string type)
+        {
+            return new ProcessStream();
+        }
+    }
+
+    /// <summary>
+    /// The operations of a flowsheet, all of them or those of one type code.
+    /// </summary>
+    public class Operations : HysysCollection
+    {
+        /// <summary>
+        /// The class made for each type code; any other code makes a plain object.
+        /// </summary>
+        public static readonly Dictionary<string, Func<HysysObject>> Types = new Dictionary<string, Func<HysysObject>>(StringComparer.OrdinalIgnoreCase)
+        {
+            { "RecycleObject", () => new Recycle() },
+        };
+
+        private readonly string _Type;
+
+        public Operations(List<HysysObject> items, string type)
+            : base(items)
+        {
+            _Type = type;
+        }
+
+        protected override IEnumerable<HysysObject> Visible
+        {
+            get { return string.IsNullOrEmpty(_Type) ? Items : Items.Where(i => string.Equals(i.TypeName, _Type, StringComparison.OrdinalIgnoreCase)); }
+        }
+
+        protected override HysysObject Create(string type)
+        {
+            Func<HysysObject> make;
+            return Types.TryGetValue(type, out make) ? make() : new HysysObject();
+        }
+    }
+
+    /// <summary>
+    /// The flowsheet's Operations property: indexed by type code, or added to directly.
+    /// </summary>
+    public class FlowsheetOperations
+    {
+        private readonly Flowsheet _Owner;
+
+        public FlowsheetOperations(Flowsheet owner)
+        {
+            _Owner = owner;
+        }
+
+        public Operations this[object type]
+        {
+            get { return _Owner.get_Operations(type); }
+        }
+
+        public object Add(string name, object type)
+        {
+            return _Owner.get_Operations(type).Add(name, type);
+        }
+    }
+}
