@@ -29,7 +29,7 @@ namespace Aspentech.HYSYS
             get { return Items; }
         }
 
-        public object Names
+        public dynamic Names
         {
             get { return Visible.Select(i => i.name).ToArray(); }
         }
@@ -67,6 +67,7 @@ namespace Aspentech.HYSYS
             HysysObject item = Create(type as string ?? "");
             item.name = name;
             item.TypeName = type as string ?? "";
+            item.Owner = Owner;
             Items.Add(item);
             return item;
         }
@@ -115,6 +116,11 @@ namespace Aspentech.HYSYS
         public static readonly Dictionary<string, Func<HysysObject>> Types = new Dictionary<string, Func<HysysObject>>(StringComparer.OrdinalIgnoreCase)
         {
             { "RecycleObject", () => new Recycle() },
+            { "ConversionReactorOp", () => new ConversionReactor() },
+            { "EquilibriumReactorOp", () => new EquilibriumReactor() },
+            { "GibbsReactorOp", () => new GibbsReactor() },
+            { "KineticReactorOp", () => new KineticReactor() },
+            { "PFReactorOp", () => new PFReactor() },
         };
 
         private readonly string _Type;

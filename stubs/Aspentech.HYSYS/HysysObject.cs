@@ -13,6 +13,8 @@ namespace Aspentech.HYSYS
         void SendAttachObject(string moniker, object attachObject);
         BackDoorVariable get_BackDoorVariable(string moniker);
         BackDoorVariable get_BackDoorTextVariable(string moniker);
+        void SendAttachObject2(string moniker, string path);
+        void SendBackDoorMessage(string message);
     }
 
     /// <summary>
@@ -33,10 +35,29 @@ namespace Aspentech.HYSYS
         public string TypeName { get; set; }
         public Dictionary<string, object> Attached = new Dictionary<string, object>();
         public Dictionary<string, Variable> Variables = new Dictionary<string, Variable>();
+        public List<string> Messages = new List<string>();
+
+        /// <summary>
+        /// The object whose collection made this one (a flowsheet's operations: the flowsheet).
+        /// </summary>
+        public HysysObject Owner;
 
         public void SendAttachObject(string moniker, object attachObject)
         {
             Attached[moniker] = attachObject;
+        }
+
+        /// <summary>
+        /// Attaches the object found by its path: keeps the path.
+        /// </summary>
+        public void SendAttachObject2(string moniker, string path)
+        {
+            Attached[moniker] = path;
+        }
+
+        public void SendBackDoorMessage(string message)
+        {
+            Messages.Add(message);
         }
 
         public BackDoorVariable get_BackDoorVariable(string moniker)

@@ -26,6 +26,7 @@ namespace Aspentech.HYSYS
         {
             BasisManager = new BasisManager();
             Flowsheet = new Flowsheet();
+            Flowsheet.Owner = this;
         }
     }
 
@@ -49,7 +50,7 @@ namespace Aspentech.HYSYS
 
         public Operations get_Operations(object type)
         {
-            return new Operations(OperationList, type as string);
+            return new Operations(OperationList, type as string) { Owner = this };
         }
 
         public Streams MaterialStreams
@@ -79,10 +80,12 @@ namespace Aspentech.HYSYS
     public class BasisManager : HysysObject
     {
         public HysysCollection FluidPackages { get; set; }
+        public ReactionPackageManager ReactionPackageManager { get; set; }
 
         public BasisManager()
         {
             FluidPackages = new HysysCollection();
+            ReactionPackageManager = new ReactionPackageManager();
         }
     }
 
@@ -127,6 +130,11 @@ namespace Aspentech.HYSYS
         public RealVariable Temperature
         {
             get { return GetVariable("Temperature"); }
+        }
+
+        public double TemperatureValue
+        {
+            get { return GetVariable("Temperature").Number; }
         }
     }
 
