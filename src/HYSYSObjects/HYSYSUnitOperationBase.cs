@@ -44,10 +44,20 @@ namespace HYSYSObjects
         }
 
         /// <summary>
+        /// Get or set the global defines that drive this operation's properties
+        /// </summary>
+        public List<DEFINE> GlobalDefine
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
         /// Constructor function
         /// </summary>
         public HYSYSUnitOperationBase()
         {
+            this.GlobalDefine = new List<DEFINE>();
             this.InletStreams = new List<string>();
             this.OutletStreams = new List<string>();
             this.ConvertNotes = new List<string>();
