@@ -1,4 +1,4 @@
-namespace HYSYSObjects
+namespace Common
 {
     /// <summary>
     /// A global or local define: the main property of an object set from one or two references
