@@ -153,7 +153,7 @@ namespace HYSYSHelper
                             Common.DoubleValue temp = new Common.DoubleValue();
                             // DTFEED is converted to Celsius and added to feed temperature; e.g.
                             // feed 100 C plus 15 gives 115 C on both products.
-                            temp.Value = feedstreams[0].Temperature.Value + P2DataMapResult.HYSYSUOMMap.GetConvertedValue(Common.UnitClassEnum.Temperature,
+                            temp.Value = feedstreams[0].Temperature.Value + P2DataMapResult.HYSYSUOMMap.GetConvertedValue(Common.UnitClassEnum.Delta,
                                 _Data.AttachedDTFEED, "C").Value;
                             temp.Unit = "C";
                             V.Temperature.SetValue(temp.Value, temp.Unit);

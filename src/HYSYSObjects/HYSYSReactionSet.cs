@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace HYSYSObjects
 {
     /// <summary>
@@ -5,5 +7,30 @@ namespace HYSYSObjects
     /// </summary>
     public class HYSYSReactionSet : HYSYSBaseObject
     {
+        /// <summary>
+        /// Get or set the set's name in the case
+        /// </summary>
+        public string ID
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Get or set the reactions of the set, in the order of their slots
+        /// </summary>
+        public List<HYSYSReaction> HYSYSReactions
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Constructor function
+        /// </summary>
+        public HYSYSReactionSet()
+        {
+            this.HYSYSReactions = new List<HYSYSReaction>();
+        }
     }
 }
