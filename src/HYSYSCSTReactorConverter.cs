@@ -94,7 +94,7 @@ namespace HYSYSHelper
                     // basis; otherwise the reactor keeps its default package and nothing is
                     // logged.
                     if (!string.IsNullOrEmpty(packageName) &&
-                        this._SimCase.BasisManager.FluidPackages.Names.Contains(packageName))
+                        ((string[])this._SimCase.BasisManager.FluidPackages.Names).Contains(packageName))
                     {
                         // set compList here
                         BackDoor bdFluidPackage1 =

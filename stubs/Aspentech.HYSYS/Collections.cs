@@ -29,7 +29,7 @@ namespace Aspentech.HYSYS
             get { return Items; }
         }
 
-        public dynamic Names
+        public object Names
         {
             get { return Visible.Select(i => i.name).ToArray(); }
         }
