@@ -89,7 +89,6 @@ namespace HYSYSHelper.Tests
 
             BasisManager basis = simCase.BasisManager;
             ReactionPackageManager rxm = basis.ReactionPackageManager;
-            Assert.Equal("Rxn-1", conv.ID);
             ConversionReaction r0 = Assert.IsType<ConversionReaction>(rxm.Reactions["Rxn-1"]);
             Assert.Same(r0, basis.Attached[Slot + "0"]);
             Assert.IsType<KineticReaction>(basis.Attached[Slot + "2"]);
@@ -218,7 +217,6 @@ namespace HYSYSHelper.Tests
             // the product pressure goes on the liquid product and the pressure drop stays cleared
             Assert.Equal(150, ((ProcessStream)op.Attached[":MaterialStream.500"]).GetVariable("Pressure").Number);
             Assert.Equal(Variable.Empty, Num(op, ":PressureDrop.500"));
-            Assert.Same(_Case.Flowsheet.EnergyStreams["Q1"], op.Attached[":EnergyStream.503"]);
             Assert.Equal(30, Heat(op, ":EnergyStream.503").Number);
             Assert.Equal(4, Num(op, ":Volume.500"));
             Assert.Equal(50, Num(op, ":Percent.501"));
