@@ -11,12 +11,12 @@ namespace Common
         /// Releases a COM reference; anything that is not a COM object is left alone.
         /// </summary>
         /// <param name="obj">the object</param>
-        /// <param name="finalRelease">release every reference, not only this one</param>
-        public static void ReleaseComObjectHelper(object obj, bool finalRelease = false)
+        /// <param name="isGC">release every reference, not only this one</param>
+        public static void ReleaseComObjectHelper(object obj, bool isGC = false)
         {
             if (obj != null && Marshal.IsComObject(obj))
             {
-                if (finalRelease)
+                if (isGC)
                 {
                     Marshal.FinalReleaseComObject(obj);
                 }

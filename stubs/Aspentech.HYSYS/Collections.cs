@@ -115,6 +115,14 @@ namespace Aspentech.HYSYS
         public static readonly Dictionary<string, Func<HysysObject>> Types = new Dictionary<string, Func<HysysObject>>(StringComparer.OrdinalIgnoreCase)
         {
             { "RecycleObject", () => new Recycle() },
+            { "MixerOpObject", () => new MixerOp() },
+            { "TeeOpObject", () => new TeeOp() },
+            { "ValveOpObject", () => new Valve() },
+            { "PumpOpObject", () => new PumpOp() },
+            { "CompressorObject", () => new CompressOp() },
+            { "ExpandOp", () => new ExpandOp() },
+            { "StreamCutterOp", () => new StreamCutterOp() },
+            { "SetOpObject", () => new SetOp() },
         };
 
         private readonly string _Type;

@@ -128,6 +128,16 @@ namespace Aspentech.HYSYS
         {
             get { return GetVariable("Temperature"); }
         }
+
+        public RealVariable MolarFlow
+        {
+            get { return GetVariable("MolarFlow"); }
+        }
+
+        public RealVariable VapourFraction
+        {
+            get { return GetVariable("VapourFraction"); }
+        }
     }
 
     public class Recycle : HysysObject

@@ -28,6 +28,7 @@ namespace Aspentech.HYSYS
         public double Number = Empty;
         public string Unit = "";
         public string Text = "";
+        public bool ReadOnly;
 
         public double Value
         {
@@ -43,7 +44,7 @@ namespace Aspentech.HYSYS
 
         public bool CanModify
         {
-            get { return true; }
+            get { return !ReadOnly; }
         }
 
         public void SetValue(double value, object unit)
