@@ -30,15 +30,6 @@ namespace Common
         {
             this.UnitType = string.Empty;
         }
-
-        /// <summary>
-        /// Constructor function
-        /// </summary>
-        public UnitTypeValue(string unitType, double value)
-        {
-            this.UnitType = unitType;
-            this.Value = value;
-        }
     }
 
     /// <summary>

@@ -165,8 +165,8 @@ namespace HYSYSHelper.Tests
                 UID = "K1",
                 AdiabaticEfficiency = 72,
                 RPM = 3000,
-                AttachedPressure = new UnitTypeValue("PSIG", 50),
-                Duty = new UnitTypeValue("HP", 100),
+                AttachedPressure = new UnitTypeValue { UnitType = "PSIG", Value = 50 },
+                Duty = new UnitTypeValue { UnitType = "HP", Value = 100 },
             };
             data.InletStreams.Add("S1");
             data.OutletStreams.Add("S2");
