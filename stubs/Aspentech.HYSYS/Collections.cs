@@ -121,6 +121,14 @@ namespace Aspentech.HYSYS
             { "GibbsReactorOp", () => new GibbsReactor() },
             { "KineticReactorOp", () => new KineticReactor() },
             { "PFReactorOp", () => new PFReactor() },
+            { "MixerOpObject", () => new MixerOp() },
+            { "TeeOpObject", () => new TeeOp() },
+            { "ValveOpObject", () => new Valve() },
+            { "PumpOpObject", () => new PumpOp() },
+            { "CompressorObject", () => new CompressOp() },
+            { "ExpandOp", () => new ExpandOp() },
+            { "StreamCutterOp", () => new StreamCutterOp() },
+            { "SetOpObject", () => new SetOp() },
         };
 
         private readonly string _Type;

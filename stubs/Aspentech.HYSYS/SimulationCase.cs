@@ -135,6 +135,14 @@ namespace Aspentech.HYSYS
         public double TemperatureValue
         {
             get { return GetVariable("Temperature").Number; }
+        public RealVariable MolarFlow
+        {
+            get { return GetVariable("MolarFlow"); }
+        }
+
+        public RealVariable VapourFraction
+        {
+            get { return GetVariable("VapourFraction"); }
         }
     }
 
