@@ -1,13 +1,11 @@
 namespace HYSYSObjects
 {
     /// <summary>
-    /// One fluid package of the case
     /// One fluid package: the source model's thermo method and the simulator's package
     /// </summary>
     public class HYSYSFluidPackage
     {
         /// <summary>
-        /// Get or set the package's name in the case
         /// Get or set the source model's thermo keyword
         /// </summary>
         public string Pro2Key

@@ -9,7 +9,6 @@ namespace HYSYSObjects
     public class HYSYSFluidPackages : HYSYSBaseObject
     {
         /// <summary>
-        /// Get or set the equation of state packages
         /// Get or set the equation-of-state packages
         /// </summary>
         public List<HYSYSFluidPackage> EOSFluidPackages
@@ -19,7 +18,6 @@ namespace HYSYSObjects
         }
 
         /// <summary>
-        /// Get or set the activity model packages
         /// Get or set the activity-model packages
         /// </summary>
         public List<HYSYSFluidPackage> ActivityFluidPackages
@@ -29,29 +27,6 @@ namespace HYSYSObjects
         }
 
         /// <summary>
-        /// The name in the case of the fluid package that a unit's method names: the package of
-        /// the converted packages (g_Map["FluidPackages"]) of that name; empty when none has it.
-        /// </summary>
-        public static string GetMethodName(string method)
-        {
-            HYSYSBaseObject obj;
-            HYSYSFluidPackages packages = HYSYSBaseObject.g_Map.TryGetValue("FluidPackages", out obj) ? obj as HYSYSFluidPackages : null;
-            if (packages == null || string.IsNullOrEmpty(method))
-            {
-                return string.Empty;
-            }
-            foreach (List<HYSYSFluidPackage> list in new[] { packages.EOSFluidPackages, packages.ActivityFluidPackages })
-            {
-                if (list == null)
-                {
-                    continue;
-                }
-                foreach (HYSYSFluidPackage package in list)
-                {
-                    if (string.Equals(package.FluidPackageName, method.Trim(), StringComparison.OrdinalIgnoreCase))
-                    {
-                        return package.FluidPackageName;
-                    }
         /// The name of the case's fluid package that a unit's method set name stands for: the
         /// package of that name, else the one whose source or simulator thermo key it is (its
         /// package name, or the key when it has none). Empty when the packages in

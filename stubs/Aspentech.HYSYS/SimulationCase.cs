@@ -135,6 +135,8 @@ namespace Aspentech.HYSYS
         public double TemperatureValue
         {
             get { return GetVariable("Temperature").Number; }
+        }
+
         public RealVariable MolarFlow
         {
             get { return GetVariable("MolarFlow"); }
