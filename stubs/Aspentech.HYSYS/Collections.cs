@@ -115,6 +115,16 @@ namespace Aspentech.HYSYS
         public static readonly Dictionary<string, Func<HysysObject>> Types = new Dictionary<string, Func<HysysObject>>(StringComparer.OrdinalIgnoreCase)
         {
             { "RecycleObject", () => new Recycle() },
+            { "DistillationObject", () => new ColumnOp() },
+            { "LiqLiqExtractorObject", () => new ColumnOp() },
+            { "TraySectionObject", () => new TraySection() },
+            { "TotalCondenserObject", () => new Condenser() },
+            { "PartialCondenserObject", () => new Condenser() },
+            { "Condenser3OpObject", () => new Condenser() },
+            { "BPReboilerObject", () => new Reboiler() },
+            { "HeaterOpObject", () => new HeaterOp() },
+            { "CoolerOpObject", () => new CoolerOp() },
+            { "FlashTankObject", () => new Separator() },
         };
 
         private readonly string _Type;

@@ -2,6 +2,7 @@
 // sets on it and computes nothing.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Aspentech.HYSYS
 {
@@ -13,6 +14,8 @@ namespace Aspentech.HYSYS
         void SendAttachObject(string moniker, object attachObject);
         BackDoorVariable get_BackDoorVariable(string moniker);
         BackDoorVariable get_BackDoorTextVariable(string moniker);
+        void SendBackDoorMessage(string message);
+        void SendAttachObject2(string moniker, string attachMoniker);
     }
 
     /// <summary>
@@ -37,6 +40,33 @@ namespace Aspentech.HYSYS
         public void SendAttachObject(string moniker, object attachObject)
         {
             Attached[moniker] = attachObject;
+        }
+
+        /// <summary>
+        /// The back-door messages sent, in their order.
+        /// </summary>
+        public List<string> Messages = new List<string>();
+
+        public void SendBackDoorMessage(string message)
+        {
+            Messages.Add(message);
+        }
+
+        /// <summary>
+        /// Attaches by moniker path: the path is kept under the moniker.
+        /// </summary>
+        public void SendAttachObject2(string moniker, string attachMoniker)
+        {
+            Attached[moniker] = attachMoniker;
+        }
+
+        /// <summary>
+        /// The objects attached under monikers that start with the prefix (":Stream.500.", ...),
+        /// in the order they were attached.
+        /// </summary>
+        protected HysysCollection AttachedUnder(string prefix)
+        {
+            return new HysysCollection(Attached.Where(a => a.Key.StartsWith(prefix) && a.Value is HysysObject).Select(a => (HysysObject)a.Value).ToList());
         }
 
         public BackDoorVariable get_BackDoorVariable(string moniker)

@@ -8,6 +8,8 @@ namespace Aspentech.HYSYS
     {
         Flowsheet Flowsheet { get; }
         BasisManager BasisManager { get; }
+        UtilityObjects UtilityObjects { get; }
+        HysysObject CorrelationManager { get; }
     }
 
     public interface SimulationCase : _SimulationCase
@@ -21,9 +23,13 @@ namespace Aspentech.HYSYS
     {
         public Flowsheet Flowsheet { get; set; }
         public BasisManager BasisManager { get; set; }
+        public UtilityObjects UtilityObjects { get; set; }
+        public HysysObject CorrelationManager { get; set; }
 
         public SimulationCaseClass()
         {
+            UtilityObjects = new UtilityObjects();
+            CorrelationManager = new HysysObject();
             BasisManager = new BasisManager();
             Flowsheet = new Flowsheet();
         }

@@ -7,6 +7,7 @@ namespace Aspentech.HYSYS
         double Value { get; set; }
         bool CanModify { get; }
         void SetValue(double value, object unit);
+        void SetValue(double value);
     }
 
     public interface InternalRealVariable : RealVariable
@@ -44,6 +45,14 @@ namespace Aspentech.HYSYS
         public bool CanModify
         {
             get { return true; }
+        }
+
+        /// <summary>
+        /// Sets a value without a unit.
+        /// </summary>
+        public void SetValue(double value)
+        {
+            SetValue(value, "");
         }
 
         public void SetValue(double value, object unit)

@@ -1,0 +1,26 @@
+// Stand-in for the simulator's automation library: not the real library. It keeps what the code
+// sets on it and computes nothing.
+namespace Aspentech.HYSYS
+{
+    /// <summary>
+    /// A condenser ("TotalCondenserObject", "PartialCondenserObject", "Condenser3OpObject"; the
+    /// kind is its TypeName).
+    /// </summary>
+    public class Condenser : HysysObject
+    {
+        public SeparationStage SeparationStage { get; set; }
+
+        public Condenser()
+        {
+            SeparationStage = new SeparationStage();
+        }
+
+        /// <summary>
+        /// The feeds attached at ":MaterialStream.502.n".
+        /// </summary>
+        public HysysCollection AttachedFeeds
+        {
+            get { return AttachedUnder(":MaterialStream.502."); }
+        }
+    }
+}

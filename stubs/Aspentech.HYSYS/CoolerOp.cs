@@ -1,0 +1,12 @@
+// Stand-in for the simulator's automation library: not the real library. It keeps what the code
+// sets on it and computes nothing.
+namespace Aspentech.HYSYS
+{
+    /// <summary>
+    /// A cooler ("CoolerOpObject").
+    /// </summary>
+    public class CoolerOp : HysysObject
+    {
+        public double PressureDropValue { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the simulator's automation library: not the real library. It keeps what the code
+// sets on it and computes nothing.
+namespace Aspentech.HYSYS
+{
+    /// <summary>
+    /// A heater ("HeaterOpObject").
+    /// </summary>
+    public class HeaterOp : HysysObject
+    {
+        public double PressureDropValue { get; set; }
+    }
+}
