@@ -893,7 +893,7 @@ namespace HYSYSHelper
                     // Curves whose duty has no duty spec are skipped without a message.
                     if (columnData.DutySpec.Keys.Contains(iValue))
                     {
-                        Dictionary<int, Dictionary<int, DoubleValue>> dutySpec = columnData.DutySpec[iValue];
+                        Dictionary<int, TypeUnitValue> dutySpec = columnData.DutySpec[iValue];
 
 
                         // Only the first key of the duty spec decides where the curve goes.

@@ -29,7 +29,7 @@ private void SetStreamTypeSpec(Common.Specification spec, HYSYSColumn columnData
     BackDoor columnSpec = null;
     // All three values are out parameters, so the parser always replaces the "M" and -1 initial
     // values.
-    ParseUtilty.GetFlowbasisAndUnit(spec.PrimaryPropertyName, out strFlowBasis, out strUnit, out dAssayIPEP);
+    ParseUtilty.GetFlowbasisAndUnit(spec.PrimaryPropertyName, ref strFlowBasis, ref strUnit, ref dAssayIPEP);
     if (!String.IsNullOrEmpty(strUnit) && spec.Value != null)
     {
         spec.Value.Unit = strUnit;
@@ -38,7 +38,7 @@ private void SetStreamTypeSpec(Common.Specification spec, HYSYSColumn columnData
     // unchanged to the cut-point specs.
     if(dAssayIPEP < -1)
     {
-       GetAssayIPEPValue(out dAssayIPEP); 
+       GetAssayIPEPValue(ref dAssayIPEP); 
     }
     // A total-phase spec on a product whose first entry is named "V" is treated as a vapour spec.
     // First() throws if that product has no entries.
@@ -219,7 +219,7 @@ private void SetStreamTypeSpec(Common.Specification spec, HYSYSColumn columnData
         else
         {
             string drawpos = "";
-            int nDrawNo = GetProductDrawNO(columnData, spec.PrimaryID, out drawpos);
+            int nDrawNo = GetProductDrawNO(columnData, spec.PrimaryID, ref drawpos);
             // -1 means no product draw was found for the stream, so no temperature spec can be
             // placed.
             if (nDrawNo == -1)
@@ -309,7 +309,7 @@ private void SetStreamTypeSpec(Common.Specification spec, HYSYSColumn columnData
         dv.Unit = "";
         string phase = GetProductPhase(columnData, spec.PrimaryID);
         string drawpos = "";
-        int drawno = GetProductDrawNO(columnData, spec.PrimaryID, out drawpos);
+        int drawno = GetProductDrawNO(columnData, spec.PrimaryID, ref drawpos);
         columnSpec = ColumnTransportPropertySpec(drawpos, drawno, "Viscosity", phase, null, dv, !spec.bInactiveSpec);
     }
     else if (spec.PrimaryPropertyName.ToUpper().Trim().StartsWith("COND"))
@@ -321,7 +321,7 @@ private void SetStreamTypeSpec(Common.Specification spec, HYSYSColumn columnData
         dv.Unit = "";
         string phase = GetProductPhase(columnData, spec.PrimaryID);
         string drawpos = "";
-        int drawno = GetProductDrawNO(columnData, spec.PrimaryID, out drawpos);
+        int drawno = GetProductDrawNO(columnData, spec.PrimaryID, ref drawpos);
         columnSpec = ColumnTransportPropertySpec(drawpos, drawno, "Thermo Conductivity", phase, null, dv, !spec.bInactiveSpec);
     }
     else if (spec.PrimaryPropertyName.ToUpper().Trim().StartsWith("SURF"))
@@ -333,7 +333,7 @@ private void SetStreamTypeSpec(Common.Specification spec, HYSYSColumn columnData
         dv.Unit = "";
         string phase = GetProductPhase(columnData, spec.PrimaryID);
         string drawpos = "";
-        int drawno = GetProductDrawNO(columnData, spec.PrimaryID, out drawpos);
+        int drawno = GetProductDrawNO(columnData, spec.PrimaryID, ref drawpos);
         columnSpec = ColumnTransportPropertySpec(drawpos, drawno, "Surface Tension", phase, null, dv, !spec.bInactiveSpec);
     }
     else if (spec.PrimaryPropertyName.ToUpper().Trim().StartsWith("ENTR"))
@@ -409,7 +409,7 @@ private void SetStreamTypeSpec(Common.Specification spec, HYSYSColumn columnData
     else if (spec.PrimaryPropertyName.ToUpper().Trim().StartsWith("TBP("))   /// TBP(FBP), TBP(IBP), TBP(10)
     {
         string drawpos = "";
-        int drawno = GetProductDrawNO(columnData, spec.PrimaryID, out drawpos);
+        int drawno = GetProductDrawNO(columnData, spec.PrimaryID, ref drawpos);
         string drawphase = GetProductPhase(columnData, spec.PrimaryID);
         dv = UnitConverter.GetHysysValue(UnitClassEnum.TEMPERATURE, spec.Value.Value, strUnit);
         // TBP cut points default to volume basis when the basis is still mole. A parsed mass or
@@ -423,7 +423,7 @@ private void SetStreamTypeSpec(Common.Specification spec, HYSYSColumn columnData
     else if (spec.PrimaryPropertyName.ToUpper().Trim().StartsWith("D86"))  /// D86
     {
         string drawpos = "";
-        int drawno = GetProductDrawNO(columnData, spec.PrimaryID, out drawpos);
+        int drawno = GetProductDrawNO(columnData, spec.PrimaryID, ref drawpos);
         string drawphase = GetProductPhase(columnData, spec.PrimaryID);
         dv = UnitConverter.GetHysysValue(UnitClassEnum.TEMPERATURE, spec.Value.Value, strUnit);
         // D86 always uses volume basis and D2887 always uses weight basis, whatever was parsed.
@@ -433,7 +433,7 @@ private void SetStreamTypeSpec(Common.Specification spec, HYSYSColumn columnData
     else if (spec.PrimaryPropertyName.ToUpper().Trim().StartsWith("D2887")) /// D2887
     {
         string drawpos = "";
-        int drawno = GetProductDrawNO(columnData, spec.PrimaryID, out drawpos);
+        int drawno = GetProductDrawNO(columnData, spec.PrimaryID, ref drawpos);
         string drawphase = GetProductPhase(columnData, spec.PrimaryID);
         dv = UnitConverter.GetHysysValue(UnitClassEnum.TEMPERATURE, spec.Value.Value, strUnit);
         strFlowBasis = "WT";
@@ -450,7 +450,7 @@ private void SetStreamTypeSpec(Common.Specification spec, HYSYSColumn columnData
             cutPointType = "D1160ATM";
         }
         string drawpos = "";
-        int drawno = GetProductDrawNO(columnData, spec.PrimaryID, out drawpos);
+        int drawno = GetProductDrawNO(columnData, spec.PrimaryID, ref drawpos);
         string drawphase = GetProductPhase(columnData, spec.PrimaryID);
         dv = UnitConverter.GetHysysValue(UnitClassEnum.TEMPERATURE, spec.Value.Value, strUnit);
         strFlowBasis = "V";
@@ -507,7 +507,7 @@ private void SetStreamTypeSpec(Common.Specification spec, HYSYSColumn columnData
         DoubleValue refvalue = UnitConverter.GetHysysValue(UnitClassEnum.TEMPERATURE, Convert.ToDouble(spec.PrimPropRefTemp), "");  
         dv = UnitConverter.GetHysysValue(UnitClassEnum.KINEMATIC_VISCOSITY, spec.Value.Value, strUnit);
         string drawpos = "";
-        int drawno = GetProductDrawNO(columnData, spec.PrimaryID, out drawpos);
+        int drawno = GetProductDrawNO(columnData, spec.PrimaryID, ref drawpos);
         string drawphase = GetProductPhase(columnData, spec.PrimaryID);
         columnSpec = ColumnTransportPropertySpec(drawpos, drawno, "Kinematic Viscosity", drawphase, refvalue, dv, !spec.bInactiveSpec);
     }

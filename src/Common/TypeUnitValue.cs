@@ -16,6 +16,15 @@ namespace Common
         }
 
         /// <summary>
+        /// Get or set the name the value goes with (a column draw's phase, a duty's name, ...)
+        /// </summary>
+        public string Name
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
         /// Constructor function
         /// </summary>
         public TypeUnitValue()

@@ -14,8 +14,8 @@ namespace Aspentech.HYSYS
         void SendAttachObject(string moniker, object attachObject);
         BackDoorVariable get_BackDoorVariable(string moniker);
         BackDoorVariable get_BackDoorTextVariable(string moniker);
+        void SendAttachObject2(string moniker, string path);
         void SendBackDoorMessage(string message);
-        void SendAttachObject2(string moniker, string attachMoniker);
     }
 
     /// <summary>
@@ -36,6 +36,12 @@ namespace Aspentech.HYSYS
         public string TypeName { get; set; }
         public Dictionary<string, object> Attached = new Dictionary<string, object>();
         public Dictionary<string, Variable> Variables = new Dictionary<string, Variable>();
+        public List<string> Messages = new List<string>();
+
+        /// <summary>
+        /// The object whose collection made this one (a flowsheet's operations: the flowsheet).
+        /// </summary>
+        public HysysObject Owner;
 
         public void SendAttachObject(string moniker, object attachObject)
         {
@@ -43,21 +49,16 @@ namespace Aspentech.HYSYS
         }
 
         /// <summary>
-        /// The back-door messages sent, in their order.
+        /// Attaches the object found by its path: keeps the path.
         /// </summary>
-        public List<string> Messages = new List<string>();
+        public void SendAttachObject2(string moniker, string path)
+        {
+            Attached[moniker] = path;
+        }
 
         public void SendBackDoorMessage(string message)
         {
             Messages.Add(message);
-        }
-
-        /// <summary>
-        /// Attaches by moniker path: the path is kept under the moniker.
-        /// </summary>
-        public void SendAttachObject2(string moniker, string attachMoniker)
-        {
-            Attached[moniker] = attachMoniker;
         }
 
         /// <summary>

@@ -124,6 +124,7 @@ namespace Aspentech.HYSYS
     public class ProcessStream : HysysObject
     {
         public FluidPackage FluidPackage { get; set; }
+        public RealFlexVariable ComponentMolarFlow = new RealFlexVariable();
 
         public RealVariable Pressure
         {

@@ -3,10 +3,11 @@
 namespace Aspentech.HYSYS
 {
     /// <summary>
-    /// A cooler ("CoolerOpObject").
+    /// A variable holding one number a component; Values is an object holding double[], as over
+    /// COM.
     /// </summary>
-    public class CoolerOp : HysysObject
+    public class RealFlexVariable
     {
-        public double PressureDropValue { get; set; }
+        public object Values = new double[0];
     }
 }

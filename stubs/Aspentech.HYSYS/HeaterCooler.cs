@@ -3,9 +3,17 @@
 namespace Aspentech.HYSYS
 {
     /// <summary>
-    /// A heater ("HeaterOpObject").
+    /// A heater: its streams and values are kept through the back door.
     /// </summary>
     public class HeaterOp : HysysObject
+    {
+        public double PressureDropValue { get; set; }
+    }
+
+    /// <summary>
+    /// A cooler: its streams and values are kept through the back door.
+    /// </summary>
+    public class CoolerOp : HysysObject
     {
         public double PressureDropValue { get; set; }
     }
