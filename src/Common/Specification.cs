@@ -2,6 +2,21 @@ namespace Common
 {
     /// <summary>
     /// A spec of the source model: a property of an object, an operator and a reference, and the value
+    /// Kinds of specification.
+    /// </summary>
+    public enum SpecificationType
+    {
+        Specification,
+        SystemSpec,
+        FLOW,
+        UO,
+        MS,
+        IS,
+    }
+
+    /// <summary>
+    /// A specification of the source model: a primary property set by an operator from a value
+    /// or a reference.
     /// </summary>
     public class Specification
     {
@@ -16,6 +31,32 @@ namespace Common
 
         /// <summary>
         /// Get or set the spec as the source model writes it
+        /// Operators between the primary and the reference.
+        /// </summary>
+        public enum OperatorType
+        {
+            Default,
+            UnaryOperation,
+            BinaryOperation,
+            AssignmentOperator,
+            AddTo,
+            DivideBy,
+            DivOperator,
+            Multiplication,
+            Ratio,
+            Percentage,
+            EQ,
+            EQUAL,
+            GE,
+            GT,
+            LE,
+            Has,
+            Not,
+            FUNC,
+        }
+
+        /// <summary>
+        /// Get or set the specification as written in the source model
         /// </summary>
         public string P2SpecExpression
         {
@@ -27,6 +68,9 @@ namespace Common
         /// Get or set the ID of the object the spec is on
         /// </summary>
         public string PrimaryID
+        /// Get or set the kind of specification
+        /// </summary>
+        public SpecificationType SpecType
         {
             get;
             set;
@@ -36,6 +80,9 @@ namespace Common
         /// Get or set the name (keyword) of the object the spec is on
         /// </summary>
         public string PrimaryName
+        /// Get or set the operator between the primary and the reference
+        /// </summary>
+        public OperatorType Operator
         {
             get;
             set;
@@ -97,6 +144,7 @@ namespace Common
 
         /// <summary>
         /// Get or set the operator as the source model writes it (empty: none)
+        /// Get or set the operator's name as written ("DIVIDE", "RATIO", ...)
         /// </summary>
         public string OperatorName
         {
@@ -178,6 +226,7 @@ namespace Common
 
         /// <summary>
         /// Get or set the spec's value
+        /// Get or set the specified value with its unit
         /// </summary>
         public DoubleValue Value
         {
@@ -189,6 +238,9 @@ namespace Common
         /// Get or set the absolute tolerance (0: none)
         /// </summary>
         public double ATOL
+        /// Get or set the primary object's ID
+        /// </summary>
+        public string PrimaryID
         {
             get;
             set;
@@ -198,6 +250,9 @@ namespace Common
         /// Get or set the relative tolerance (0: none)
         /// </summary>
         public double RTOL
+        /// Get or set the primary object's type name ("STREAM", ...)
+        /// </summary>
+        public string PrimaryName
         {
             get;
             set;
@@ -205,6 +260,124 @@ namespace Common
 
         /// <summary>
         /// Get or set whether the spec is inactive
+        /// Get or set the primary property ("RATE(WT,KG/H)", "TEMP", ...)
+        /// </summary>
+        public string PrimaryPropertyName
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Get or set the primary phase ("V", "L", ...)
+        /// </summary>
+        public string PrimaryPHASE
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Get or set the primary tray number
+        /// </summary>
+        public int PrimaryTrayNumber
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Get or set the first component of the primary range (0: none)
+        /// </summary>
+        public int PrimaryStartComponent
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Get or set the last component of the primary range
+        /// </summary>
+        public int PrimaryEndComponent
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Get or set the reference temperature of the primary property ("T(unit)=value")
+        /// </summary>
+        public string PrimPropRefTemp
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Get or set the reference object's ID
+        /// </summary>
+        public string ReferenceID
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Get or set the reference object's type name
+        /// </summary>
+        public string ReferenceName
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Get or set the reference property
+        /// </summary>
+        public string ReferencePropertyName
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Get or set the reference phase
+        /// </summary>
+        public string ReferencePHASE
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Get or set the reference tray number
+        /// </summary>
+        public int ReferenceTrayNumber
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Get or set the first component of the reference range (0: none)
+        /// </summary>
+        public int ReferenceStartComponent
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Get or set the last component of the reference range
+        /// </summary>
+        public int ReferenceEndComponent
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Get or set whether the specification is inactive
         /// </summary>
         public bool bInactiveSpec
         {
@@ -216,6 +389,9 @@ namespace Common
         /// Get or set whether the spec involves other units
         /// </summary>
         public bool bGlobalSpec
+        /// Get or set the absolute tolerance
+        /// </summary>
+        public double ATOL
         {
             get;
             set;
@@ -238,6 +414,48 @@ namespace Common
             Ratio,
             UnaryOperation,
             BinaryOperation,
+        /// Get or set the relative tolerance
+        /// </summary>
+        public double RTOL
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Get or set the component splitter specification type
+        /// </summary>
+        public string STCASPECTYPE
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Get or set the component splitter specification's first component
+        /// </summary>
+        public string STCASPECFIRSTCOMP
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Get or set the component splitter specification's last component
+        /// </summary>
+        public string STCASPECLASTCOMP
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Get or set the component splitter specification's value
+        /// </summary>
+        public string STCASPECVALUE
+        {
+            get;
+            set;
         }
     }
 }

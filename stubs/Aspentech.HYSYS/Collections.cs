@@ -125,6 +125,14 @@ namespace Aspentech.HYSYS
             { "HeaterOpObject", () => new HeaterOp() },
             { "CoolerOpObject", () => new CoolerOp() },
             { "FlashTankObject", () => new Separator() },
+            { "MixerOpObject", () => new MixerOp() },
+            { "TeeOpObject", () => new TeeOp() },
+            { "ValveOpObject", () => new Valve() },
+            { "PumpOpObject", () => new PumpOp() },
+            { "CompressorObject", () => new CompressOp() },
+            { "ExpandOp", () => new ExpandOp() },
+            { "StreamCutterOp", () => new StreamCutterOp() },
+            { "SetOpObject", () => new SetOp() },
         };
 
         private readonly string _Type;

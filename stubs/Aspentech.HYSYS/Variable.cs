@@ -29,6 +29,7 @@ namespace Aspentech.HYSYS
         public double Number = Empty;
         public string Unit = "";
         public string Text = "";
+        public bool ReadOnly;
 
         public double Value
         {
@@ -44,7 +45,7 @@ namespace Aspentech.HYSYS
 
         public bool CanModify
         {
-            get { return true; }
+            get { return !ReadOnly; }
         }
 
         /// <summary>
