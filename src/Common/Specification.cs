@@ -1,7 +1,6 @@
 namespace Common
 {
     /// <summary>
-    /// A spec of the source model: a property of an object, an operator and a reference, and the value
     /// Kinds of specification.
     /// </summary>
     public enum SpecificationType
@@ -21,16 +20,6 @@ namespace Common
     public class Specification
     {
         /// <summary>
-        /// Get or set what the spec is on: a unit operation (UO), a stream (MS), an internal stream (IS), a flow (FLOW), ...
-        /// </summary>
-        public SpecificationType SpecType
-        {
-            get;
-            set;
-        }
-
-        /// <summary>
-        /// Get or set the spec as the source model writes it
         /// Operators between the primary and the reference.
         /// </summary>
         public enum OperatorType
@@ -65,9 +54,6 @@ namespace Common
         }
 
         /// <summary>
-        /// Get or set the ID of the object the spec is on
-        /// </summary>
-        public string PrimaryID
         /// Get or set the kind of specification
         /// </summary>
         public SpecificationType SpecType
@@ -77,9 +63,6 @@ namespace Common
         }
 
         /// <summary>
-        /// Get or set the name (keyword) of the object the spec is on
-        /// </summary>
-        public string PrimaryName
         /// Get or set the operator between the primary and the reference
         /// </summary>
         public OperatorType Operator
@@ -89,61 +72,6 @@ namespace Common
         }
 
         /// <summary>
-        /// Get or set the property the spec is on, with its basis and unit in parentheses
-        /// </summary>
-        public string PrimaryPropertyName
-        {
-            get;
-            set;
-        }
-
-        /// <summary>
-        /// Get or set the phase of the property (V, L, T, ...)
-        /// </summary>
-        public string PrimaryPHASE
-        {
-            get;
-            set;
-        }
-
-        /// <summary>
-        /// Get or set the first component of the property (0: the whole stream)
-        /// </summary>
-        public int PrimaryStartComponent
-        {
-            get;
-            set;
-        }
-
-        /// <summary>
-        /// Get or set the last component of the property
-        /// </summary>
-        public int PrimaryEndComponent
-        {
-            get;
-            set;
-        }
-
-        /// <summary>
-        /// Get or set the tray the property is on
-        /// </summary>
-        public int PrimaryTrayNumber
-        {
-            get;
-            set;
-        }
-
-        /// <summary>
-        /// Get or set the property's reference temperature, as name(unit)=value
-        /// </summary>
-        public string PrimPropRefTemp
-        {
-            get;
-            set;
-        }
-
-        /// <summary>
-        /// Get or set the operator as the source model writes it (empty: none)
         /// Get or set the operator's name as written ("DIVIDE", "RATIO", ...)
         /// </summary>
         public string OperatorName
@@ -153,79 +81,6 @@ namespace Common
         }
 
         /// <summary>
-        /// Get or set the operator between the property and its reference
-        /// </summary>
-        public Specification.OperatorType Operator
-        {
-            get;
-            set;
-        }
-
-        /// <summary>
-        /// Get or set the ID of the object of the reference
-        /// </summary>
-        public string ReferenceID
-        {
-            get;
-            set;
-        }
-
-        /// <summary>
-        /// Get or set the name (keyword) of the object of the reference
-        /// </summary>
-        public string ReferenceName
-        {
-            get;
-            set;
-        }
-
-        /// <summary>
-        /// Get or set the property of the reference
-        /// </summary>
-        public string ReferencePropertyName
-        {
-            get;
-            set;
-        }
-
-        /// <summary>
-        /// Get or set the phase of the reference property
-        /// </summary>
-        public string ReferencePHASE
-        {
-            get;
-            set;
-        }
-
-        /// <summary>
-        /// Get or set the first component of the reference (0: the whole stream)
-        /// </summary>
-        public int ReferenceStartComponent
-        {
-            get;
-            set;
-        }
-
-        /// <summary>
-        /// Get or set the last component of the reference
-        /// </summary>
-        public int ReferenceEndComponent
-        {
-            get;
-            set;
-        }
-
-        /// <summary>
-        /// Get or set the tray of the reference
-        /// </summary>
-        public int ReferenceTrayNumber
-        {
-            get;
-            set;
-        }
-
-        /// <summary>
-        /// Get or set the spec's value
         /// Get or set the specified value with its unit
         /// </summary>
         public DoubleValue Value
@@ -235,9 +90,6 @@ namespace Common
         }
 
         /// <summary>
-        /// Get or set the absolute tolerance (0: none)
-        /// </summary>
-        public double ATOL
         /// Get or set the primary object's ID
         /// </summary>
         public string PrimaryID
@@ -247,9 +99,6 @@ namespace Common
         }
 
         /// <summary>
-        /// Get or set the relative tolerance (0: none)
-        /// </summary>
-        public double RTOL
         /// Get or set the primary object's type name ("STREAM", ...)
         /// </summary>
         public string PrimaryName
@@ -259,7 +108,6 @@ namespace Common
         }
 
         /// <summary>
-        /// Get or set whether the spec is inactive
         /// Get or set the primary property ("RATE(WT,KG/H)", "TEMP", ...)
         /// </summary>
         public string PrimaryPropertyName
@@ -386,9 +234,15 @@ namespace Common
         }
 
         /// <summary>
-        /// Get or set whether the spec involves other units
+        /// Get or set whether the spec involves other units (a column's global spec)
         /// </summary>
         public bool bGlobalSpec
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
         /// Get or set the absolute tolerance
         /// </summary>
         public double ATOL
@@ -398,22 +252,6 @@ namespace Common
         }
 
         /// <summary>
-        /// The operators of a spec.
-        /// </summary>
-        public enum OperatorType
-        {
-            Default,
-            EQ,
-            EQUAL,
-            GE,
-            GT,
-            LE,
-            FUNC,
-            Has,
-            Not,
-            Ratio,
-            UnaryOperation,
-            BinaryOperation,
         /// Get or set the relative tolerance
         /// </summary>
         public double RTOL
