@@ -96,13 +96,14 @@ namespace HYSYSHelper.Tests
             Feed(data, "GAS", 5);
             Product(data, "OFFGAS", 1, "V", 100);
             Product(data, "RICHOIL", 5, "L", 0);
+            Product(data, "SIDE", 3, "L", 20);
             return data;
         }
 
         [Fact]
         public void AbsorberIsMadeWithItsTraysStreamsPressuresEstimatesAndSpecs()
         {
-            SimulationCaseClass simCase = CaseWith("LEANOIL", "GAS", "OFFGAS", "RICHOIL");
+            SimulationCaseClass simCase = CaseWith("LEANOIL", "GAS", "OFFGAS", "RICHOIL", "SIDE");
             HYSYSColumn data = Absorber();
             data.ColumnTopPressure = new DoubleValue("kPa", 200);
             data.ColumnBottomPressure = new DoubleValue("kPa", 220);
@@ -123,6 +124,10 @@ namespace HYSYSHelper.Tests
             Assert.Same(simCase.Flowsheet.MaterialStreams["OFFGAS"], column.TopVapourProduct);
             Assert.Same(simCase.Flowsheet.MaterialStreams["RICHOIL"], column.BtmLiquidProduct);
             Assert.Empty(column.ColumnFlowsheet.OperationList.FindAll(o => o is Condenser || o is Reboiler));
+            // The side draw: an inner stream drawn from tray 3, linked to the outer one.
+            Assert.Same(column.ColumnFlowsheet.MaterialStreams["SIDE"], tray.Attached[":MaterialStream.505.0"]);
+            Assert.Same(tray.SeparationStages[2], tray.Attached[":SepStage.501.0"]);
+            Assert.Same(simCase.Flowsheet.MaterialStreams["SIDE"], column.Attached[":Stream.511.1"]);
 
             Assert.Equal(200, tray.Variables[":Pressure.500.0"].Number);
             Assert.Equal(220, tray.Variables[":Pressure.500.4"].Number);
@@ -142,6 +147,7 @@ namespace HYSYSHelper.Tests
             Assert.Equal(100, draw.Variables[":ExtraData.200"].Number);
             Assert.Equal("kgmole/h", draw.Variables[":ExtraData.200"].Unit);
             Assert.Equal(3, draw.Variables[":Selection.300"].Number);
+            Assert.True((column.ColumnFlowsheet.Specifications["ABS_DrawFlowRate_SIDE"] as ColumnSpecification).IsActive);
         }
 
         [Fact]
@@ -206,7 +212,7 @@ namespace HYSYSHelper.Tests
         [Fact]
         public void SpecsThatCannotBeMappedLeaveTheColumnMadeAndAreLoggedAndNoted()
         {
-            SimulationCaseClass simCase = CaseWith("LEANOIL", "GAS", "OFFGAS", "RICHOIL");
+            SimulationCaseClass simCase = CaseWith("LEANOIL", "GAS", "OFFGAS", "RICHOIL", "SIDE");
             HYSYSColumn data = Absorber();
             data.LocalSpec.Add(new Specification { SpecType = SpecificationType.MS, PrimaryID = "OFFGAS", PrimaryPropertyName = "VISC", PrimaryPHASE = "V", Operator = Specification.OperatorType.EQ, P2SpecExpression = "OFFGAS.VISC = 0.01", Value = new DoubleValue("CP", 0.01) });
             data.GlobalSpec.Add(new Specification { bGlobalSpec = true, P2SpecExpression = "OFFGAS.RATE = FEED2.RATE" });
