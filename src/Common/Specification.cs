@@ -234,6 +234,15 @@ namespace Common
         }
 
         /// <summary>
+        /// Get or set whether the spec involves other units (a column's global spec)
+        /// </summary>
+        public bool bGlobalSpec
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
         /// Get or set the absolute tolerance
         /// </summary>
         public double ATOL

@@ -2,6 +2,7 @@
 // sets on it and computes nothing.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Aspentech.HYSYS
 {
@@ -58,6 +59,15 @@ namespace Aspentech.HYSYS
         public void SendBackDoorMessage(string message)
         {
             Messages.Add(message);
+        }
+
+        /// <summary>
+        /// The objects attached under monikers that start with the prefix (":Stream.500.", ...),
+        /// in the order they were attached.
+        /// </summary>
+        protected HysysCollection AttachedUnder(string prefix)
+        {
+            return new HysysCollection(Attached.Where(a => a.Key.StartsWith(prefix) && a.Value is HysysObject).Select(a => (HysysObject)a.Value).ToList());
         }
 
         public BackDoorVariable get_BackDoorVariable(string moniker)
