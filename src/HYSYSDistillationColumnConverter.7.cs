@@ -27,8 +27,8 @@ private void SetStreamTypeSpec(Common.Specification spec, HYSYSColumn columnData
     DoubleValue dv = null;
     double dAssayIPEP = -1;
     BackDoor columnSpec = null;
-    // All three values are out parameters, so the parser always replaces the "M" and -1 initial
-    // values.
+    // The basis defaults to "M" and the value to -1; the parser overwrites each only when the
+    // property name carries it.
     ParseUtilty.GetFlowbasisAndUnit(spec.PrimaryPropertyName, ref strFlowBasis, ref strUnit, ref dAssayIPEP);
     if (!String.IsNullOrEmpty(strUnit) && spec.Value != null)
     {
