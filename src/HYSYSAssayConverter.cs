@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using HYSYSObjects.HYSYSComponent;
+using static HYSYSObjects.HYSYSComponent;
 using Common;
 using P2Objects;
 using P2DataMapResult;

@@ -1,5 +1,6 @@
 // Stand-in for the simulator's automation library: not the real library. It keeps what the code
 // sets on it and computes nothing.
+using System;
 using System.Collections.Generic;
 
 namespace Aspentech.HYSYS
@@ -79,10 +80,28 @@ namespace Aspentech.HYSYS
     public class BasisManager : HysysObject
     {
         public HysysCollection FluidPackages { get; set; }
+        public OilManager OilManager { get; set; }
+        public HypoGroups HypoGroups { get; set; }
+        public HysysCollection ComponentLists { get; set; }
+        public bool IsChangingOil;
 
         public BasisManager()
         {
             FluidPackages = new HysysCollection();
+            OilManager = new OilManager();
+            HypoGroups = new HypoGroups();
+            ComponentLists = new HysysCollection();
+            ComponentLists.Items.Add(new ComponentList { name = "Master Component List" });
+        }
+
+        public void StartOilChange()
+        {
+            IsChangingOil = true;
+        }
+
+        public void EndOilChange()
+        {
+            IsChangingOil = false;
         }
     }
 
@@ -113,6 +132,45 @@ namespace Aspentech.HYSYS
 
     public class Components : HysysCollection
     {
+        /// <summary>
+        /// The index of a component by its name (-1 when none has it).
+        /// </summary>
+        public ComponentIndex index
+        {
+            get { return new ComponentIndex(this); }
+        }
+
+        /// <summary>
+        /// Adds a component; a name already in the list is refused, as the code expects.
+        /// </summary>
+        public override object Add(string name, object type)
+        {
+            if (get_index(name) >= 0)
+            {
+                throw new ArgumentException("The component " + name + " is already in the list.");
+            }
+            return base.Add(name, type);
+        }
+
+        protected override HysysObject Create(string type)
+        {
+            return new Component();
+        }
+    }
+
+    public class ComponentIndex
+    {
+        private readonly Components _Owner;
+
+        public ComponentIndex(Components owner)
+        {
+            _Owner = owner;
+        }
+
+        public int this[string name]
+        {
+            get { return _Owner.get_index(name); }
+        }
     }
 
     public class ProcessStream : HysysObject
