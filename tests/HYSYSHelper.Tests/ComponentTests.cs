@@ -109,6 +109,7 @@ namespace HYSYSHelper.Tests
                 DistillationTempUnit = "C",
                 BulkMassDensity = new DoubleValue("kg/m3", 850),
                 MWAverage = 210,
+                Settings = new HYSYSAssaySettings { Characterize = "CAVETT" },
                 LightEndData = new HYSYSLightEnds
                 {
                     PERCENT = new QualifierValue("W", "5"),
@@ -139,6 +140,10 @@ namespace HYSYSHelper.Tests
             Assert.Equal(3.75, a1.Variables[":ExtraData.200.1"].Number);
             Assert.Equal(5, a1.Variables[":Index.207"].Number);
             Assert.Equal(2, a1.Messages.Count(m => m == "ExecuteAssay"));
+            // The first assay's CAVETT setting makes the correlation set that every assay uses.
+            CorrelationSet set = oil.CorrelationSets["AssayCorrSet"] as CorrelationSet;
+            Assert.Equal(2, set.Variables[":Selection.200.0"].Number);
+            Assert.Same(set, a1.Attached[":CorrelationSet.201"]);
             AssayD86 a2 = oil.Assays["A2"] as AssayD86;
             Assert.Equal(-3, a2.Variables[":Selection.201"].Number);
             Assert.Equal(90, a2.Variables[":ExtraData.230.1"].Number);
