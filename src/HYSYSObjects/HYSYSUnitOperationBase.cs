@@ -1,6 +1,5 @@
 using Common;
 using System.Collections.Generic;
-using Common;
 
 namespace HYSYSObjects
 {
