@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 
 namespace HYSYSObjects
@@ -9,16 +8,16 @@ namespace HYSYSObjects
     public class HYSYSFluidPackages : HYSYSBaseObject
     {
         /// <summary>
-        /// Get or set the name of the default fluid package
+        /// Get or set the names of every thermo method of the source model
         /// </summary>
-        public string DefaultMehodeName
+        public List<string> AllPropertyNames
         {
             get;
             set;
         }
 
         /// <summary>
-        /// Get or set the equation-of-state fluid packages
+        /// Get or set the equation-of-state packages
         /// </summary>
         public List<HYSYSFluidPackage> EOSFluidPackages
         {
@@ -27,9 +26,47 @@ namespace HYSYSObjects
         }
 
         /// <summary>
-        /// Get or set the activity-model fluid packages
+        /// Get or set the activity packages
         /// </summary>
         public List<HYSYSFluidPackage> ActivityFluidPackages
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Get or set the name of the default package
+        /// </summary>
+        public string DefaultMehodeName
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Get or set whether the default package was made because none was given
+        /// </summary>
+        public bool IsAtuoCreatedDefault
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Get or set whether an activity method's properties come from the source model's
+        /// property program
+        /// </summary>
+        public bool HasAspenPlusActivityProperty
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Get or set whether the equation-of-state methods come from the source model's
+        /// property program
+        /// </summary>
+        public bool IsEOSUsingAspenPlus
         {
             get;
             set;
@@ -46,39 +83,21 @@ namespace HYSYSObjects
         }
 
         /// <summary>
-        /// Get or set whether an activity property is imported through the external programs
-        /// </summary>
-        public bool HasAspenPlusActivityProperty
-        {
-            get;
-            set;
-        }
-
-        /// <summary>
-        /// Get or set whether an equation-of-state property is imported through the external
-        /// programs
-        /// </summary>
-        public bool IsEOSUsingAspenPlus
-        {
-            get;
-            set;
-        }
-
-        /// <summary>
         /// Constructor function
         /// </summary>
         public HYSYSFluidPackages()
         {
+            this.AllPropertyNames = new List<string>();
             this.EOSFluidPackages = new List<HYSYSFluidPackage>();
             this.ActivityFluidPackages = new List<HYSYSFluidPackage>();
         }
 
         /// <summary>
-        /// The HYSYS property package key ("AcidGasPkg", ...) of the fluid package that has that
-        /// name in the case, read from the converted fluid packages (g_Map["FluidPackages"]).
+        /// The simulator's property package name ("AcidGasPkg", ...) of the package that has that
+        /// name in the case, read from the converted packages (g_Map["FluidPackages"]).
         /// </summary>
-        /// <param name="packageName">the fluid package's name in the case</param>
-        /// <returns>the key; empty when no converted package has that name</returns>
+        /// <param name="packageName">the package's name in the case</param>
+        /// <returns>the property package name; empty when no converted package has that name</returns>
         public static string GetThermoKeyByPackageName(string packageName)
         {
             HYSYSBaseObject obj;
@@ -88,12 +107,11 @@ namespace HYSYSObjects
                 return string.Empty;
             }
 
-            List<HYSYSFluidPackage> all = new List<HYSYSFluidPackage>();
-            all.AddRange(packages.EOSFluidPackages);
+            List<HYSYSFluidPackage> all = new List<HYSYSFluidPackage>(packages.EOSFluidPackages);
             all.AddRange(packages.ActivityFluidPackages);
             foreach (HYSYSFluidPackage package in all)
             {
-                if (string.Equals(package.FluidPackageName, packageName, StringComparison.OrdinalIgnoreCase))
+                if (package.FluidPackageName == packageName)
                 {
                     return package.ThomoKey;
                 }

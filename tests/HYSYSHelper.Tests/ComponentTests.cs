@@ -28,7 +28,7 @@ namespace HYSYSHelper.Tests
                 FluidPackage fp = new FluidPackage { name = namesAndKeys[i] };
                 simCase.BasisManager.FluidPackages.Items.Add(fp);
                 list.Add(fp);
-                packages.EOSFluidPackages.Add(new HYSYSFluidPackage { FluidPackageName = namesAndKeys[i], ThomoKey = namesAndKeys[i + 1] });
+                packages.EOSFluidPackages.Add(new HYSYSFluidPackage(namesAndKeys[i], false, false, namesAndKeys[i + 1], null, null, namesAndKeys[i]));
             }
             HYSYSBaseObject.g_Map["FluidPackages"] = packages;
             return simCase;
