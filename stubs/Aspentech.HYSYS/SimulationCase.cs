@@ -1,6 +1,5 @@
 // Stand-in for the simulator's automation library: not the real library. It keeps what the code
 // sets on it and computes nothing.
-using System;
 using System.Collections.Generic;
 
 namespace Aspentech.HYSYS
@@ -80,19 +79,20 @@ namespace Aspentech.HYSYS
     public class BasisManager : HysysObject
     {
         public HysysCollection FluidPackages { get; set; }
-        public OilManager OilManager { get; set; }
-        public HypoGroups HypoGroups { get; set; }
-        public HysysCollection ComponentLists { get; set; }
-        public bool IsChangingOil;
 
         public BasisManager()
         {
             FluidPackages = new HysysCollection();
-            OilManager = new OilManager();
-            HypoGroups = new HypoGroups();
-            ComponentLists = new HysysCollection();
-            ComponentLists.Items.Add(new ComponentList { name = "Master Component List" });
         }
+
+        /// <summary>
+        /// The oil manager, the hypo groups and the component lists (the master one first);
+        /// StartOilChange opens the oil manager for change and EndOilChange closes it.
+        /// </summary>
+        public OilManager OilManager { get; set; } = new OilManager();
+        public HypoGroups HypoGroups { get; set; } = new HypoGroups();
+        public HysysCollection ComponentLists { get; set; } = new HysysCollection(new List<HysysObject> { new ComponentList { name = "Master Component List" } });
+        public bool IsChangingOil;
 
         public void StartOilChange()
         {
@@ -147,7 +147,7 @@ namespace Aspentech.HYSYS
         {
             if (get_index(name) >= 0)
             {
-                throw new ArgumentException("The component " + name + " is already in the list.");
+                throw new System.ArgumentException("The component " + name + " is already in the list.");
             }
             return base.Add(name, type);
         }
@@ -155,21 +155,6 @@ namespace Aspentech.HYSYS
         protected override HysysObject Create(string type)
         {
             return new Component();
-        }
-    }
-
-    public class ComponentIndex
-    {
-        private readonly Components _Owner;
-
-        public ComponentIndex(Components owner)
-        {
-            _Owner = owner;
-        }
-
-        public int this[string name]
-        {
-            get { return _Owner.get_index(name); }
         }
     }
 
