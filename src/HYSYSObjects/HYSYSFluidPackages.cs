@@ -28,7 +28,6 @@ namespace HYSYSObjects
 
         /// <summary>
         /// Get or set the activity packages
-        /// Get or set the activity-model packages
         /// </summary>
         public List<HYSYSFluidPackage> ActivityFluidPackages
         {
@@ -119,6 +118,10 @@ namespace HYSYSObjects
                 }
             }
 
+            return string.Empty;
+        }
+
+        /// <summary>
         /// The name of the case's fluid package that a unit's method set name stands for: the
         /// package of that name, else the one whose source or simulator thermo key it is (its
         /// package name, or the key when it has none). Empty when the packages in

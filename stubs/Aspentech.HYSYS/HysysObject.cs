@@ -57,14 +57,6 @@ namespace Aspentech.HYSYS
         }
 
         /// <summary>
-        /// Keeps the message sent.
-        /// </summary>
-        public void SendBackDoorMessage(string message)
-        {
-            Messages.Add(message);
-        }
-
-        /// <summary>
         /// The variable of that moniker, made unknown on first use.
         /// </summary>
         public Variable GetVariable(string moniker)
