@@ -76,32 +76,13 @@ namespace Aspentech.HYSYS
         }
     }
 
-    public class BasisManager : HysysObject
+    public partial class BasisManager : HysysObject
     {
         public HysysCollection FluidPackages { get; set; }
 
         public BasisManager()
         {
             FluidPackages = new HysysCollection();
-        }
-
-        /// <summary>
-        /// The oil manager, the hypo groups and the component lists (the master one first);
-        /// StartOilChange opens the oil manager for change and EndOilChange closes it.
-        /// </summary>
-        public OilManager OilManager { get; set; } = new OilManager();
-        public HypoGroups HypoGroups { get; set; } = new HypoGroups();
-        public HysysCollection ComponentLists { get; set; } = new HysysCollection(new List<HysysObject> { new ComponentList { name = "Master Component List" } });
-        public bool IsChangingOil;
-
-        public void StartOilChange()
-        {
-            IsChangingOil = true;
-        }
-
-        public void EndOilChange()
-        {
-            IsChangingOil = false;
         }
     }
 
@@ -130,32 +111,8 @@ namespace Aspentech.HYSYS
         }
     }
 
-    public class Components : HysysCollection
+    public partial class Components : HysysCollection
     {
-        /// <summary>
-        /// The index of a component by its name (-1 when none has it).
-        /// </summary>
-        public ComponentIndex index
-        {
-            get { return new ComponentIndex(this); }
-        }
-
-        /// <summary>
-        /// Adds a component; a name already in the list is refused, as the code expects.
-        /// </summary>
-        public override object Add(string name, object type)
-        {
-            if (get_index(name) >= 0)
-            {
-                throw new System.ArgumentException("The component " + name + " is already in the list.");
-            }
-            return base.Add(name, type);
-        }
-
-        protected override HysysObject Create(string type)
-        {
-            return new Component();
-        }
     }
 
     public class ProcessStream : HysysObject
