@@ -7,9 +7,9 @@ namespace Aspentech.HYSYS
     /// </summary>
     public class Assay : HysysObject
     {
-        public FlexVariable UserPropertyCurveVariable = new FlexVariable();
-        public FlexVariable WorkingCurveMassDensityVariable = new FlexVariable();
-        public FlexVariable WorkingCurveMWVariable = new FlexVariable();
+        public RealFlexVariable UserPropertyCurveVariable = new RealFlexVariable();
+        public RealFlexVariable WorkingCurveMassDensityVariable = new RealFlexVariable();
+        public RealFlexVariable WorkingCurveMWVariable = new RealFlexVariable();
 
         public RealVariable BulkMassDensity
         {

@@ -17,7 +17,7 @@ namespace Aspentech.HYSYS
         public List<string> AssayNames = new List<string>();
         public bool UserRangesSubmitted;
         public string InstalledStream;
-        public FlexVariable EndRangeTemperatureVariable = new FlexVariable();
+        public RealFlexVariable EndRangeTemperatureVariable = new RealFlexVariable();
 
         public BlendCutOptionType_enum CutOptionType { get; set; }
 

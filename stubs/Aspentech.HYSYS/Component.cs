@@ -3,11 +3,11 @@
 namespace Aspentech.HYSYS
 {
     /// <summary>
-    /// A component of a component list or a hypo group; its properties are variables named
-    /// after them.
+    /// A component of a component list.
     /// </summary>
     public class Component : HysysObject
     {
+        // A component of a hypo group too; its properties are variables named after them.
         public RealVariable MolecularWeight
         {
             get { return GetVariable("MolecularWeight"); }

@@ -3,22 +3,13 @@
 namespace Aspentech.HYSYS
 {
     /// <summary>
-    /// A variable holding an array.
+    /// A variable holding one number a component; Values is an object holding double[], as over
+    /// COM.
     /// </summary>
-    public interface RealFlexVariable
+    public class RealFlexVariable
     {
-        object Values { get; set; }
-        void SetValues(object values, object unit);
-    }
-
-    /// <summary>
-    /// An array variable with the unit it was set in; null until set.
-    /// </summary>
-    public class FlexVariable : RealFlexVariable
-    {
+        public object Values = new double[0];
         public string Unit = "";
-
-        public object Values { get; set; }
 
         public void SetValues(object values, object unit)
         {
