@@ -9,6 +9,15 @@ namespace HYSYSObjects
     public class HYSYSFluidPackages : HYSYSBaseObject
     {
         /// <summary>
+        /// Get or set the names of every thermo method of the source model
+        /// </summary>
+        public List<string> AllPropertyNames
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
         /// Get or set the equation-of-state packages
         /// </summary>
         public List<HYSYSFluidPackage> EOSFluidPackages
@@ -18,12 +27,98 @@ namespace HYSYSObjects
         }
 
         /// <summary>
-        /// Get or set the activity-model packages
+        /// Get or set the activity packages
         /// </summary>
         public List<HYSYSFluidPackage> ActivityFluidPackages
         {
             get;
             set;
+        }
+
+        /// <summary>
+        /// Get or set the name of the default package
+        /// </summary>
+        public string DefaultMehodeName
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Get or set whether the default package was made because none was given
+        /// </summary>
+        public bool IsAtuoCreatedDefault
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Get or set whether an activity method's properties come from the source model's
+        /// property program
+        /// </summary>
+        public bool HasAspenPlusActivityProperty
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Get or set whether the equation-of-state methods come from the source model's
+        /// property program
+        /// </summary>
+        public bool IsEOSUsingAspenPlus
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Get or set the source model's input lines that the external property programs turn
+        /// into an imported fluid package
+        /// </summary>
+        public List<string> StringsForAspenPlus
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Constructor function
+        /// </summary>
+        public HYSYSFluidPackages()
+        {
+            this.AllPropertyNames = new List<string>();
+            this.EOSFluidPackages = new List<HYSYSFluidPackage>();
+            this.ActivityFluidPackages = new List<HYSYSFluidPackage>();
+        }
+
+        /// <summary>
+        /// The simulator's property package name ("AcidGasPkg", ...) of the package that has that
+        /// name in the case, read from the converted packages (g_Map["FluidPackages"]).
+        /// </summary>
+        /// <param name="packageName">the package's name in the case</param>
+        /// <returns>the property package name; empty when no converted package has that name</returns>
+        public static string GetThermoKeyByPackageName(string packageName)
+        {
+            HYSYSBaseObject obj;
+            HYSYSFluidPackages packages = g_Map.TryGetValue("FluidPackages", out obj) ? obj as HYSYSFluidPackages : null;
+            if (packages == null)
+            {
+                return string.Empty;
+            }
+
+            List<HYSYSFluidPackage> all = new List<HYSYSFluidPackage>(packages.EOSFluidPackages);
+            all.AddRange(packages.ActivityFluidPackages);
+            foreach (HYSYSFluidPackage package in all)
+            {
+                if (package.FluidPackageName == packageName)
+                {
+                    return package.ThomoKey;
+                }
+            }
+
+            return string.Empty;
         }
 
         /// <summary>

@@ -9,5 +9,12 @@ namespace Aspentech.HYSYS
     public class RealFlexVariable
     {
         public object Values = new double[0];
+        public string Unit = "";
+
+        public void SetValues(object values, object unit)
+        {
+            Values = values;
+            Unit = unit as string ?? "";
+        }
     }
 }

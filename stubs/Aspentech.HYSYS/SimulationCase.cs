@@ -83,7 +83,7 @@ namespace Aspentech.HYSYS
         }
     }
 
-    public class BasisManager : HysysObject
+    public partial class BasisManager : HysysObject
     {
         public HysysCollection FluidPackages { get; set; }
         public ReactionPackageManager ReactionPackageManager { get; set; }
@@ -120,7 +120,7 @@ namespace Aspentech.HYSYS
         }
     }
 
-    public class Components : HysysCollection
+    public partial class Components : HysysCollection
     {
     }
 
