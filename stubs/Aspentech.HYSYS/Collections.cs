@@ -76,6 +76,14 @@ namespace Aspentech.HYSYS
             return new HysysObject();
         }
 
+        /// <summary>
+        /// Adds an object of no type code (a stream) by its name.
+        /// </summary>
+        public object Add(string name)
+        {
+            return Add(name, null);
+        }
+
         public void Remove(object index)
         {
             HysysObject item = this[index] as HysysObject;

@@ -12,6 +12,9 @@ namespace Aspentech.HYSYS
 
     public interface SimulationCase : _SimulationCase
     {
+        string FullName { get; }
+        void Activate();
+        void SaveAs(string fileName);
     }
 
     /// <summary>
@@ -26,6 +29,22 @@ namespace Aspentech.HYSYS
         {
             BasisManager = new BasisManager();
             Flowsheet = new Flowsheet();
+        }
+
+        /// <summary>
+        /// The file the case was last saved as; SaveAs only keeps the name.
+        /// </summary>
+        public string FullName { get; set; }
+        public bool Active;
+
+        public void Activate()
+        {
+            Active = true;
+        }
+
+        public void SaveAs(string fileName)
+        {
+            FullName = fileName;
         }
     }
 
@@ -84,6 +103,17 @@ namespace Aspentech.HYSYS
         {
             FluidPackages = new HysysCollection();
         }
+
+        /// <summary>
+        /// Whether the basis is open for change; EndBasisChange closes it.
+        /// </summary>
+        public bool IsChangingBasis { get; set; }
+        public bool CanEndBasisChange { get; set; } = true;
+
+        public void EndBasisChange()
+        {
+            IsChangingBasis = false;
+        }
     }
 
     public class FluidPackage : HysysObject
@@ -94,6 +124,9 @@ namespace Aspentech.HYSYS
         {
             ComponentList = new ComponentList();
         }
+
+        public string PropertyPackageName { get; set; }
+        public HysysObject PropertyPackage { get; set; } = new HysysObject();
 
         public Components Components
         {
