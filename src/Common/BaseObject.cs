@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 
 namespace Common
@@ -8,13 +9,14 @@ namespace Common
     public static class BaseObject
     {
         /// <summary>
-        /// Get the folder of the library, beside which its helper programs (dotear.exe) are
+        /// Get the folder of the library, beside which its helper programs (dotear.exe) are; the
+        /// folder it was loaded from, also when the host runs a shadow copy of it
         /// </summary>
         public static string ApplicationFolder
         {
             get
             {
-                return Path.GetDirectoryName(typeof(BaseObject).Assembly.Location);
+                return Path.GetDirectoryName(new Uri(typeof(BaseObject).Assembly.CodeBase).LocalPath);
             }
         }
     }
