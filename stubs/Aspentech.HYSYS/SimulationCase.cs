@@ -15,6 +15,7 @@ namespace Aspentech.HYSYS
         string FullName { get; }
         void Activate();
         void SaveAs(string fileName);
+        void Close(bool saveChanges, object fileName);
     }
 
     /// <summary>
@@ -45,6 +46,13 @@ namespace Aspentech.HYSYS
         public void SaveAs(string fileName)
         {
             FullName = fileName;
+        }
+
+        public bool Closed;
+
+        public void Close(bool saveChanges, object fileName)
+        {
+            Closed = true;
         }
     }
 
