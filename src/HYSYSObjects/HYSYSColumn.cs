@@ -154,10 +154,7 @@ namespace HYSYSObjects
         /// <param name="streams">the flowsheet's streams</param>
         public void PickupColumnMainFeedsAndProducts(IList<HYSYSStream> streams)
         {
-            List<HYSYSColumn> parts = new List<HYSYSColumn>();
-            parts.Add(this);
-            parts.AddRange(this.SIDESTRIPPERS);
-            parts.AddRange(this.SIDERECTIFIERS);
+            List<HYSYSColumn> parts = GetParts();
             List<string> partIDs = new List<string>();
             foreach (HYSYSColumn part in parts)
             {
@@ -204,38 +201,58 @@ namespace HYSYSObjects
         }
 
         /// <summary>
-        /// Sorts GlobalSpec: a spec whose primary and reference objects are the column or its own
-        /// streams is local and copied to LocalSpec; any other is marked bGlobalSpec.
+        /// Sorts GlobalSpec of the column and of each of its side columns: a spec whose primary
+        /// and reference objects are the column, its side columns or their streams is local and
+        /// copied to its column's LocalSpec; any other is marked bGlobalSpec.
         /// </summary>
         public void SeparateGlobalAndLocalSpecs()
         {
-            this.LocalSpec.Clear();
-            foreach (Specification spec in this.GlobalSpec)
+            foreach (HYSYSColumn part in GetParts())
             {
-                spec.bGlobalSpec = !(IsOwnObject(spec.PrimaryID) && IsOwnObject(spec.ReferenceID));
-                if (!spec.bGlobalSpec)
+                part.LocalSpec.Clear();
+                foreach (Specification spec in part.GlobalSpec)
                 {
-                    this.LocalSpec.Add(spec);
+                    spec.bGlobalSpec = !(IsOwnObject(spec.PrimaryID) && IsOwnObject(spec.ReferenceID));
+                    if (!spec.bGlobalSpec)
+                    {
+                        part.LocalSpec.Add(spec);
+                    }
                 }
             }
         }
 
         /// <summary>
-        /// Sorts GlobalDefine: a define whose references are the column or its own streams, and
-        /// that is not linked to a calculator, is local and copied to LocalDefine; any other is
-        /// marked bGlobalDefine.
+        /// Sorts GlobalDefine of the column and of each of its side columns: a define whose
+        /// references are the column, its side columns or their streams, and that is not linked
+        /// to a calculator, is local and copied to its column's LocalDefine; any other is marked
+        /// bGlobalDefine.
         /// </summary>
         public void SeparateGlobalAndLocalDefines()
         {
-            this.LocalDefine.Clear();
-            foreach (DEFINE define in this.GlobalDefine)
+            foreach (HYSYSColumn part in GetParts())
             {
-                define.bGlobalDefine = define.bLinkToCalculator || !(IsOwnObject(define.FirstRefID) && IsOwnObject(define.SecondRefID));
-                if (!define.bGlobalDefine)
+                part.LocalDefine.Clear();
+                foreach (DEFINE define in part.GlobalDefine)
                 {
-                    this.LocalDefine.Add(define);
+                    define.bGlobalDefine = define.bLinkToCalculator || !(IsOwnObject(define.FirstRefID) && IsOwnObject(define.SecondRefID));
+                    if (!define.bGlobalDefine)
+                    {
+                        part.LocalDefine.Add(define);
+                    }
                 }
             }
+        }
+
+        /// <summary>
+        /// The column with its side strippers and side rectifiers.
+        /// </summary>
+        private List<HYSYSColumn> GetParts()
+        {
+            List<HYSYSColumn> parts = new List<HYSYSColumn>();
+            parts.Add(this);
+            parts.AddRange(this.SIDESTRIPPERS);
+            parts.AddRange(this.SIDERECTIFIERS);
+            return parts;
         }
 
         /// <summary>
@@ -248,11 +265,7 @@ namespace HYSYSObjects
             {
                 return true;
             }
-            List<HYSYSColumn> parts = new List<HYSYSColumn>();
-            parts.Add(this);
-            parts.AddRange(this.SIDESTRIPPERS);
-            parts.AddRange(this.SIDERECTIFIERS);
-            foreach (HYSYSColumn part in parts)
+            foreach (HYSYSColumn part in GetParts())
             {
                 if (id == part.UID || part.InletStreams.Contains(id) || part.OutletStreams.Contains(id))
                 {

@@ -112,6 +112,8 @@ namespace HYSYSHelper.Tests
             Specification ratio = new Specification { PrimaryID = "P", ReferenceID = "V" };
             Specification other = new Specification { PrimaryID = "S9" };
             column.GlobalSpec.AddRange(new[] { rate, ratio, other });
+            Specification stripperRate = new Specification { PrimaryID = "P" };
+            stripper.GlobalSpec.Add(stripperRate);
             DEFINE duty = new DEFINE { FirstRefID = "C1" };
             DEFINE fromUnit = new DEFINE { FirstRefID = "E1" };
             DEFINE calculator = new DEFINE { FirstRefID = "D1", bLinkToCalculator = true };
@@ -123,6 +125,7 @@ namespace HYSYSHelper.Tests
             Assert.Equal(new[] { rate, ratio }, column.LocalSpec);
             Assert.True(other.bGlobalSpec);
             Assert.False(rate.bGlobalSpec);
+            Assert.Equal(new[] { stripperRate }, stripper.LocalSpec);
             Assert.Equal(new[] { duty }, column.LocalDefine);
             Assert.True(fromUnit.bGlobalDefine && calculator.bGlobalDefine);
             Assert.Equal(3, column.GlobalDefine.Count);
