@@ -1,7 +1,6 @@
 namespace Common
 {
     /// <summary>
-    /// A column spec of the source model: a property of a primary object, against a reference.
     /// Kinds of specification.
     /// </summary>
     public enum SpecificationType
@@ -21,7 +20,6 @@ namespace Common
     public class Specification
     {
         /// <summary>
-        /// Get or set the ID of the object whose property is specified
         /// Operators between the primary and the reference.
         /// </summary>
         public enum OperatorType
@@ -101,7 +99,6 @@ namespace Common
         }
 
         /// <summary>
-        /// Get or set the ID of the reference object (a ratio's denominator)
         /// Get or set the primary object's type name ("STREAM", ...)
         /// </summary>
         public string PrimaryName
@@ -177,6 +174,12 @@ namespace Common
         /// Get or set whether the spec refers to objects outside its column
         /// </summary>
         public bool bGlobalSpec
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
         /// Get or set the reference object's type name
         /// </summary>
         public string ReferenceName

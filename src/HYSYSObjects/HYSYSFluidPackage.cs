@@ -6,16 +6,11 @@ namespace HYSYSObjects
     /// <summary>
     /// One fluid package: the source model's thermo method and the simulator's property package
     /// it becomes.
-namespace HYSYSObjects
-{
-    /// <summary>
-    /// One fluid package: the source model's thermo method and the simulator's package
     /// </summary>
     public class HYSYSFluidPackage
     {
         /// <summary>
         /// Get or set the source model's method key
-        /// Get or set the source model's thermo keyword
         /// </summary>
         public string Pro2Key
         {
@@ -43,7 +38,6 @@ namespace HYSYSObjects
 
         /// <summary>
         /// Get or set the simulator's property package name
-        /// Get or set the simulator's property package key
         /// </summary>
         public string ThomoKey
         {
@@ -71,7 +65,6 @@ namespace HYSYSObjects
 
         /// <summary>
         /// Get or set the package's name in the case
-        /// Get or set the package's name in the case (the source method set name)
         /// </summary>
         public string FluidPackageName
         {

@@ -28,7 +28,6 @@ namespace HYSYSObjects
 
         /// <summary>
         /// Get or set the activity packages
-        /// Get or set the activity-model packages
         /// </summary>
         public List<HYSYSFluidPackage> ActivityFluidPackages
         {
@@ -82,6 +81,9 @@ namespace HYSYSObjects
             this.AllPropertyNames = new List<string>();
             this.EOSFluidPackages = new List<HYSYSFluidPackage>();
             this.ActivityFluidPackages = new List<HYSYSFluidPackage>();
+        }
+
+        /// <summary>
         /// The name of the case's fluid package that a unit's method set name stands for: the
         /// package of that name, else the one whose source or simulator thermo key it is (its
         /// package name, or the key when it has none). Empty when the packages in
