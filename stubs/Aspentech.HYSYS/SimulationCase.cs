@@ -14,6 +14,10 @@ namespace Aspentech.HYSYS
 
     public interface SimulationCase : _SimulationCase
     {
+        string FullName { get; }
+        void Activate();
+        void SaveAs(string fileName);
+        void Close(bool saveChanges, object fileName);
     }
 
     /// <summary>
@@ -33,6 +37,29 @@ namespace Aspentech.HYSYS
             BasisManager = new BasisManager();
             Flowsheet = new Flowsheet();
             Flowsheet.Owner = this;
+        }
+
+        /// <summary>
+        /// The file the case was last saved as; SaveAs only keeps the name.
+        /// </summary>
+        public string FullName { get; set; }
+        public bool Active;
+
+        public void Activate()
+        {
+            Active = true;
+        }
+
+        public void SaveAs(string fileName)
+        {
+            FullName = fileName;
+        }
+
+        public bool Closed;
+
+        public void Close(bool saveChanges, object fileName)
+        {
+            Closed = true;
         }
     }
 
@@ -93,6 +120,17 @@ namespace Aspentech.HYSYS
             FluidPackages = new HysysCollection();
             ReactionPackageManager = new ReactionPackageManager();
         }
+
+        /// <summary>
+        /// Whether the basis is open for change; EndBasisChange closes it.
+        /// </summary>
+        public bool IsChangingBasis { get; set; }
+        public bool CanEndBasisChange { get; set; } = true;
+
+        public void EndBasisChange()
+        {
+            IsChangingBasis = false;
+        }
     }
 
     public class FluidPackage : HysysObject
@@ -103,6 +141,9 @@ namespace Aspentech.HYSYS
         {
             ComponentList = new ComponentList();
         }
+
+        public string PropertyPackageName { get; set; }
+        public HysysObject PropertyPackage { get; set; } = new HysysObject();
 
         public Components Components
         {
