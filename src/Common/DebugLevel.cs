@@ -53,6 +53,7 @@ namespace Common
         Serious,
         WARNING,
         WARNING_,
+        WARNING_2,
         WARNING_IMPORTANT,
         Warning,
     }

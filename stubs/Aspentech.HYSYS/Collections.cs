@@ -115,6 +115,12 @@ namespace Aspentech.HYSYS
         public static readonly Dictionary<string, Func<HysysObject>> Types = new Dictionary<string, Func<HysysObject>>(StringComparer.OrdinalIgnoreCase)
         {
             { "RecycleObject", () => new Recycle() },
+            { "HeaterOpObject", () => new HeaterOp() },
+            { "CoolerOpObject", () => new CoolerOp() },
+            { "HeatExOpObject", () => new HeatExchanger() },
+            { "LngOpObject", () => new LngOp() },
+            { "AirCoolerOpObject", () => new AirCoolerOp() },
+            { "DynamicFiredHeaterOpObject", () => new FiredHeater() },
         };
 
         private readonly string _Type;

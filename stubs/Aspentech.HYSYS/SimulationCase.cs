@@ -128,6 +128,34 @@ namespace Aspentech.HYSYS
         {
             get { return GetVariable("Temperature"); }
         }
+
+        public double TemperatureValue
+        {
+            get { return GetVariable("Temperature").Value; }
+        }
+
+        public double MolarFlowValue
+        {
+            get { return GetVariable("MolarFlow").Value; }
+            set { GetVariable("MolarFlow").Value = value; }
+        }
+
+        public double MassFlowValue
+        {
+            get { return GetVariable("MassFlow").Value; }
+            set { GetVariable("MassFlow").Value = value; }
+        }
+
+        public double VapourFractionValue
+        {
+            get { return GetVariable("VapourFraction").Value; }
+            set { GetVariable("VapourFraction").Value = value; }
+        }
+
+        public RealVariable ActualGasFlow
+        {
+            get { return GetVariable("ActualGasFlow"); }
+        }
     }
 
     public class Recycle : HysysObject
