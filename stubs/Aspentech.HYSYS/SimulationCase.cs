@@ -155,6 +155,14 @@ namespace Aspentech.HYSYS
         public RealVariable ActualGasFlow
         {
             get { return GetVariable("ActualGasFlow"); }
+        public RealVariable MolarFlow
+        {
+            get { return GetVariable("MolarFlow"); }
+        }
+
+        public RealVariable VapourFraction
+        {
+            get { return GetVariable("VapourFraction"); }
         }
     }
 
