@@ -10,8 +10,8 @@ namespace Aspentech.HYSYS
     }
 
     /// <summary>
-    /// A two-sided heat exchanger. A new one holds two default specifications; the code treats
-    /// the second (index 1) as its UA spec.
+    /// A two-sided heat exchanger. A new one holds two active default specifications; the code
+    /// treats the second (index 1) as its UA spec.
     /// </summary>
     public class HeatExchanger : HysysObject
     {
@@ -21,8 +21,8 @@ namespace Aspentech.HYSYS
         public HeatExchanger()
         {
             Specifications = new HeatExchangerSpecifications();
-            Specifications.Add("Default_Spec_0", "exchspec");
-            Specifications.Add("Default_Spec_1", "exchspec");
+            ((HeatExchangerSpecification)Specifications.Add("Default_Spec_0", "exchspec")).IsActive = true;
+            ((HeatExchangerSpecification)Specifications.Add("Default_Spec_1", "exchspec")).IsActive = true;
         }
     }
 

@@ -155,6 +155,8 @@ namespace Aspentech.HYSYS
         public RealVariable ActualGasFlow
         {
             get { return GetVariable("ActualGasFlow"); }
+        }
+
         public RealVariable MolarFlow
         {
             get { return GetVariable("MolarFlow"); }
