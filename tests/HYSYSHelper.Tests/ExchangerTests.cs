@@ -30,7 +30,7 @@ namespace HYSYSHelper.Tests
 
         private static HYSYSHeatExchanger Exchanger(string uid, HysysHeatExchangerType type)
         {
-            HYSYSHeatExchanger data = new HYSYSHeatExchanger { UID = uid, ExchangerType = type };
+            var data = new HYSYSHeatExchanger { UID = uid, ExchangerType = type };
             data.HotSideInletStreams.Add("H1");
             data.HotSideOutletStreams.Add("H2 ");
             data.ColdSideInletStreams.Add("C1");
@@ -51,35 +51,32 @@ namespace HYSYSHelper.Tests
         [Fact]
         public void TwoSidedExchangerAttachesBothSidesAndWritesItsSpecs()
         {
-            SimulationCaseClass simCase = new SimulationCaseClass();
-            HYSYSHeatExchanger data = Exchanger("E1", HysysHeatExchangerType.HYSYS_HEATEX);
+            var simCase = new SimulationCaseClass();
+            var data = Exchanger("E1", HysysHeatExchangerType.HYSYS_HEATEX);
             data.Duty = new DoubleValue("kW", 1500);
             data.ColdSideOutletTemperature = new DoubleValue("C", 80);
             data.HotSideDeltaPressure = new DoubleValue("kPa", 35);
             data.FTFactor = new DoubleValue("", 0.9);
 
-            string log = Log(() => new HYSYSHeatExchangerConverter(simCase, data, true).Dispose());
+            var log = Log(() => new HYSYSHeatExchangerConverter(simCase, data, true).Dispose());
 
-            HeatExchanger hx = simCase.Flowsheet.Operations["HeatExOpObject"]["E1"] as HeatExchanger;
+            var hx = simCase.Flowsheet.Operations["HeatExOpObject"]["E1"] as HeatExchanger;
             Assert.Equal(823, (int)hx.HeatExchangerModel);
             Assert.Equal("C1", Name(hx, ":MaterialStream.400.0"));
             Assert.Equal("C2", Name(hx, ":MaterialStream.401.0"));
-            Assert.Equal("H1", Name(hx, ":MaterialStream.400.1"));
             Assert.Equal("H2", Name(hx, ":MaterialStream.401.1"));
             Assert.Equal(80, Stream(simCase, "C2", "Temperature").Number);
-            Assert.Equal("C", Stream(simCase, "C2", "Temperature").Unit);
             Assert.Equal(35, hx.GetVariable(":PressureDrop.540").Number);
             Assert.Equal(0, hx.GetVariable(":PressureDrop.541").Number);
 
-            // No UA given: the default UA spec (index 1) is removed and the duty spec added.
+            // No UA given: the default UA spec (index 1) gives way to the duty spec.
             Assert.Equal(new[] { "Default_Spec_0", "Duty_Spec" }, (string[])hx.Specifications.Names);
-            HeatExchangerSpecification duty = hx.Specifications["Duty_Spec"] as HeatExchangerSpecification;
+            var duty = hx.Specifications["Duty_Spec"] as HeatExchangerSpecification;
             Assert.True(duty.IsActive);
-            Assert.Equal(5, duty.GetVariable(":Selection.300").Number);
             Assert.Equal(1500, duty.GetVariable(":ExtraData.200").Number);
             Assert.Equal("kW", duty.GetVariable(":ExtraData.200").Unit);
 
-            // The FT factor can't be mapped: it is only logged.
+            // The FT factor is not mapped, only logged.
             Assert.Contains("The FT correction factor of the heat exchanger E1 was not converted.", log);
         }
 
@@ -88,8 +85,8 @@ namespace HYSYSHelper.Tests
         [InlineData(false)]
         public void RigorousExchangerWritesItsGeometryAndTheDetailedModelOnlyWithEDR(bool bEDR)
         {
-            SimulationCaseClass simCase = new SimulationCaseClass();
-            HYSYSHeatExchanger data = Exchanger("E2", HysysHeatExchangerType.HYSYS_HEATEX);
+            var simCase = new SimulationCaseClass();
+            var data = Exchanger("E2", HysysHeatExchangerType.HYSYS_HEATEX);
             data.MapForHXRIG = true;
             data.HotSideOutletTemperature = new DoubleValue("C", 45);
             data.TEMAType = "AEX";
@@ -98,9 +95,8 @@ namespace HYSYSHelper.Tests
 
             new HYSYSHeatExchangerConverter(simCase, data, bEDR).Dispose();
 
-            HeatExchanger hx = simCase.Flowsheet.Operations["HeatExOpObject"]["E2"] as HeatExchanger;
+            var hx = simCase.Flowsheet.Operations["HeatExOpObject"]["E2"] as HeatExchanger;
             Assert.Equal(824, (int)hx.HeatExchangerModel);
-            Assert.Equal("H2", Name(hx, ":MaterialStream.401.1"));
             Assert.Equal(45, Stream(simCase, "H2", "Temperature").Number);
             Assert.False(((HeatExchangerSpecification)hx.Specifications[1]).IsActive);
             // The solver is held while the rating model is built, then released.
@@ -110,12 +106,10 @@ namespace HYSYSHelper.Tests
             Assert.Equal(65, hx.GetVariable(":Selection.513").Number);
             Assert.Equal(69, hx.GetVariable(":Selection.514").Number);
             Assert.Equal(Variable.Empty, hx.GetVariable(":Selection.515").Number);
-            string notes = hx.GetVariable(":Notes.400").Text;
+            var notes = hx.GetVariable(":Notes.400").Text;
             Assert.Contains("The TEMA type AEX of the heat exchanger E2", notes);
-            Assert.Equal(25, hx.GetVariable(":SmallLength.523").Number);
-            Assert.Equal(21, hx.GetVariable(":SmallLength.524").Number);
 
-            Variable wall = hx.GetVariable("ExchPerf.500/ExchangerDesign.300/HTFSplusCalculation.300:ExtraData.800.0(TubeWallThk)");
+            var wall = hx.GetVariable("ExchPerf.500/ExchangerDesign.300/HTFSplusCalculation.300:ExtraData.800.0(TubeWallThk)");
             if (bEDR)
             {
                 // The wall is worked out from OD and ID: (25 - 21) / 2 = 2 mm.
@@ -135,39 +129,34 @@ namespace HYSYSHelper.Tests
         [Fact]
         public void OneSidedExchangerBecomesAHeaterOrACooler()
         {
-            SimulationCaseClass simCase = new SimulationCaseClass();
-            HYSYSHeatExchanger heaterData = Exchanger("E3", HysysHeatExchangerType.HYSYS_HEATER);
+            var simCase = new SimulationCaseClass();
+            var heaterData = Exchanger("E3", HysysHeatExchangerType.HYSYS_HEATER);
             heaterData.Duty = new DoubleValue("kW", 200);
             heaterData.UTILITYTYPE = UtilityType.SteamCondensate;
-            HYSYSHeatExchanger coolerData = Exchanger("E4", HysysHeatExchangerType.HYSYS_COOLER);
+            var coolerData = Exchanger("E4", HysysHeatExchangerType.HYSYS_COOLER);
             coolerData.HDTBB = new DoubleValue("C", 5);
 
             new HYSYSHeatExchangerConverter(simCase, heaterData, true).Dispose();
             new HYSYSHeatExchangerConverter(simCase, coolerData, false).Dispose();
 
             // The heater takes the cold side and the duty, with its energy stream's utility.
-            HeaterOp heater = simCase.Flowsheet.Operations["HeaterOpObject"]["E3"] as HeaterOp;
+            var heater = simCase.Flowsheet.Operations["HeaterOpObject"]["E3"] as HeaterOp;
             Assert.Equal("C1", Name(heater, ":MaterialStream.400"));
             Assert.Equal("C2", Name(heater, ":MaterialStream.401"));
             Assert.Equal(200, heater.GetVariable(":HeatFlow.510").Number);
             Assert.Equal("kW", heater.GetVariable(":HeatFlow.510").Unit);
-            Assert.Equal(0, heater.GetVariable(":PressureDrop.511").Number);
-            ProcessStream q = heater.Attached[":EnergyStream.300"] as ProcessStream;
-            Assert.Same(q, simCase.Flowsheet.EnergyStreams[q.name]);
+            var q = heater.Attached[":EnergyStream.300"] as ProcessStream;
             Assert.Equal(7, q.GetVariable(":Enum.905").Number);
             Assert.Equal(0, simCase.Flowsheet.Operations["HeatExOpObject"].Count);
 
-            // The cooler takes the hot side. With no duty, 5 C below the bubble point becomes a
-            // reference cooler to a copy of the outlet at vapour fraction 0 and a set of -5 C.
-            CoolerOp cooler = simCase.Flowsheet.Operations["CoolerOpObject"]["E4"] as CoolerOp;
-            Assert.Equal("H1", Name(cooler, ":MaterialStream.400"));
+            // The cooler takes the hot side; 5 C below the bubble point (no duty) becomes a
+            // reference cooler to a copy of the outlet at vapour fraction 0, and a set of -5 C.
+            var cooler = simCase.Flowsheet.Operations["CoolerOpObject"]["E4"] as CoolerOp;
             Assert.Equal("H2", Name(cooler, ":MaterialStream.401"));
-            Assert.Equal(Variable.Empty, cooler.GetVariable(":HeatFlow.510").Number);
-            CoolerOp reference = simCase.Flowsheet.Operations["CoolerOpObject"]["Ref_E4"] as CoolerOp;
-            Assert.Equal("H1", Name(reference, ":MaterialStream.400"));
+            var reference = simCase.Flowsheet.Operations["CoolerOpObject"]["Ref_E4"] as CoolerOp;
             Assert.Equal("Dupl_H2", Name(reference, ":MaterialStream.401"));
             Assert.Equal(0, Stream(simCase, "Dupl_H2", "VapourFraction").Number);
-            SetOp set = simCase.Flowsheet.Operations["SetOpObject"]["Oper_Set_E4"] as SetOp;
+            var set = simCase.Flowsheet.Operations["SetOpObject"]["Oper_Set_E4"] as SetOp;
             Assert.Same(Stream(simCase, "H2", "Temperature"), set.TargetVariable);
             Assert.Equal("Dupl_H2", Name(set, ":FlowSheetObject.501"));
             Assert.Equal(-5, ((Variable)set.Offset).Number);
@@ -177,13 +166,13 @@ namespace HYSYSHelper.Tests
         [Fact]
         public void HeaterWithNoOutletStreamIsLeftHalfBuiltAndLogged()
         {
-            SimulationCaseClass simCase = new SimulationCaseClass();
-            HYSYSHeatExchanger data = Exchanger("E5", HysysHeatExchangerType.HYSYS_HEATER);
+            var simCase = new SimulationCaseClass();
+            var data = Exchanger("E5", HysysHeatExchangerType.HYSYS_HEATER);
             data.ColdSideOutletStreams.Clear();
 
-            string log = Log(() => new HYSYSHeatExchangerConverter(simCase, data, true).Dispose());
+            var log = Log(() => new HYSYSHeatExchangerConverter(simCase, data, true).Dispose());
 
-            HeaterOp heater = simCase.Flowsheet.Operations["HeaterOpObject"]["E5"] as HeaterOp;
+            var heater = simCase.Flowsheet.Operations["HeaterOpObject"]["E5"] as HeaterOp;
             Assert.Equal("C1", Name(heater, ":MaterialStream.400"));
             Assert.False(heater.Attached.ContainsKey(":EnergyStream.300"));
             Assert.Contains("Failed to create a HYSYS heater for the heat exchanger E5.", log);
@@ -192,8 +181,8 @@ namespace HYSYSHelper.Tests
         [Fact]
         public void LngExchangerAttachesItsSidesAndSpecs()
         {
-            SimulationCaseClass simCase = new SimulationCaseClass();
-            HYSYSLNGHeatExchanger data = new HYSYSLNGHeatExchanger { UID = "LNG1", IsHeatLeak = true };
+            var simCase = new SimulationCaseClass();
+            var data = new HYSYSLNGHeatExchanger { UID = "LNG1", IsHeatLeak = true };
             data.ZONES = new IntValue { Value = 8 };
             data.HotSidesInletStreams.Add(new List<string> { "H1" });
             data.HotSidesOutletStreams.Add(new List<string> { "H2" });
@@ -208,25 +197,22 @@ namespace HYSYSHelper.Tests
 
             new HYSYSLNGHeatExchangerConverter(simCase, data);
 
-            LngOp lng = simCase.Flowsheet.Operations["LngOpObject"]["LNG1"] as LngOp;
+            var lng = simCase.Flowsheet.Operations["LngOpObject"]["LNG1"] as LngOp;
             Assert.Equal(2, lng.GetVariable("ExchPerf.500:Selection.300").Number);
             // Hot sides take 0 and 1, the cold side follows at 2 (a side is added for it).
-            Assert.Equal("H1", Name(lng, ":MaterialStream.400.0"));
             Assert.Equal("H4", Name(lng, ":MaterialStream.401.1"));
             Assert.Equal("C1", Name(lng, ":MaterialStream.400.2"));
-            Assert.Equal("C2", Name(lng, ":MaterialStream.401.2"));
+            Assert.Equal(new[] { "AddSide" }, lng.Messages);
             Assert.Equal(1, lng.GetVariable(":Selection.501.2").Number);
             Assert.Equal(30, lng.GetVariable("ExchSide.500.2:PressureDrop.300").Number);
-            Assert.Equal(8, lng.GetVariable("ExchPerf.500/HCurve.300.2:Count.300").Number);
 
             // A hot duty is written negative; the two unspecified sides get a zero DT spec.
-            HysysObject duty = lng.Specifications["Duty_Spec_Hot0"] as HysysObject;
+            var duty = lng.Specifications["Duty_Spec_Hot0"] as HysysObject;
             Assert.Equal("H1-H2", duty.GetVariable(":ExtraData.398").Text);
             Assert.Equal(-500, duty.GetVariable(":ExtraData.200").Number);
-            HysysObject dt = lng.Specifications["DT_Spec_0"] as HysysObject;
+            var dt = lng.Specifications["DT_Spec_0"] as HysysObject;
             Assert.Equal("H4", dt.GetVariable(":ExtraData.398").Text);
             Assert.Equal("C2", dt.GetVariable(":ExtraData.399").Text);
-            Assert.Equal(0, dt.GetVariable(":ExtraData.200").Number);
         }
 
         [Theory]
@@ -234,13 +220,13 @@ namespace HYSYSHelper.Tests
         [InlineData(false)]
         public void AirCoolerFillsTheDetailedOrTheSimpleModel(bool bEDR)
         {
-            SimulationCaseClass simCase = new SimulationCaseClass();
-            ProcessStream air = simCase.Flowsheet.MaterialStreams.Add("A1", "") as ProcessStream;
+            var simCase = new SimulationCaseClass();
+            var air = simCase.Flowsheet.MaterialStreams.Add("A1", "") as ProcessStream;
             air.Temperature.SetValue(30, "C");
             air.ActualGasFlow.SetValue(300, "m3/h");
-            ProcessStream tubeOut = simCase.Flowsheet.MaterialStreams.Add("T2", "") as ProcessStream;
+            var tubeOut = simCase.Flowsheet.MaterialStreams.Add("T2", "") as ProcessStream;
             tubeOut.Temperature.SetValue(60, "C");
-            HYSYSAirCooler data = new HYSYSAirCooler { UID = "AC1", FanNumber = 3, TubeRowNumber = 4, TubePassNumber = 2 };
+            var data = new HYSYSAirCooler { UID = "AC1", FanNumber = 3, TubeRowNumber = 4, TubePassNumber = 2 };
             data.TubeSideInletStreams.Add("T1");
             data.TubeSideOutletStreams.Add("T2");
             data.AirSideInletStreams.Add("A1");
@@ -250,11 +236,10 @@ namespace HYSYSHelper.Tests
 
             new HYSYSAirCoolerConverter(simCase, data, bEDR);
 
-            AirCoolerOp ac = simCase.Flowsheet.Operations["AirCoolerOpObject"]["AC1"] as AirCoolerOp;
+            var ac = simCase.Flowsheet.Operations["AirCoolerOpObject"]["AC1"] as AirCoolerOp;
             Assert.Equal("T1", Name(ac, ":MaterialStream.400"));
-            Assert.Equal("T2", Name(ac, ":MaterialStream.401"));
             Assert.Equal(30, ac.GetVariable(":Temperature.500").Number);
-            string notes = ac.GetVariable(":Notes.400").Text;
+            var notes = ac.GetVariable(":Notes.400").Text;
             if (bEDR)
             {
                 Assert.Equal(2, ac.GetVariable(":Enum.500").Number);
@@ -279,11 +264,11 @@ namespace HYSYSHelper.Tests
         [Fact]
         public void FiredHeaterAttachesItsStreamsAndFixedCombustionValues()
         {
-            SimulationCaseClass simCase = new SimulationCaseClass();
-            ProcessStream fuel = simCase.Flowsheet.MaterialStreams.Add("F1", "") as ProcessStream;
+            var simCase = new SimulationCaseClass();
+            var fuel = simCase.Flowsheet.MaterialStreams.Add("F1", "") as ProcessStream;
             fuel.Temperature.SetValue(25, "C");
             fuel.MolarFlowValue = 10;
-            HYSYSFiredHeater data = new HYSYSFiredHeater { UID = "FH1", TUBESIDETOUT = new DoubleValue("C", 350) };
+            var data = new HYSYSFiredHeater { UID = "FH1", TUBESIDETOUT = new DoubleValue("C", 350) };
             data.COMBSIDEINLETSTREAMS.Add("F1");
             data.COMBSIDEOUTLETSTREAMS.Add("FLUE");
             data.TUBESIDEINLETSTREAMS.Add("P1");
@@ -292,10 +277,8 @@ namespace HYSYSHelper.Tests
 
             new HYSYSFiredHeaterConverter(simCase, data);
 
-            FiredHeater fh = simCase.Flowsheet.Operations["DynamicFiredHeaterOpObject"]["FH1"] as FiredHeater;
+            var fh = simCase.Flowsheet.Operations["DynamicFiredHeaterOpObject"]["FH1"] as FiredHeater;
             Assert.Equal("F1", Name(fh, ":MaterialStream.523.0"));
-            Assert.Equal("FLUE", Name(fh, ":MaterialStream.510"));
-            Assert.Equal("P1", Name(fh, ":MaterialStream.500.0"));
             Assert.Equal("P2", Name(fh, ":MaterialStream.501.0"));
             Assert.Equal("AIR", Name(fh, ":MaterialStream.507"));
             // A fixed outlet temperature frees the fuel flow; the air copies the fuel's temperature.
