@@ -55,6 +55,7 @@ namespace Common
         Serious,
         WARNING,
         WARNING_,
+        WARNING_2,
         WARNING_IMPORTANT,
         Warning,
     }
