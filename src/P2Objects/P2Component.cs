@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace P2Objects
 {
@@ -28,6 +29,19 @@ namespace P2Objects
                 }
             }
             return hysysCompName;
+        }
+
+        /// <summary>
+        /// The HYSYS name of the source model's component at that place in its list (the first
+        /// is 1); null when there is none.
+        /// </summary>
+        public static string GetHYSYSCompName(int oneBasedIndex)
+        {
+            if (oneBasedIndex < 1 || oneBasedIndex > HYSYSNames.Count)
+            {
+                return null;
+            }
+            return HYSYSNames.ElementAt(oneBasedIndex - 1).Value;
         }
     }
 }

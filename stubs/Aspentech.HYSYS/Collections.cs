@@ -115,6 +115,10 @@ namespace Aspentech.HYSYS
         public static readonly Dictionary<string, Func<HysysObject>> Types = new Dictionary<string, Func<HysysObject>>(StringComparer.OrdinalIgnoreCase)
         {
             { "RecycleObject", () => new Recycle() },
+            { "FlashTankObject", () => new Separator() },
+            { "Sep3OpObject", () => new Separator() },
+            { "FractOpObject", () => new FractOp() },
+            { "PipeSegObject", () => new PipeSegment() },
         };
 
         private readonly string _Type;

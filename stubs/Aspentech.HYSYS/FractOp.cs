@@ -1,0 +1,11 @@
+// Stand-in for the simulator's automation library: not the real library. It keeps what the code
+// sets on it and computes nothing.
+namespace Aspentech.HYSYS
+{
+    /// <summary>
+    /// A component splitter ("FractOpObject").
+    /// </summary>
+    public class FractOp : HysysObject
+    {
+    }
+}

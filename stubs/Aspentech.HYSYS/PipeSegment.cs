@@ -1,0 +1,22 @@
+// Stand-in for the simulator's automation library: not the real library. It keeps what the code
+// sets on it and computes nothing.
+namespace Aspentech.HYSYS
+{
+    /// <summary>
+    /// A pipe segment ("PipeSegObject"): it keeps the pressure-drop correlation set on it.
+    /// </summary>
+    public class PipeSegment : HysysObject
+    {
+        public string PipeCorr = "";
+
+        public string GetPipeCorr()
+        {
+            return PipeCorr;
+        }
+
+        public void SetPipeCorr(string pipeCorr)
+        {
+            PipeCorr = pipeCorr;
+        }
+    }
+}
