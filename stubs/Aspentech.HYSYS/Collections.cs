@@ -119,6 +119,14 @@ namespace Aspentech.HYSYS
             { "Sep3OpObject", () => new Separator() },
             { "FractOpObject", () => new FractOp() },
             { "PipeSegObject", () => new PipeSegment() },
+            { "MixerOpObject", () => new MixerOp() },
+            { "TeeOpObject", () => new TeeOp() },
+            { "ValveOpObject", () => new Valve() },
+            { "PumpOpObject", () => new PumpOp() },
+            { "CompressorObject", () => new CompressOp() },
+            { "ExpandOp", () => new ExpandOp() },
+            { "StreamCutterOp", () => new StreamCutterOp() },
+            { "SetOpObject", () => new SetOp() },
         };
 
         private readonly string _Type;
