@@ -47,7 +47,7 @@ namespace HYSYSObjects
         /// <summary>
         /// Get or set the pressure drop
         /// </summary>
-        public DoubleValue DP
+        public UnitTypeValue DP
         {
             get;
             set;
@@ -56,7 +56,7 @@ namespace HYSYSObjects
         /// <summary>
         /// Get or set the heat transfer coefficient
         /// </summary>
-        public DoubleValue HTC
+        public UnitTypeValue HTC
         {
             get;
             set;
@@ -65,7 +65,7 @@ namespace HYSYSObjects
         /// <summary>
         /// Get or set the ambient temperature
         /// </summary>
-        public DoubleValue TAMB
+        public UnitTypeValue TAMB
         {
             get;
             set;
@@ -74,7 +74,7 @@ namespace HYSYSObjects
         /// <summary>
         /// Get or set the duty
         /// </summary>
-        public DoubleValue DUTY
+        public UnitTypeValue DUTY
         {
             get;
             set;
@@ -83,7 +83,7 @@ namespace HYSYSObjects
         /// <summary>
         /// Get or set the length
         /// </summary>
-        public DoubleValue LENGTH
+        public UnitTypeValue LENGTH
         {
             get;
             set;
@@ -92,7 +92,7 @@ namespace HYSYSObjects
         /// <summary>
         /// Get or set the elevation change
         /// </summary>
-        public DoubleValue ELEVATION
+        public UnitTypeValue ELEVATION
         {
             get;
             set;
@@ -101,7 +101,7 @@ namespace HYSYSObjects
         /// <summary>
         /// Get or set the inside diameter
         /// </summary>
-        public DoubleValue DIAMETER
+        public UnitTypeValue DIAMETER
         {
             get;
             set;
@@ -110,7 +110,7 @@ namespace HYSYSObjects
         /// <summary>
         /// Get or set the roughness
         /// </summary>
-        public DoubleValue ROUGHNESS
+        public UnitTypeValue ROUGHNESS
         {
             get;
             set;

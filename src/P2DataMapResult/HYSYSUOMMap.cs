@@ -442,6 +442,18 @@ namespace P2DataMapResult
         }
 
         /// <summary>
+        /// The value, with its unit in UnitType, converted from its own unit into the unit given.
+        /// </summary>
+        public static DoubleValue GetConvertedValue(UnitClassEnum unitClass, UnitTypeValue value, string unit)
+        {
+            if (value == null)
+            {
+                return null;
+            }
+            return GetConvertedValue(unitClass, new DoubleValue(value.UnitType, value.Value), unit, string.Empty);
+        }
+
+        /// <summary>
         /// The value converted from its own unit into the unit given, on a basis ("M", "W",
         /// "LV", "GV", ...). An empty unit, on either side, is the internal unit of the basis.
         /// A unit that the class doesn't know is logged and the number is kept as it is.

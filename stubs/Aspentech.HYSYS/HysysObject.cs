@@ -14,6 +14,7 @@ namespace Aspentech.HYSYS
         BackDoorVariable get_BackDoorVariable(string moniker);
         BackDoorVariable get_BackDoorTextVariable(string moniker);
         void SendBackDoorMessage(string message);
+        void SendAttachObject2(string moniker, string attachMoniker);
     }
 
     /// <summary>
@@ -44,6 +45,11 @@ namespace Aspentech.HYSYS
         public void SendBackDoorMessage(string message)
         {
             Messages.Add(message);
+        }
+
+        public void SendAttachObject2(string moniker, string attachMoniker)
+        {
+            Attached[moniker] = attachMoniker;
         }
 
         public BackDoorVariable get_BackDoorVariable(string moniker)

@@ -138,6 +138,28 @@ namespace Aspentech.HYSYS
         {
             get { return GetVariable("VapourFraction"); }
         }
+
+        public RealVariable MassFlow
+        {
+            get { return GetVariable("MassFlow"); }
+        }
+
+        public RealVariable StdLiqVolFlow
+        {
+            get { return GetVariable("StdLiqVolFlow"); }
+        }
+
+        public RealVariable HeatFlow
+        {
+            get { return GetVariable("HeatFlow"); }
+        }
+
+        public RealFlexVariable ComponentMolarFlow = new RealFlexVariable();
+        public RealFlexVariable ComponentMassFlow = new RealFlexVariable();
+        public RealFlexVariable ComponentVolumeFlow = new RealFlexVariable();
+        public RealFlexVariable ComponentMolarFraction = new RealFlexVariable();
+        public RealFlexVariable ComponentMassFraction = new RealFlexVariable();
+        public RealFlexVariable ComponentVolumeFraction = new RealFlexVariable();
     }
 
     public class Recycle : HysysObject
