@@ -3,7 +3,7 @@
 namespace Aspentech.HYSYS
 {
     /// <summary>
-    /// A separator ("FlashTankObject").
+    /// A flash tank ("FlashTankObject") or a three-phase separator ("Sep3OpObject").
     /// </summary>
     public class Separator : HysysObject
     {
