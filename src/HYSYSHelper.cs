@@ -12,7 +12,7 @@ using HYSYS = Aspentech.HYSYS;
 
 namespace HYSYSHelper
 {
-    public class HYSYSHelper
+    public partial class HYSYSHelper
     {
         public HYSYSTree _HYSYSTree { get; set; }
         private HYSYS.Application _AppHYSYS = null;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Common;
 
 namespace HYSYSObjects
@@ -675,6 +676,47 @@ namespace HYSYSObjects
             this.HotSideOutletStreams = new List<string>();
             this.ColdSideInletStreams = new List<string>();
             this.ColdSideOutletStreams = new List<string>();
+        }
+
+        /// <summary>
+        /// Constructor function for an exchanger made by the converter itself: without a fixed
+        /// outlet pressure both sides keep the inlet pressure (no pressure drop).
+        /// </summary>
+        /// <param name="bOutletPressureFixed">whether the outlet pressure is given</param>
+        public HYSYSHeatExchanger(bool bOutletPressureFixed)
+            : this()
+        {
+            if (!bOutletPressureFixed)
+            {
+                this.HotSideDeltaPressure = new DoubleValue("", 0);
+                this.ColdSideDeltaPressure = new DoubleValue("", 0);
+            }
+        }
+
+        /// <summary>
+        /// Puts the inlet and outlet streams on their sides: a heater's on the cold side, a
+        /// cooler's on the hot side, and a two-sided exchanger's first pair on the hot side and
+        /// its second on the cold side.
+        /// </summary>
+        public void LoadStreams()
+        {
+            if (this.ExchangerType == HysysHeatExchangerType.HYSYS_HEATER)
+            {
+                this.ColdSideInletStreams.AddRange(this.InletStreams);
+                this.ColdSideOutletStreams.AddRange(this.OutletStreams);
+            }
+            else if (this.ExchangerType == HysysHeatExchangerType.HYSYS_COOLER)
+            {
+                this.HotSideInletStreams.AddRange(this.InletStreams);
+                this.HotSideOutletStreams.AddRange(this.OutletStreams);
+            }
+            else
+            {
+                this.HotSideInletStreams.AddRange(this.InletStreams.Take(1));
+                this.HotSideOutletStreams.AddRange(this.OutletStreams.Take(1));
+                this.ColdSideInletStreams.AddRange(this.InletStreams.Skip(1).Take(1));
+                this.ColdSideOutletStreams.AddRange(this.OutletStreams.Skip(1).Take(1));
+            }
         }
     }
 }

@@ -17,6 +17,18 @@ namespace HYSYSObjects
         /// A cooler: the hot side only
         /// </summary>
         HYSYS_COOLER,
+        /// <summary>
+        /// The source model's cold side curve: a heater
+        /// </summary>
+        COLDSECCURVE = HYSYS_HEATER,
+        /// <summary>
+        /// The source model's cocurrent exchanger: a cooler
+        /// </summary>
+        CONCURRENT = HYSYS_COOLER,
+        /// <summary>
+        /// The source model's countercurrent exchanger: a two-sided heat exchanger
+        /// </summary>
+        COUNTERFLOW = HYSYS_HEATEX,
     }
 
     /// <summary>

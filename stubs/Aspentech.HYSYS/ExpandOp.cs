@@ -7,5 +7,9 @@ namespace Aspentech.HYSYS
     /// </summary>
     public class ExpandOp : HysysObject
     {
+        public RealVariable ExpAdiabaticEff
+        {
+            get { return GetVariable("ExpAdiabaticEff"); }
+        }
     }
 }

@@ -11,7 +11,7 @@ namespace Aspentech.HYSYS
         public object Values = new double[0];
         public string Unit = "";
 
-        public void SetValues(object values, object unit)
+        public void SetValues(object values, object unit = null)
         {
             Values = values;
             Unit = unit as string ?? "";

@@ -1,6 +1,7 @@
 // Stand-in for the simulator's automation library: not the real library. It keeps what the code
 // sets on it and computes nothing.
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Aspentech.HYSYS
 {
@@ -88,12 +89,12 @@ namespace Aspentech.HYSYS
 
         public Streams MaterialStreams
         {
-            get { return new Streams(MaterialStreamList); }
+            get { return new Streams(MaterialStreamList) { Owner = this }; }
         }
 
         public Streams EnergyStreams
         {
-            get { return new Streams(EnergyStreamList); }
+            get { return new Streams(EnergyStreamList) { Owner = this }; }
         }
 
         /// <summary>
@@ -105,7 +106,7 @@ namespace Aspentech.HYSYS
             {
                 List<HysysObject> all = new List<HysysObject>(MaterialStreamList);
                 all.AddRange(EnergyStreamList);
-                return new Streams(all);
+                return new Streams(all) { Owner = this };
             }
         }
     }
@@ -165,7 +166,7 @@ namespace Aspentech.HYSYS
     {
     }
 
-    public class ProcessStream : HysysObject
+    public partial class ProcessStream : HysysObject
     {
         public FluidPackage FluidPackage { get; set; }
         public RealFlexVariable ComponentMolarFlow = new RealFlexVariable();
@@ -238,6 +239,26 @@ namespace Aspentech.HYSYS
         public RealFlexVariable ComponentMolarFraction = new RealFlexVariable();
         public RealFlexVariable ComponentMassFraction = new RealFlexVariable();
         public RealFlexVariable ComponentVolumeFraction = new RealFlexVariable();
+    }
+
+    public partial class ProcessStream
+    {
+        /// <summary>
+        /// The operations of the stream's flowsheet that the stream is attached to.
+        /// </summary>
+        public HysysCollection AttachedOpers
+        {
+            get
+            {
+                Flowsheet flowsheet = Owner as Flowsheet;
+                List<HysysObject> opers = new List<HysysObject>();
+                if (flowsheet != null)
+                {
+                    opers.AddRange(flowsheet.OperationList.Where(o => o.Attached.ContainsValue(this)));
+                }
+                return new HysysCollection(opers);
+            }
+        }
     }
 
     public class Recycle : HysysObject

@@ -8,6 +8,7 @@ namespace Aspentech.HYSYS
         bool CanModify { get; }
         void SetValue(double value, object unit);
         void SetValue(double value);
+        void Erase();
     }
 
     public interface InternalRealVariable : RealVariable
@@ -60,6 +61,14 @@ namespace Aspentech.HYSYS
         {
             Number = value;
             Unit = unit as string ?? "";
+        }
+
+        /// <summary>
+        /// Makes the value unknown again.
+        /// </summary>
+        public void Erase()
+        {
+            SetValue(Empty);
         }
     }
 }
