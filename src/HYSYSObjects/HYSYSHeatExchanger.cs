@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace HYSYSObjects
 {
     /// <summary>
@@ -5,5 +7,31 @@ namespace HYSYSObjects
     /// </summary>
     public class HYSYSHeatExchanger : HYSYSUnitOperationBase
     {
+        /// <summary>
+        /// Get or set the kind of exchanger
+        /// </summary>
+        public HysysHeatExchangerType ExchangerType
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Get or set the hot side outlet stream names
+        /// </summary>
+        public List<string> HotSideOutletStreams
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Get or set the cold side outlet stream names
+        /// </summary>
+        public List<string> ColdSideOutletStreams
+        {
+            get;
+            set;
+        }
     }
 }

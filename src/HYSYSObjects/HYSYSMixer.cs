@@ -5,5 +5,13 @@ namespace HYSYSObjects
     /// </summary>
     public class HYSYSMixer : HYSYSUnitOperationBase
     {
+        /// <summary>
+        /// Get or set whether a valve was added after the mixer's outlet
+        /// </summary>
+        public bool OutletValveAdded
+        {
+            get;
+            set;
+        }
     }
 }

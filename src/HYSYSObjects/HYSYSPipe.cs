@@ -5,5 +5,13 @@ namespace HYSYSObjects
     /// </summary>
     public class HYSYSPipe : HYSYSUnitOperationBase
     {
+        /// <summary>
+        /// Get or set the number of segments
+        /// </summary>
+        public int SEGMENTSCOUNT
+        {
+            get;
+            set;
+        }
     }
 }

@@ -5,5 +5,13 @@ namespace HYSYSObjects
     /// </summary>
     public class HYSYSSeparator : HYSYSUnitOperationBase
     {
+        /// <summary>
+        /// Get or set whether the separator has two or three phases
+        /// </summary>
+        public HYSYSSeparatorType SeparatorType
+        {
+            get;
+            set;
+        }
     }
 }

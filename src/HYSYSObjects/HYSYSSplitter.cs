@@ -5,5 +5,13 @@ namespace HYSYSObjects
     /// </summary>
     public class HYSYSSplitter : HYSYSUnitOperationBase
     {
+        /// <summary>
+        /// Get or set whether a valve was added before the splitter's inlet
+        /// </summary>
+        public bool InletValveAdded
+        {
+            get;
+            set;
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace P2Objects
 {
@@ -28,6 +29,19 @@ namespace P2Objects
                 }
             }
             return hysysCompName;
+        }
+
+        /// <summary>
+        /// The HYSYS name of the source model's component at that position in the list; empty
+        /// when there is none.
+        /// </summary>
+        public static string GetHYSYSCompName(int index)
+        {
+            if (index < 0 || index >= HYSYSNames.Count)
+            {
+                return string.Empty;
+            }
+            return HYSYSNames.Values.ElementAt(index);
         }
     }
 }

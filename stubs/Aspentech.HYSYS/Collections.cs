@@ -115,6 +115,28 @@ namespace Aspentech.HYSYS
         public static readonly Dictionary<string, Func<HysysObject>> Types = new Dictionary<string, Func<HysysObject>>(StringComparer.OrdinalIgnoreCase)
         {
             { "RecycleObject", () => new Recycle() },
+            { "SpreadSheetOpObject", () => new SpreadsheetOp() },
+            { "SetOpObject", () => new SetOp() },
+            { "ValveOpObject", () => new Valve() },
+            { "MixerOpObject", () => new MixerOp() },
+            { "TeeOpObject", () => new TeeOp() },
+            { "ColumnOp", () => new ColumnOp() },
+            { "FlashTankObject", () => new Separator() },
+            { "Sep3OpObject", () => new Separator() },
+            { "HeaterOpObject", () => new HeaterOp() },
+            { "CoolerOpObject", () => new CoolerOp() },
+            { "HeatExOpObject", () => new HeatExchanger() },
+            { "PumpOpObject", () => new PumpOp() },
+            { "CompressorObject", () => new CompressOp() },
+            { "ExpandOp", () => new ExpandOp() },
+            { "PipeSegObject", () => new PipeSegment() },
+            { "LngOpObject", () => new LngOp() },
+            { "EquilibriumReactorOp", () => new EquilibriumReactor() },
+            { "ConversionReactorOp", () => new ConversionReactor() },
+            { "GibbsReactorOp", () => new GibbsReactor() },
+            { "PFReactorOp", () => new PFReactor() },
+            { "KineticReactorOp", () => new KineticReactor() },
+            { "FractOpObject", () => new FractOp() },
         };
 
         private readonly string _Type;

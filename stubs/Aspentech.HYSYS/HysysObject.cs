@@ -13,6 +13,7 @@ namespace Aspentech.HYSYS
         void SendAttachObject(string moniker, object attachObject);
         BackDoorVariable get_BackDoorVariable(string moniker);
         BackDoorVariable get_BackDoorTextVariable(string moniker);
+        void SendBackDoorMessage(string message);
     }
 
     /// <summary>
@@ -33,6 +34,12 @@ namespace Aspentech.HYSYS
         public string TypeName { get; set; }
         public Dictionary<string, object> Attached = new Dictionary<string, object>();
         public Dictionary<string, Variable> Variables = new Dictionary<string, Variable>();
+        public List<string> Messages = new List<string>();
+
+        public void SendBackDoorMessage(string message)
+        {
+            Messages.Add(message);
+        }
 
         public void SendAttachObject(string moniker, object attachObject)
         {

@@ -8,6 +8,7 @@ namespace Aspentech.HYSYS
     {
         Flowsheet Flowsheet { get; }
         BasisManager BasisManager { get; }
+        UtilityObjects UtilityObjects { get; }
     }
 
     public interface SimulationCase : _SimulationCase
@@ -21,6 +22,7 @@ namespace Aspentech.HYSYS
     {
         public Flowsheet Flowsheet { get; set; }
         public BasisManager BasisManager { get; set; }
+        public UtilityObjects UtilityObjects { get; set; } = new UtilityObjects();
 
         public SimulationCaseClass()
         {
@@ -36,6 +38,11 @@ namespace Aspentech.HYSYS
         public List<HysysObject> EnergyStreamList = new List<HysysObject>();
 
         public FluidPackage FluidPackage { get; set; }
+
+        /// <summary>
+        /// The application, as an object over COM.
+        /// </summary>
+        public object Application { get; set; } = new Application();
 
         public Flowsheet()
         {
@@ -127,6 +134,40 @@ namespace Aspentech.HYSYS
         public RealVariable Temperature
         {
             get { return GetVariable("Temperature"); }
+        }
+
+        public HysysCollection AttachedOpers = new HysysCollection();
+
+        public double VapourFractionValue = Variable.Empty;
+
+        public RealVariable VapourFraction
+        {
+            get { return GetVariable("VapourFraction"); }
+        }
+
+        public RealVariable MolarFlow
+        {
+            get { return GetVariable("MolarFlow"); }
+        }
+
+        public RealVariable MassFlow
+        {
+            get { return GetVariable("MassFlow"); }
+        }
+
+        public RealVariable StdLiqVolFlow
+        {
+            get { return GetVariable("StdLiqVolFlow"); }
+        }
+
+        public RealVariable StdGasFlow
+        {
+            get { return GetVariable("StdGasFlow"); }
+        }
+
+        public RealVariable HeatFlow
+        {
+            get { return GetVariable("HeatFlow"); }
         }
     }
 

@@ -7,6 +7,7 @@ namespace Aspentech.HYSYS
         double Value { get; set; }
         bool CanModify { get; }
         void SetValue(double value, object unit);
+        void Erase();
     }
 
     public interface InternalRealVariable : RealVariable
@@ -50,6 +51,15 @@ namespace Aspentech.HYSYS
         {
             Number = value;
             Unit = unit as string ?? "";
+        }
+
+        /// <summary>
+        /// Makes the value unknown again.
+        /// </summary>
+        public void Erase()
+        {
+            Number = Empty;
+            Unit = "";
         }
     }
 }

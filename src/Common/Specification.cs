@@ -1,0 +1,9 @@
+namespace Common
+{
+    /// <summary>
+    /// A specification of a unit operation given by the source model.
+    /// </summary>
+    public class Specification
+    {
+    }
+}

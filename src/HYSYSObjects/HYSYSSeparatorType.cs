@@ -1,0 +1,11 @@
+namespace HYSYSObjects
+{
+    /// <summary>
+    /// The kind of a separator
+    /// </summary>
+    public enum HYSYSSeparatorType
+    {
+        TwoPhase,
+        ThreePhase,
+    }
+}

@@ -1,0 +1,34 @@
+// Stand-in for the simulator's automation library: not the real library. It keeps what the code
+// sets on it and computes nothing.
+namespace Aspentech.HYSYS
+{
+    /// <summary>
+    /// A heater: its energy and product streams and its variables.
+    /// </summary>
+    public class HeaterOp : HysysObject
+    {
+        public ProcessStream EnergyStream;
+
+        public ProcessStream ProductStream;
+
+        public RealVariable PressureDrop
+        {
+            get { return GetVariable("PressureDrop"); }
+        }
+
+        public RealVariable ProductPressure
+        {
+            get { return GetVariable("ProductPressure"); }
+        }
+
+        public RealVariable ProductTemperature
+        {
+            get { return GetVariable("ProductTemperature"); }
+        }
+
+        public RealVariable Duty
+        {
+            get { return GetVariable("Duty"); }
+        }
+    }
+}
