@@ -31,5 +31,14 @@ namespace Common
         {
             this.Type = type;
         }
+
+        /// <summary>
+        /// Get or set the name of what the value is for (a column duty's name, ...)
+        /// </summary>
+        public string Name
+        {
+            get;
+            set;
+        }
     }
 }
