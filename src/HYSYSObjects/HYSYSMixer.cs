@@ -7,6 +7,7 @@ namespace HYSYSObjects
     {
         /// <summary>
         /// Get or set whether a valve was added after the mixer's outlet
+        /// Get or set whether a valve was added at the outlet for a pressure define
         /// </summary>
         public bool OutletValveAdded
         {

@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using Common;
+
 namespace HYSYSObjects
 {
     /// <summary>
@@ -7,11 +10,29 @@ namespace HYSYSObjects
     {
         /// <summary>
         /// Get or set whether a valve was added before the splitter's inlet
+        /// Get or set the local specifications (split rates and ratios of the outlets)
+        /// </summary>
+        public List<Specification> LocalSpec
+        {
+            get;
+            set;
+        }
+
+        /// <summary>
+        /// Get or set whether a valve was added at the inlet for a pressure define
         /// </summary>
         public bool InletValveAdded
         {
             get;
             set;
+        }
+
+        /// <summary>
+        /// Constructor function
+        /// </summary>
+        public HYSYSSplitter()
+        {
+            this.LocalSpec = new List<Specification>();
         }
     }
 }

@@ -41,5 +41,9 @@ namespace Aspentech.HYSYS
         {
             get { return GetVariable("Energy"); }
         }
+    /// An expander operation.
+    /// </summary>
+    public class ExpandOp : HysysObject
+    {
     }
 }

@@ -8,5 +8,9 @@ namespace Aspentech.HYSYS
     public class MixerOp : HysysObject
     {
         public HysysCollection AttachedProducts = new HysysCollection();
+    /// A mixer operation.
+    /// </summary>
+    public class MixerOp : HysysObject
+    {
     }
 }

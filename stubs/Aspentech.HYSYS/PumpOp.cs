@@ -26,5 +26,9 @@ namespace Aspentech.HYSYS
         {
             get { return GetVariable("Head"); }
         }
+    /// A pump operation.
+    /// </summary>
+    public class PumpOp : HysysObject
+    {
     }
 }

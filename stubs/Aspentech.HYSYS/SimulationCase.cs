@@ -168,6 +168,9 @@ namespace Aspentech.HYSYS
         public RealVariable HeatFlow
         {
             get { return GetVariable("HeatFlow"); }
+        public RealVariable VapourFraction
+        {
+            get { return GetVariable("VapourFraction"); }
         }
     }
 

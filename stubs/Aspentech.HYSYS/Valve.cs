@@ -23,5 +23,9 @@ namespace Aspentech.HYSYS
         {
             get { return GetVariable("ProductTemperature"); }
         }
+    /// A valve operation.
+    /// </summary>
+    public class Valve : HysysObject
+    {
     }
 }
