@@ -1,10 +1,6 @@
 namespace Common
 {
     /// <summary>
-    /// A specification of a unit operation given by the source model.
-    /// </summary>
-    public class Specification
-    {
     /// Kinds of specification.
     /// </summary>
     public enum SpecificationType

@@ -6,7 +6,6 @@ namespace HYSYSObjects
     public class HYSYSMixer : HYSYSUnitOperationBase
     {
         /// <summary>
-        /// Get or set whether a valve was added after the mixer's outlet
         /// Get or set whether a valve was added at the outlet for a pressure define
         /// </summary>
         public bool OutletValveAdded

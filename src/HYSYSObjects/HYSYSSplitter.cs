@@ -9,7 +9,6 @@ namespace HYSYSObjects
     public class HYSYSSplitter : HYSYSUnitOperationBase
     {
         /// <summary>
-        /// Get or set whether a valve was added before the splitter's inlet
         /// Get or set the local specifications (split rates and ratios of the outlets)
         /// </summary>
         public List<Specification> LocalSpec

@@ -137,14 +137,7 @@ namespace Aspentech.HYSYS
             { "PFReactorOp", () => new PFReactor() },
             { "KineticReactorOp", () => new KineticReactor() },
             { "FractOpObject", () => new FractOp() },
-            { "MixerOpObject", () => new MixerOp() },
-            { "TeeOpObject", () => new TeeOp() },
-            { "ValveOpObject", () => new Valve() },
-            { "PumpOpObject", () => new PumpOp() },
-            { "CompressorObject", () => new CompressOp() },
-            { "ExpandOp", () => new ExpandOp() },
             { "StreamCutterOp", () => new StreamCutterOp() },
-            { "SetOpObject", () => new SetOp() },
         };
 
         private readonly string _Type;

@@ -45,10 +45,8 @@ namespace Aspentech.HYSYS
         public RealVariable SpeedInCompressor
         {
             get { return GetVariable("SpeedInCompressor"); }
-    /// A compressor operation with its performance curves.
-    /// </summary>
-    public class CompressOp : HysysObject
-    {
+        }
+
         public HysysCollection Curves { get; set; }
 
         public CompressOp()

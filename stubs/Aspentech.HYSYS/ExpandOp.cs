@@ -41,9 +41,5 @@ namespace Aspentech.HYSYS
         {
             get { return GetVariable("Energy"); }
         }
-    /// An expander operation.
-    /// </summary>
-    public class ExpandOp : HysysObject
-    {
     }
 }

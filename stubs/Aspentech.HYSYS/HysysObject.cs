@@ -46,11 +46,6 @@ namespace Aspentech.HYSYS
             Attached[moniker] = attachObject;
         }
 
-        public void SendBackDoorMessage(string message)
-        {
-            Messages.Add(message);
-        }
-
         public BackDoorVariable get_BackDoorVariable(string moniker)
         {
             return new BackDoorVariable { Variable = GetVariable(moniker) };

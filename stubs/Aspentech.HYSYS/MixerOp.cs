@@ -8,9 +8,5 @@ namespace Aspentech.HYSYS
     public class MixerOp : HysysObject
     {
         public HysysCollection AttachedProducts = new HysysCollection();
-    /// A mixer operation.
-    /// </summary>
-    public class MixerOp : HysysObject
-    {
     }
 }

@@ -26,9 +26,5 @@ namespace Aspentech.HYSYS
         {
             get { return GetVariable("Head"); }
         }
-    /// A pump operation.
-    /// </summary>
-    public class PumpOp : HysysObject
-    {
     }
 }

@@ -3,13 +3,6 @@
 namespace Aspentech.HYSYS
 {
     /// <summary>
-    /// A set operation: target = multiplier * source + offset; the source is attached through
-    /// the back door.
-    /// </summary>
-    public class SetOp : HysysObject
-    {
-        public RealVariable TargetVariable;
-        public double MultiplierValue = Variable.Empty;
     /// An object of the flowsheet that a Set operation can take as its source.
     /// </summary>
     public interface _IFlowsheetObject

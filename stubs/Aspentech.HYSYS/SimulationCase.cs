@@ -168,9 +168,6 @@ namespace Aspentech.HYSYS
         public RealVariable HeatFlow
         {
             get { return GetVariable("HeatFlow"); }
-        public RealVariable VapourFraction
-        {
-            get { return GetVariable("VapourFraction"); }
         }
     }
 

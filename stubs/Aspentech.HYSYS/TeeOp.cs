@@ -8,9 +8,5 @@ namespace Aspentech.HYSYS
     public class TeeOp : HysysObject
     {
         public HysysCollection AttachedFeeds = new HysysCollection();
-    /// A tee (splitter) operation.
-    /// </summary>
-    public class TeeOp : HysysObject
-    {
     }
 }

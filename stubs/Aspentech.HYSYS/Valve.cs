@@ -23,9 +23,5 @@ namespace Aspentech.HYSYS
         {
             get { return GetVariable("ProductTemperature"); }
         }
-    /// A valve operation.
-    /// </summary>
-    public class Valve : HysysObject
-    {
     }
 }
