@@ -798,5 +798,14 @@ namespace HYSYSObjects
             }
             return null;
         }
+
+        /// <summary>
+        /// Get or set the pressure drop over the column
+        /// </summary>
+        public DoubleValue ColumnPressureDrop
+        {
+            get;
+            set;
+        }
     }
 }

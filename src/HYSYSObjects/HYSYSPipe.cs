@@ -124,5 +124,14 @@ namespace HYSYSObjects
             get;
             set;
         }
+
+        /// <summary>
+        /// Get or set the number of segments
+        /// </summary>
+        public int SEGMENTSCOUNT
+        {
+            get;
+            set;
+        }
     }
 }

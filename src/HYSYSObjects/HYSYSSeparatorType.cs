@@ -19,5 +19,10 @@ namespace HYSYSObjects
         /// A three-phase separator
         /// </summary>
         Three,
+
+        /// <summary>
+        /// A three-phase separator (the same as Three)
+        /// </summary>
+        ThreePhase = Three,
     }
 }

@@ -29,6 +29,18 @@ namespace HYSYSObjects
         /// The source model's countercurrent exchanger: a two-sided heat exchanger
         /// </summary>
         COUNTERFLOW = HYSYS_HEATEX,
+        /// <summary>
+        /// A heater (the same as HYSYS_HEATER)
+        /// </summary>
+        Heater = HYSYS_HEATER,
+        /// <summary>
+        /// A cooler (the same as HYSYS_COOLER)
+        /// </summary>
+        Cooler = HYSYS_COOLER,
+        /// <summary>
+        /// A two-sided heat exchanger (the same as HYSYS_HEATEX)
+        /// </summary>
+        TwoSide = HYSYS_HEATEX,
     }
 
     /// <summary>

@@ -11,6 +11,7 @@ namespace Aspentech.HYSYS
     {
         bool Visible { get; set; }
         SimulationCases SimulationCases { get; }
+        UnitConversionSetManager UnitConversionSetManager { get; }
     }
 
     /// <summary>
@@ -20,6 +21,7 @@ namespace Aspentech.HYSYS
     {
         public bool Visible { get; set; }
         public SimulationCases SimulationCases { get; set; }
+        public UnitConversionSetManager UnitConversionSetManager { get; set; } = new UnitConversionSetManager();
 
         public ApplicationClass()
         {

@@ -114,7 +114,8 @@ namespace Aspentech.HYSYS
     }
 
     /// <summary>
-    /// The operations of a flowsheet, all of them or those of one type code.
+    /// The operations of a flowsheet, all of them or those of one type code or class (a
+    /// "DistillationObject" is a "ColumnOp").
     /// </summary>
     public class Operations : HysysCollection
     {
@@ -146,6 +147,7 @@ namespace Aspentech.HYSYS
             { "Sep3OpObject", () => new Separator() },
             { "FractOpObject", () => new FractOp() },
             { "PipeSegObject", () => new PipeSegment() },
+            { "SpreadSheetOpObject", () => new SpreadsheetOp() },
             { "MixerOpObject", () => new MixerOp() },
             { "TeeOpObject", () => new TeeOp() },
             { "ValveOpObject", () => new Valve() },
@@ -166,7 +168,7 @@ namespace Aspentech.HYSYS
 
         protected override IEnumerable<HysysObject> Visible
         {
-            get { return string.IsNullOrEmpty(_Type) ? Items : Items.Where(i => string.Equals(i.TypeName, _Type, StringComparison.OrdinalIgnoreCase)); }
+            get { return string.IsNullOrEmpty(_Type) ? Items : Items.Where(i => string.Equals(i.TypeName, _Type, StringComparison.OrdinalIgnoreCase) || i.GetType().Name == _Type); }
         }
 
         protected override HysysObject Create(string type)

@@ -3,10 +3,50 @@
 namespace Aspentech.HYSYS
 {
     /// <summary>
-    /// A compressor operation with its performance curves.
+    /// A compressor and its variables.
     /// </summary>
     public class CompressOp : HysysObject
     {
+        public RealVariable ProductPressure
+        {
+            get { return GetVariable("ProductPressure"); }
+        }
+
+        public RealVariable ProductTemperature
+        {
+            get { return GetVariable("ProductTemperature"); }
+        }
+
+        public RealVariable FeedPressure
+        {
+            get { return GetVariable("FeedPressure"); }
+        }
+
+        public RealVariable DeltaP
+        {
+            get { return GetVariable("DeltaP"); }
+        }
+
+        public RealVariable AdiabaticHead
+        {
+            get { return GetVariable("AdiabaticHead"); }
+        }
+
+        public RealVariable CompAdiabaticEff
+        {
+            get { return GetVariable("CompAdiabaticEff"); }
+        }
+
+        public RealVariable CompPolytropicEff
+        {
+            get { return GetVariable("CompPolytropicEff"); }
+        }
+
+        public RealVariable SpeedInCompressor
+        {
+            get { return GetVariable("SpeedInCompressor"); }
+        }
+
         public HysysCollection Curves { get; set; }
 
         public CompressOp()

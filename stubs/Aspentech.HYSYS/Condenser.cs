@@ -22,5 +22,10 @@ namespace Aspentech.HYSYS
         {
             get { return AttachedUnder(":MaterialStream.502."); }
         }
+
+        public RealVariable HeatFlow
+        {
+            get { return GetVariable("HeatFlow"); }
+        }
     }
 }

@@ -11,5 +11,35 @@ namespace Aspentech.HYSYS
         {
             get { return GetVariable("ExpAdiabaticEff"); }
         }
+
+        public RealVariable Energy
+        {
+            get { return GetVariable("Energy"); }
+        }
+
+        public RealVariable AdiabaticHead
+        {
+            get { return GetVariable("AdiabaticHead"); }
+        }
+
+        public RealVariable DeltaP
+        {
+            get { return GetVariable("DeltaP"); }
+        }
+
+        public RealVariable FeedPressure
+        {
+            get { return GetVariable("FeedPressure"); }
+        }
+
+        public RealVariable ProductTemperature
+        {
+            get { return GetVariable("ProductTemperature"); }
+        }
+
+        public RealVariable ProductPressure
+        {
+            get { return GetVariable("ProductPressure"); }
+        }
     }
 }

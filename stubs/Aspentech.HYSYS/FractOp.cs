@@ -7,5 +7,7 @@ namespace Aspentech.HYSYS
     /// </summary>
     public class FractOp : HysysObject
     {
+
+        public HysysCollection EnergyInlets = new HysysCollection();
     }
 }

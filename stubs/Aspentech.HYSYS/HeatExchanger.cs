@@ -24,6 +24,54 @@ namespace Aspentech.HYSYS
             ((HeatExchangerSpecification)Specifications.Add("Default_Spec_0", "exchspec")).IsActive = true;
             ((HeatExchangerSpecification)Specifications.Add("Default_Spec_1", "exchspec")).IsActive = true;
         }
+
+        public RealVariable ShellFouling
+        {
+            get { return GetVariable("ShellFouling"); }
+        }
+
+        public RealVariable TubeFouling
+        {
+            get { return GetVariable("TubeFouling"); }
+        }
+
+        public RealVariable Lmtd
+        {
+            get { return GetVariable("Lmtd"); }
+        }
+
+        public RealVariable UA
+        {
+            get { return GetVariable("UA"); }
+        }
+
+        public RealVariable Area
+        {
+            get { return GetVariable("Area"); }
+        }
+
+        public RealVariable Duty
+        {
+            get { return GetVariable("Duty"); }
+        }
+
+        public RealVariable ShellSidePressureDrop
+        {
+            get { return GetVariable("ShellSidePressureDrop"); }
+        }
+
+        public RealVariable TubeSidePressureDrop
+        {
+            get { return GetVariable("TubeSidePressureDrop"); }
+        }
+
+        public ProcessStream ShellSideProduct;
+
+        public ProcessStream ShellSideFeed;
+
+        public ProcessStream TubeSideProduct;
+
+        public ProcessStream TubeSideFeed;
     }
 
     /// <summary>

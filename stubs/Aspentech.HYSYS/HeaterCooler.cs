@@ -8,6 +8,30 @@ namespace Aspentech.HYSYS
     public class HeaterOp : HysysObject
     {
         public double PressureDropValue { get; set; }
+
+        public ProcessStream EnergyStream;
+
+        public ProcessStream ProductStream;
+
+        public RealVariable PressureDrop
+        {
+            get { return GetVariable("PressureDrop"); }
+        }
+
+        public RealVariable ProductPressure
+        {
+            get { return GetVariable("ProductPressure"); }
+        }
+
+        public RealVariable ProductTemperature
+        {
+            get { return GetVariable("ProductTemperature"); }
+        }
+
+        public RealVariable Duty
+        {
+            get { return GetVariable("Duty"); }
+        }
     }
 
     /// <summary>
@@ -16,5 +40,27 @@ namespace Aspentech.HYSYS
     public class CoolerOp : HysysObject
     {
         public double PressureDropValue { get; set; }
+
+        public ProcessStream ProductStream;
+
+        public RealVariable PressureDrop
+        {
+            get { return GetVariable("PressureDrop"); }
+        }
+
+        public RealVariable ProductPressure
+        {
+            get { return GetVariable("ProductPressure"); }
+        }
+
+        public RealVariable ProductTemperature
+        {
+            get { return GetVariable("ProductTemperature"); }
+        }
+
+        public RealVariable Duty
+        {
+            get { return GetVariable("Duty"); }
+        }
     }
 }

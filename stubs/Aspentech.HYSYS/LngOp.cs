@@ -13,5 +13,25 @@ namespace Aspentech.HYSYS
         {
             Specifications = new HeatExchangerSpecifications();
         }
+
+        public RealVariable Duty
+        {
+            get { return GetVariable("Duty"); }
+        }
+
+        public RealVariable Lmtd
+        {
+            get { return GetVariable("Lmtd"); }
+        }
+
+        public RealVariable MinApproach
+        {
+            get { return GetVariable("MinApproach"); }
+        }
+
+        public RealVariable UA
+        {
+            get { return GetVariable("UA"); }
+        }
     }
 }

@@ -3,9 +3,10 @@
 namespace Aspentech.HYSYS
 {
     /// <summary>
-    /// A mixer operation.
+    /// A mixer: its product streams as the test attaches them.
     /// </summary>
     public class MixerOp : HysysObject
     {
+        public HysysCollection AttachedProducts = new HysysCollection();
     }
 }

@@ -18,5 +18,25 @@ namespace Aspentech.HYSYS
         {
             PipeCorr = pipeCorr;
         }
+
+        public RealVariable AmbientTemp
+        {
+            get { return GetVariable("AmbientTemp"); }
+        }
+
+        public RealVariable HeatFlow
+        {
+            get { return GetVariable("HeatFlow"); }
+        }
+
+        public RealVariable OverallHTC
+        {
+            get { return GetVariable("OverallHTC"); }
+        }
+
+        public RealVariable PressureDrop
+        {
+            get { return GetVariable("PressureDrop"); }
+        }
     }
 }

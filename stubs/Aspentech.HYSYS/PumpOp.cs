@@ -3,9 +3,28 @@
 namespace Aspentech.HYSYS
 {
     /// <summary>
-    /// A pump operation.
+    /// A pump and its variables.
     /// </summary>
     public class PumpOp : HysysObject
     {
+        public RealVariable ProductPressure
+        {
+            get { return GetVariable("ProductPressure"); }
+        }
+
+        public RealVariable ProductTemperature
+        {
+            get { return GetVariable("ProductTemperature"); }
+        }
+
+        public RealVariable Work
+        {
+            get { return GetVariable("Work"); }
+        }
+
+        public RealVariable Head
+        {
+            get { return GetVariable("Head"); }
+        }
     }
 }

@@ -25,14 +25,47 @@ namespace Aspentech.HYSYS
 
     public class ConversionReactor : ReactorOperation
     {
+        public HysysCollection AttachedProducts = new HysysCollection();
+
+        public RealVariable PressureDrop
+        {
+            get { return GetVariable("PressureDrop"); }
+        }
+
+        public RealVariable HeatFlow
+        {
+            get { return GetVariable("HeatFlow"); }
+        }
     }
 
     public class EquilibriumReactor : ReactorOperation
     {
+        public HysysCollection AttachedProducts = new HysysCollection();
+
+        public RealVariable PressureDrop
+        {
+            get { return GetVariable("PressureDrop"); }
+        }
+
+        public RealVariable HeatFlow
+        {
+            get { return GetVariable("HeatFlow"); }
+        }
     }
 
     public class GibbsReactor : ReactorOperation
     {
+        public HysysCollection AttachedProducts = new HysysCollection();
+
+        public RealVariable PressureDrop
+        {
+            get { return GetVariable("PressureDrop"); }
+        }
+
+        public RealVariable HeatFlow
+        {
+            get { return GetVariable("HeatFlow"); }
+        }
     }
 
     /// <summary>
@@ -40,6 +73,22 @@ namespace Aspentech.HYSYS
     /// </summary>
     public class KineticReactor : ReactorOperation
     {
+        public HysysCollection AttachedProducts = new HysysCollection();
+
+        public RealVariable PressureDrop
+        {
+            get { return GetVariable("PressureDrop"); }
+        }
+
+        public RealVariable HeatFlow
+        {
+            get { return GetVariable("HeatFlow"); }
+        }
+
+        public RealVariable Volume
+        {
+            get { return GetVariable("Volume"); }
+        }
     }
 
     /// <summary>
@@ -47,5 +96,31 @@ namespace Aspentech.HYSYS
     /// </summary>
     public class PFReactor : ReactorOperation
     {
+        public ProcessStream Product;
+
+        public RealVariable PressureDrop
+        {
+            get { return GetVariable("PressureDrop"); }
+        }
+
+        public RealVariable HeatFlow
+        {
+            get { return GetVariable("HeatFlow"); }
+        }
+
+        public RealVariable TubeLength
+        {
+            get { return GetVariable("TubeLength"); }
+        }
+
+        public RealVariable TubeDiameter
+        {
+            get { return GetVariable("TubeDiameter"); }
+        }
+
+        public RealVariable UserHeatTransCoef
+        {
+            get { return GetVariable("UserHeatTransCoef"); }
+        }
     }
 }

@@ -14,5 +14,17 @@ namespace Aspentech.HYSYS
         {
             get { return AttachedUnder(":MaterialStream.502."); }
         }
+
+        public RealVariable HeatFlow
+        {
+            get { return GetVariable("HeatFlow"); }
+        }
+
+        public RealVariable VesselPressureDrop
+        {
+            get { return GetVariable("VesselPressureDrop"); }
+        }
+
+        public HysysCollection AttachedProducts = new HysysCollection();
     }
 }

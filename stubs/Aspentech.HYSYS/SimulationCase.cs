@@ -109,6 +109,11 @@ namespace Aspentech.HYSYS
                 return new Streams(all) { Owner = this };
             }
         }
+
+        /// <summary>
+        /// The application, as an object over COM.
+        /// </summary>
+        public object Application { get; set; } = new ApplicationClass();
     }
 
     public partial class BasisManager : HysysObject
@@ -239,6 +244,11 @@ namespace Aspentech.HYSYS
         public RealFlexVariable ComponentMolarFraction = new RealFlexVariable();
         public RealFlexVariable ComponentMassFraction = new RealFlexVariable();
         public RealFlexVariable ComponentVolumeFraction = new RealFlexVariable();
+
+        public RealVariable StdGasFlow
+        {
+            get { return GetVariable("StdGasFlow"); }
+        }
     }
 
     public partial class ProcessStream

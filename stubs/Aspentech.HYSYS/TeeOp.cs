@@ -3,9 +3,10 @@
 namespace Aspentech.HYSYS
 {
     /// <summary>
-    /// A tee (splitter) operation.
+    /// A splitter (tee): its feed streams as the test attaches them.
     /// </summary>
     public class TeeOp : HysysObject
     {
+        public HysysCollection AttachedFeeds = new HysysCollection();
     }
 }

@@ -3,9 +3,25 @@
 namespace Aspentech.HYSYS
 {
     /// <summary>
-    /// A valve operation.
+    /// A valve: its product streams as the test attaches them, and its variables.
     /// </summary>
     public class Valve : HysysObject
     {
+        public HysysCollection AttachedProducts = new HysysCollection();
+
+        public RealVariable PressureDrop
+        {
+            get { return GetVariable("PressureDrop"); }
+        }
+
+        public RealVariable ProductPressure
+        {
+            get { return GetVariable("ProductPressure"); }
+        }
+
+        public RealVariable ProductTemperature
+        {
+            get { return GetVariable("ProductTemperature"); }
+        }
     }
 }
