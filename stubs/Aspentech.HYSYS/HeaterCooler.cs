@@ -3,13 +3,11 @@
 namespace Aspentech.HYSYS
 {
     /// <summary>
-    /// A heater: its streams and values are kept through the back door.
+    /// What a heater and a cooler share: their values are kept through the back door.
     /// </summary>
-    public class HeaterOp : HysysObject
+    public class HeaterCoolerOp : HysysObject
     {
         public double PressureDropValue { get; set; }
-
-        public ProcessStream EnergyStream;
 
         public ProcessStream ProductStream;
 
@@ -35,32 +33,17 @@ namespace Aspentech.HYSYS
     }
 
     /// <summary>
-    /// A cooler: its streams and values are kept through the back door.
+    /// A heater, with its energy stream.
     /// </summary>
-    public class CoolerOp : HysysObject
+    public class HeaterOp : HeaterCoolerOp
     {
-        public double PressureDropValue { get; set; }
+        public ProcessStream EnergyStream;
+    }
 
-        public ProcessStream ProductStream;
-
-        public RealVariable PressureDrop
-        {
-            get { return GetVariable("PressureDrop"); }
-        }
-
-        public RealVariable ProductPressure
-        {
-            get { return GetVariable("ProductPressure"); }
-        }
-
-        public RealVariable ProductTemperature
-        {
-            get { return GetVariable("ProductTemperature"); }
-        }
-
-        public RealVariable Duty
-        {
-            get { return GetVariable("Duty"); }
-        }
+    /// <summary>
+    /// A cooler.
+    /// </summary>
+    public class CoolerOp : HeaterCoolerOp
+    {
     }
 }

@@ -21,51 +21,30 @@ namespace Aspentech.HYSYS
             }
             base.SendAttachObject2(moniker, path);
         }
+
+        public HysysCollection AttachedProducts = new HysysCollection();
+
+        public RealVariable PressureDrop
+        {
+            get { return GetVariable("PressureDrop"); }
+        }
+
+        public RealVariable HeatFlow
+        {
+            get { return GetVariable("HeatFlow"); }
+        }
     }
 
     public class ConversionReactor : ReactorOperation
     {
-        public HysysCollection AttachedProducts = new HysysCollection();
-
-        public RealVariable PressureDrop
-        {
-            get { return GetVariable("PressureDrop"); }
-        }
-
-        public RealVariable HeatFlow
-        {
-            get { return GetVariable("HeatFlow"); }
-        }
     }
 
     public class EquilibriumReactor : ReactorOperation
     {
-        public HysysCollection AttachedProducts = new HysysCollection();
-
-        public RealVariable PressureDrop
-        {
-            get { return GetVariable("PressureDrop"); }
-        }
-
-        public RealVariable HeatFlow
-        {
-            get { return GetVariable("HeatFlow"); }
-        }
     }
 
     public class GibbsReactor : ReactorOperation
     {
-        public HysysCollection AttachedProducts = new HysysCollection();
-
-        public RealVariable PressureDrop
-        {
-            get { return GetVariable("PressureDrop"); }
-        }
-
-        public RealVariable HeatFlow
-        {
-            get { return GetVariable("HeatFlow"); }
-        }
     }
 
     /// <summary>
@@ -73,18 +52,6 @@ namespace Aspentech.HYSYS
     /// </summary>
     public class KineticReactor : ReactorOperation
     {
-        public HysysCollection AttachedProducts = new HysysCollection();
-
-        public RealVariable PressureDrop
-        {
-            get { return GetVariable("PressureDrop"); }
-        }
-
-        public RealVariable HeatFlow
-        {
-            get { return GetVariable("HeatFlow"); }
-        }
-
         public RealVariable Volume
         {
             get { return GetVariable("Volume"); }
@@ -97,16 +64,6 @@ namespace Aspentech.HYSYS
     public class PFReactor : ReactorOperation
     {
         public ProcessStream Product;
-
-        public RealVariable PressureDrop
-        {
-            get { return GetVariable("PressureDrop"); }
-        }
-
-        public RealVariable HeatFlow
-        {
-            get { return GetVariable("HeatFlow"); }
-        }
 
         public RealVariable TubeLength
         {
