@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using Aspentech.HYSYS;
 using Common;
@@ -217,20 +216,10 @@ namespace HYSYSHelper.Tests
             data.LocalSpec.Add(new Specification { SpecType = SpecificationType.MS, PrimaryID = "OFFGAS", PrimaryPropertyName = "VISC", PrimaryPHASE = "V", Operator = Specification.OperatorType.EQ, P2SpecExpression = "OFFGAS.VISC = 0.01", Value = new DoubleValue("CP", 0.01) });
             data.GlobalSpec.Add(new Specification { bGlobalSpec = true, P2SpecExpression = "OFFGAS.RATE = FEED2.RATE" });
             Dictionary<string, BackDoor> columns = new Dictionary<string, BackDoor>();
-            StringWriter log = new StringWriter();
-            TextWriterTraceListener listener = new TextWriterTraceListener(log);
-            Trace.Listeners.Add(listener);
-            try
-            {
-                Convert(simCase, data, columns);
-            }
-            finally
-            {
-                Trace.Listeners.Remove(listener);
-            }
+            string log = TraceLog.Capture(() => Convert(simCase, data, columns));
 
             Assert.True(columns.ContainsKey("ABS"));
-            Assert.Contains("The global specification OFFGAS.RATE = FEED2.RATE of the column ABS was not converted.", log.ToString());
+            Assert.Contains("The global specification OFFGAS.RATE = FEED2.RATE of the column ABS was not converted.", log);
             string notes = (simCase.Flowsheet.Operations["DistillationObject"]["ABS"] as ColumnOp).Variables[":Notes.400"].Text;
             Assert.Contains("The local specification OFFGAS.VISC = 0.01 of the column ABS was not converted.", notes);
             Assert.Contains("The global specification OFFGAS.RATE = FEED2.RATE of the column ABS was not converted.", notes);

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using Aspentech.HYSYS;
@@ -37,23 +36,6 @@ namespace HYSYSHelper.Tests
         private static string[] Names(FluidPackage fp)
         {
             return (string[])fp.Components.Names;
-        }
-
-        private static string CaptureLog(Action action)
-        {
-            StringWriter writer = new StringWriter();
-            TextWriterTraceListener listener = new TextWriterTraceListener(writer);
-            Trace.Listeners.Add(listener);
-            try
-            {
-                action();
-            }
-            finally
-            {
-                listener.Flush();
-                Trace.Listeners.Remove(listener);
-            }
-            return writer.ToString();
         }
 
         [Fact]
@@ -160,7 +142,7 @@ namespace HYSYSHelper.Tests
             packages.StringsForAspenPlus = new List<string> { "  TITLE PROJECT=P8", "MWAVG 1, 100 ", "ENTHALPY(V)=SRK", " enthalpy(l)=SRK", "METHOD SYSTEM=NRTL" };
             HYSYSActivityPropertyConverter converter = null;
 
-            string log = CaptureLog(() => converter = new HYSYSActivityPropertyConverter(simCase.BasisManager, packages));
+            string log = TraceLog.Capture(() => converter = new HYSYSActivityPropertyConverter(simCase.BasisManager, packages));
 
             string file = Environment.GetFolderPath(Environment.SpecialFolder.Personal) + "\\AspenTech\\Pro2Converter\\Temp\\simple.inp";
             Assert.Equal(new[] { "TITLE PROJECT=P8", "MW 1, 100", "METHOD SYSTEM=NRTL" }, File.ReadAllLines(file));
@@ -200,7 +182,7 @@ namespace HYSYSHelper.Tests
             comps.Blends = new List<HYSYSBlend> { new HYSYSBlend { StreamName = "NOSUCHSTREAM" } };
             P2Stream streams = new P2Stream();
             streams.Streams.Add(new P2Stream.AssayStream { Stream = "FEED9", Rate = new TypeUnitValue { Type = "W", Unit = "kg/h", Value = 100 } });
-            string log = CaptureLog(() => new HYSYSComponentConverter(simCase, list, comps, packages, false));
+            string log = TraceLog.Capture(() => new HYSYSComponentConverter(simCase, list, comps, packages, false));
 
             // Only the assay with two points is made; the case computes no bulk density, so the
             // light ends' share of the stream can't be found.
@@ -215,7 +197,7 @@ namespace HYSYSHelper.Tests
             SimulationCaseClass simCase = MakeCase(out List<FluidPackage> list, out HYSYSFluidPackages packages, "AMINE", "DBR Amine package", "PR1", "Peng-Robinson");
             packages.DefaultMehodeName = "NRTL1";
 
-            string log = CaptureLog(() => new HYSYSComponentConverter(simCase, list, null, packages, false));
+            string log = TraceLog.Capture(() => new HYSYSComponentConverter(simCase, list, null, packages, false));
 
             Assert.Same(list[1], simCase.Flowsheet.FluidPackage);
             Assert.Contains(string.Format(P2Globalization.GetString("DefaultMethodNotConverted"), "NRTL1", "PR1"), log);

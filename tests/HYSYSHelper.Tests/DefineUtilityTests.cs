@@ -1,5 +1,3 @@
-using System.Diagnostics;
-using System.IO;
 using Aspentech.HYSYS;
 using Common;
 using HYSYSHelper;
@@ -143,15 +141,11 @@ namespace HYSYSHelper.Tests
         [Fact]
         public void DefinesItCannotConvertStayUnconvertedAndItLogsNothing()
         {
-            StringWriter log = new StringWriter();
-            TextWriterTraceListener listener = new TextWriterTraceListener(log);
-            Trace.Listeners.Add(listener);
-            try
+            SimulationCaseClass simCase;
+            HYSYSTree tree;
+            DEFINE def = ColumnFromStream(out simCase, out tree, "PLUS", "5");
+            string log = TraceLog.Capture(() =>
             {
-                SimulationCaseClass simCase;
-                HYSYSTree tree;
-                DEFINE def = ColumnFromStream(out simCase, out tree, "PLUS", "5");
-
                 // A UID the tree doesn't hold, and a mode the converter doesn't know.
                 AddGlobalDefine(simCase, tree, "T9", def, 1);
                 AddGlobalDefine(simCase, tree, "T1", def, 19);
@@ -168,17 +162,12 @@ namespace HYSYSHelper.Tests
                 def.OperatorName = "TIMES";
                 def.SecondRefProperty = "two";
                 Assert.Throws<System.FormatException>(() => AddGlobalDefine(simCase, tree, "T1", def, 1));
+            });
 
-                Assert.False(def.bConverted);
-                Trace.Flush();
-                // The converter logs nothing; SetHYSYSCase reports the unconverted define.
-                Assert.DoesNotContain("T1", log.ToString());
-                Assert.DoesNotContain("T9", log.ToString());
-            }
-            finally
-            {
-                Trace.Listeners.Remove(listener);
-            }
+            Assert.False(def.bConverted);
+            // The converter logs nothing; SetHYSYSCase reports the unconverted define.
+            Assert.DoesNotContain("T1", log);
+            Assert.DoesNotContain("T9", log);
         }
 
         [Fact]

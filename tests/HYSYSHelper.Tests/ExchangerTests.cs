@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
 using Aspentech.HYSYS;
 using Common;
 using HYSYSObjects;
@@ -11,23 +9,6 @@ namespace HYSYSHelper.Tests
 {
     public class ExchangerTests
     {
-        private static string Log(Action action)
-        {
-            StringWriter writer = new StringWriter();
-            TextWriterTraceListener listener = new TextWriterTraceListener(writer);
-            Trace.Listeners.Add(listener);
-            try
-            {
-                action();
-            }
-            finally
-            {
-                listener.Flush();
-                Trace.Listeners.Remove(listener);
-            }
-            return writer.ToString();
-        }
-
         private static HYSYSHeatExchanger Exchanger(string uid, HysysHeatExchangerType type)
         {
             var data = new HYSYSHeatExchanger { UID = uid, ExchangerType = type };
@@ -58,7 +39,7 @@ namespace HYSYSHelper.Tests
             data.HotSideDeltaPressure = new DoubleValue("kPa", 35);
             data.FTFactor = new DoubleValue("", 0.9);
 
-            var log = Log(() => new HYSYSHeatExchangerConverter(simCase, data, true).Dispose());
+            var log = TraceLog.Capture(() => new HYSYSHeatExchangerConverter(simCase, data, true).Dispose());
 
             var hx = simCase.Flowsheet.Operations["HeatExOpObject"]["E1"] as HeatExchanger;
             Assert.Equal(823, (int)hx.HeatExchangerModel);
@@ -170,7 +151,7 @@ namespace HYSYSHelper.Tests
             var data = Exchanger("E5", HysysHeatExchangerType.HYSYS_HEATER);
             data.ColdSideOutletStreams.Clear();
 
-            var log = Log(() => new HYSYSHeatExchangerConverter(simCase, data, true).Dispose());
+            var log = TraceLog.Capture(() => new HYSYSHeatExchangerConverter(simCase, data, true).Dispose());
 
             var heater = simCase.Flowsheet.Operations["HeaterOpObject"]["E5"] as HeaterOp;
             Assert.Equal("C1", Name(heater, ":MaterialStream.400"));

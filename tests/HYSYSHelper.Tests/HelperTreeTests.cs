@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Diagnostics;
 using Aspentech.HYSYS;
 using Common;
 using HYSYSObjects;
@@ -60,11 +59,8 @@ namespace HYSYSHelper.Tests
             calculator.Children.Add(Node(new HYSYSValve { UID = "V9" }));
             streams.Children.Add(calculator);
 
-            List<string> log = new List<string>();
             HYSYSHelper helper = new HYSYSHelper();
-            Trace.Listeners.Add(new LogListener(log));
-            helper.SetP2Tree(root);
-            Trace.Listeners.Remove("log");
+            string log = TraceLog.Capture(() => helper.SetP2Tree(root));
 
             PFDObject pfd = helper._HYSYSTree._PFDObject;
             Assert.Equal(new[] { mixer }, pfd.HYSYSMixers);
@@ -85,7 +81,7 @@ namespace HYSYSHelper.Tests
 
             // The calculator that is not converted is skipped with its subtree, and logged.
             Assert.False(HYSYSBaseObject.g_Map.ContainsKey("UNITOPERATION\\V9"));
-            Assert.Contains(log, l => l.Contains("The stream calculator SC1 was not converted."));
+            Assert.Contains("The stream calculator SC1 was not converted.", log);
             HYSYSBaseObject.g_Map.Clear();
         }
 
@@ -140,33 +136,9 @@ namespace HYSYSHelper.Tests
             Assert.NotSame(old, helper._HYSYSTree);
             Assert.Empty(helper._HYSYSTree._PFDObject.HYSYSMixers);
 
-            List<string> log = new List<string>();
-            Trace.Listeners.Add(new LogListener(log));
-            helper.SetP2Tree(null);
-            Trace.Listeners.Remove("log");
+            string log = TraceLog.Capture(() => helper.SetP2Tree(null));
             Assert.Null(helper._HYSYSTree._BasicManager.Packages);
-            Assert.Empty(log);
-        }
-
-        private class LogListener : TraceListener
-        {
-            private readonly List<string> _Log;
-
-            public LogListener(List<string> log)
-                : base("log")
-            {
-                _Log = log;
-            }
-
-            public override void Write(string message)
-            {
-                _Log.Add(message);
-            }
-
-            public override void WriteLine(string message)
-            {
-                _Log.Add(message);
-            }
+            Assert.Equal(string.Empty, log);
         }
     }
 }

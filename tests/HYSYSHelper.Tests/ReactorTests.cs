@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
 using Aspentech.HYSYS;
 using Common;
 using HYSYSHelper;
@@ -20,23 +18,6 @@ namespace HYSYSHelper.Tests
         private static DoubleValue D(double value, string unit)
         {
             return new DoubleValue { Value = value, Unit = unit };
-        }
-
-        private static string Log(Action action)
-        {
-            StringWriter writer = new StringWriter();
-            TextWriterTraceListener listener = new TextWriterTraceListener(writer);
-            Trace.Listeners.Add(listener);
-            try
-            {
-                action();
-            }
-            finally
-            {
-                Trace.Listeners.Remove(listener);
-                listener.Flush();
-            }
-            return writer.ToString();
         }
 
         private readonly SimulationCaseClass _Case = new SimulationCaseClass();
@@ -120,7 +101,7 @@ namespace HYSYSHelper.Tests
             set.HYSYSReactions.Add(plain);
             set.HYSYSReactions.Add(new HYSYSConversionReaction { ID = "Shift-1", ReactionBasis = new HYSYSConversionReactionBasis { BaseComponent = "CO" } });
 
-            string log = Log(() => new HYSYSReactionSetConverter(_Case.BasisManager, new List<HYSYSReactionSet> { set }, "Missing"));
+            string log = TraceLog.Capture(() => new HYSYSReactionSetConverter(_Case.BasisManager, new List<HYSYSReactionSet> { set }, "Missing"));
 
             BasisManager basis = _Case.BasisManager;
             // a SHIFT- reaction gets the fixed water gas shift stoichiometry
@@ -251,7 +232,7 @@ namespace HYSYSHelper.Tests
             HYSYSConversionReactor conv = new HYSYSConversionReactor { UID = "CRX9", V = "V9", L = "L9", ReactionSet = missing, InletStreams = { "F1" }, ConvertNotes = { "kept" } };
             HYSYSPlugFlowReactor pfr = new HYSYSPlugFlowReactor { UID = "PFR9", Product = "P9", EnergyName = "Q9", ReactionSet = missing, ConvertNotes = { "lost" } };
 
-            string log = Log(() =>
+            string log = TraceLog.Capture(() =>
             {
                 new HYSYSConversionReactorConverter(_Case, conv);
                 new HYSYSPlugFlowReactorConverter(_Case, pfr);

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.IO;
 using Aspentech.HYSYS;
 using Common;
 using HYSYSHelper;
@@ -215,14 +213,9 @@ namespace HYSYSHelper.Tests
             data.OVHDSpecs.Add(Split("FRAC", "first", null, "0.5"));
             data.ConvertNotes.Add("kept");
 
-            var log = new StringWriter();
-            var listener = new TextWriterTraceListener(log);
-            Trace.Listeners.Add(listener);
-            new HYSYSComponentSplitterConverter(simCase, data);
-            Trace.Flush();
-            Trace.Listeners.Remove(listener);
+            string log = TraceLog.Capture(() => new HYSYSComponentSplitterConverter(simCase, data));
 
-            Assert.Contains("Failed to set the splits of the Component Splitter CS4.", log.ToString());
+            Assert.Contains("Failed to set the splits of the Component Splitter CS4.", log);
             var op = Op<FractOp>(simCase, "FractOpObject", "CS4");
             Assert.Equal("kept\n", op.GetVariable(":Notes.400").Text);
         }

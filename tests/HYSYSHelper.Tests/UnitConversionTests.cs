@@ -1,5 +1,3 @@
-using System.Diagnostics;
-using System.IO;
 using Aspentech.HYSYS;
 using Common;
 using HYSYSHelper;
@@ -73,33 +71,22 @@ namespace HYSYSHelper.Tests
         [Fact]
         public void AnUnknownUnitIsLoggedAndTheValueTakenAsItIs()
         {
-            StringWriter log = new StringWriter();
-            TextWriterTraceListener listener = new TextWriterTraceListener(log);
-            Trace.Listeners.Add(listener);
-            try
-            {
-                // The valve's outlet pressure is fixed and its feed's unknown, so the converter
-                // converts the drop to add it to the outlet pressure.
-                SimulationCaseClass simCase = new SimulationCaseClass();
-                ProcessStream outlet = simCase.Flowsheet.MaterialStreams.Add("S2", "") as ProcessStream;
-                Variable p = outlet.Pressure as Variable;
-                p.SetValue(200, "kPa");
-                p.ReadOnly = true;
-                HYSYSValve data = new HYSYSValve { UID = "V1", ATTACHED_PRESSUREDROP = new DoubleValue("furlong", 50) };
-                data.InletStreams.Add("S1");
-                data.OutletStreams.Add("S2");
+            // The valve's outlet pressure is fixed and its feed's unknown, so the converter
+            // converts the drop to add it to the outlet pressure.
+            SimulationCaseClass simCase = new SimulationCaseClass();
+            ProcessStream outlet = simCase.Flowsheet.MaterialStreams.Add("S2", "") as ProcessStream;
+            Variable p = outlet.Pressure as Variable;
+            p.SetValue(200, "kPa");
+            p.ReadOnly = true;
+            HYSYSValve data = new HYSYSValve { UID = "V1", ATTACHED_PRESSUREDROP = new DoubleValue("furlong", 50) };
+            data.InletStreams.Add("S1");
+            data.OutletStreams.Add("S2");
 
-                new HYSYSValveConverter(simCase, data);
-                Trace.Flush();
+            string log = TraceLog.Capture(() => new HYSYSValveConverter(simCase, data));
 
-                ProcessStream feed = simCase.Flowsheet.MaterialStreams["S1"] as ProcessStream;
-                Assert.Equal(250, feed.Pressure.Value);
-                Assert.Contains("Unknown unit \"furlong\" for PRESSUREDROP: the value is taken as it is, unconverted.", log.ToString());
-            }
-            finally
-            {
-                Trace.Listeners.Remove(listener);
-            }
+            ProcessStream feed = simCase.Flowsheet.MaterialStreams["S1"] as ProcessStream;
+            Assert.Equal(250, feed.Pressure.Value);
+            Assert.Contains("Unknown unit \"furlong\" for PRESSUREDROP: the value is taken as it is, unconverted.", log);
         }
     }
 }
