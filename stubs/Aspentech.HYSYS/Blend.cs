@@ -24,9 +24,12 @@ namespace Aspentech.HYSYS
         public object NumberOfCutsInRangeValue { get; set; }
 
         /// <summary>
-        /// Whether the oil manager reports the blend ready; false unless a test sets it.
+        /// A blend is ready once it holds an assay.
         /// </summary>
-        public bool IsReadyToInstall { get; set; }
+        public bool IsReadyToInstall
+        {
+            get { return AssayNames.Count > 0; }
+        }
 
         public RealVariable InitialCutPoint
         {

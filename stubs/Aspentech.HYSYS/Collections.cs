@@ -107,9 +107,13 @@ namespace Aspentech.HYSYS
         {
         }
 
+        /// <summary>
+        /// A new stream has its flowsheet's fluid package.
+        /// </summary>
         protected override HysysObject Create(string type)
         {
-            return new ProcessStream();
+            Flowsheet flowsheet = Owner as Flowsheet;
+            return new ProcessStream { FluidPackage = flowsheet == null ? null : flowsheet.FluidPackage };
         }
     }
 

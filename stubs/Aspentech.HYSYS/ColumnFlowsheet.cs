@@ -59,6 +59,20 @@ namespace Aspentech.HYSYS
         }
 
         /// <summary>
+        /// The streams attached to its tray sections under those prefixes that nothing else in
+        /// the column flowsheet holds: the streams that cross its boundary, not those that join
+        /// two of its parts (a pump-around, a side column's feed or return).
+        /// </summary>
+        public IEnumerable<HysysObject> Boundary(params string[] prefixes)
+        {
+            List<TraySection> sections = OperationList.OfType<TraySection>().ToList();
+            List<object> held = OperationList.SelectMany(op => op.Attached.Values).ToList();
+            held.AddRange(sections.SelectMany(s => new object[] { s.VapourFeedStream, s.LiquidFeedStream, s.VapourProductStream, s.LiquidProductStream }));
+            return sections.SelectMany(s => s.Attached.Where(a => prefixes.Any(p => a.Key.StartsWith(p))).Select(a => a.Value))
+                .OfType<ProcessStream>().Where(stream => held.Count(h => h == stream) == 1).ToList();
+        }
+
+        /// <summary>
         /// One side stripper for each tray section flagged 1 at ":ExtraData.500.1".
         /// </summary>
         public HysysCollection SideStrippers

@@ -1,5 +1,8 @@
 // Stand-in for the simulator's automation library: not the real library. It keeps what the code
 // sets on it and computes nothing.
+using System.Collections.Generic;
+using System.Linq;
+
 namespace Aspentech.HYSYS
 {
     /// <summary>
@@ -20,15 +23,17 @@ namespace Aspentech.HYSYS
         }
 
         /// <summary>
-        /// The feeds attached at ":Stream.500.n".
+        /// The feeds attached at ":Stream.500.n", then the column flowsheet's own feeds (a stream
+        /// attached inside under the name of one already counted is the same feed).
         /// </summary>
         public HysysCollection AttachedFeeds
         {
-            get { return AttachedUnder(":Stream.500."); }
+            get { return WithInner(AttachedUnder(":Stream.500."), ColumnFlowsheet.Boundary(":Stream.504.")); }
         }
 
         /// <summary>
-        /// The products set as top or bottom products, then those attached at ":Stream.511.n".
+        /// The products set as top or bottom products, then those attached at ":Stream.511.n",
+        /// then the column flowsheet's own products, each name once.
         /// </summary>
         public HysysCollection AttachedProducts
         {
@@ -42,8 +47,14 @@ namespace Aspentech.HYSYS
                         products.Items.Insert(0, stream);
                     }
                 }
-                return products;
+                return WithInner(products, ColumnFlowsheet.Boundary(":MaterialStream.505.", ":MaterialStream.506.", ":MaterialStream.507."));
             }
+        }
+
+        private static HysysCollection WithInner(HysysCollection outer, IEnumerable<HysysObject> inner)
+        {
+            outer.Items.AddRange(inner.Where(i => !outer.Items.Any(o => o.name == i.name)).ToList());
+            return outer;
         }
     }
 }

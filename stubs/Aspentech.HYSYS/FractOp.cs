@@ -7,7 +7,12 @@ namespace Aspentech.HYSYS
     /// </summary>
     public class FractOp : HysysObject
     {
-
-        public HysysCollection EnergyInlets = new HysysCollection();
+        /// <summary>
+        /// The energy streams attached at ":EnergyStream.503.n".
+        /// </summary>
+        public HysysCollection EnergyInlets
+        {
+            get { return AttachedUnder(":EnergyStream.503."); }
+        }
     }
 }

@@ -62,12 +62,13 @@ namespace Aspentech.HYSYS
         }
 
         /// <summary>
-        /// The objects attached under monikers that start with the prefix (":Stream.500.", ...),
-        /// in the order they were attached.
+        /// The objects attached under monikers that start with a prefix ending in a dot
+        /// (":Stream.500.", ...) or at a moniker given whole (":Stream.500"), in the order they
+        /// were attached.
         /// </summary>
-        protected HysysCollection AttachedUnder(string prefix)
+        protected HysysCollection AttachedUnder(params string[] prefixes)
         {
-            return new HysysCollection(Attached.Where(a => a.Key.StartsWith(prefix) && a.Value is HysysObject).Select(a => (HysysObject)a.Value).ToList());
+            return new HysysCollection(Attached.Where(a => prefixes.Any(p => p.EndsWith(".") ? a.Key.StartsWith(p) : a.Key == p) && a.Value is HysysObject).Select(a => (HysysObject)a.Value).ToList());
         }
 
         public BackDoorVariable get_BackDoorVariable(string moniker)

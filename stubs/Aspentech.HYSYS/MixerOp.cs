@@ -3,10 +3,13 @@
 namespace Aspentech.HYSYS
 {
     /// <summary>
-    /// A mixer: its product streams as the test attaches them.
+    /// A mixer: its product is the stream attached at ":Stream.500".
     /// </summary>
     public class MixerOp : HysysObject
     {
-        public HysysCollection AttachedProducts = new HysysCollection();
+        public HysysCollection AttachedProducts
+        {
+            get { return AttachedUnder(":Stream.500"); }
+        }
     }
 }

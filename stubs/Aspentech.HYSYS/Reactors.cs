@@ -22,7 +22,14 @@ namespace Aspentech.HYSYS
             base.SendAttachObject2(moniker, path);
         }
 
-        public HysysCollection AttachedProducts = new HysysCollection();
+        /// <summary>
+        /// The products attached at ":MaterialStream.501", ".500" and ".610" (a plug flow
+        /// reactor's only product is at ".500"), in the order they were attached.
+        /// </summary>
+        public HysysCollection AttachedProducts
+        {
+            get { return AttachedUnder(":MaterialStream.501", ":MaterialStream.500", ":MaterialStream.610"); }
+        }
 
         public RealVariable PressureDrop
         {

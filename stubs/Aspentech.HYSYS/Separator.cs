@@ -25,6 +25,13 @@ namespace Aspentech.HYSYS
             get { return GetVariable("VesselPressureDrop"); }
         }
 
-        public HysysCollection AttachedProducts = new HysysCollection();
+        /// <summary>
+        /// The vapour, liquid and water products (":MaterialStream.501", ".500", ".610"), in the
+        /// order they were attached.
+        /// </summary>
+        public HysysCollection AttachedProducts
+        {
+            get { return AttachedUnder(":MaterialStream.501", ":MaterialStream.500", ":MaterialStream.610"); }
+        }
     }
 }

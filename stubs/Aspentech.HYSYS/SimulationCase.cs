@@ -118,12 +118,12 @@ namespace Aspentech.HYSYS
 
     public partial class BasisManager : HysysObject
     {
-        public HysysCollection FluidPackages { get; set; }
+        public FluidPackages FluidPackages { get; set; }
         public ReactionPackageManager ReactionPackageManager { get; set; }
 
         public BasisManager()
         {
-            FluidPackages = new HysysCollection();
+            FluidPackages = new FluidPackages();
             ReactionPackageManager = new ReactionPackageManager();
         }
 
@@ -136,6 +136,14 @@ namespace Aspentech.HYSYS
         public void EndBasisChange()
         {
             IsChangingBasis = false;
+        }
+    }
+
+    public class FluidPackages : HysysCollection
+    {
+        protected override HysysObject Create(string type)
+        {
+            return new FluidPackage();
         }
     }
 
@@ -171,7 +179,7 @@ namespace Aspentech.HYSYS
     {
     }
 
-    public partial class ProcessStream : HysysObject
+    public partial class ProcessStream : HysysObject, _IFlowsheetObject
     {
         public FluidPackage FluidPackage { get; set; }
         public RealFlexVariable ComponentMolarFlow = new RealFlexVariable();

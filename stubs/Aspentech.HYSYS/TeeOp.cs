@@ -3,10 +3,13 @@
 namespace Aspentech.HYSYS
 {
     /// <summary>
-    /// A splitter (tee): its feed streams as the test attaches them.
+    /// A splitter (tee): its feed is the stream attached at ":MaterialStream.500".
     /// </summary>
     public class TeeOp : HysysObject
     {
-        public HysysCollection AttachedFeeds = new HysysCollection();
+        public HysysCollection AttachedFeeds
+        {
+            get { return AttachedUnder(":MaterialStream.500"); }
+        }
     }
 }

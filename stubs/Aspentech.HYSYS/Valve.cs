@@ -3,11 +3,14 @@
 namespace Aspentech.HYSYS
 {
     /// <summary>
-    /// A valve: its product streams as the test attaches them, and its variables.
+    /// A valve: its product is the stream attached at ":MaterialStream.501"; its variables.
     /// </summary>
     public class Valve : HysysObject
     {
-        public HysysCollection AttachedProducts = new HysysCollection();
+        public HysysCollection AttachedProducts
+        {
+            get { return AttachedUnder(":MaterialStream.501"); }
+        }
 
         public RealVariable PressureDrop
         {

@@ -107,6 +107,7 @@ namespace HYSYSHelper.Tests
             data.ColumnTopPressure = new DoubleValue("kPa", 200);
             data.ColumnBottomPressure = new DoubleValue("kPa", 220);
             data.TempProfileEstimate[1] = new DoubleValue("C", 30);
+            data.DutySpec[1] = new Dictionary<int, TypeUnitValue> { { 3, new TypeUnitValue("kW", "", 50) { Name = "Q1" } } };
             data.LocalSpec.Add(new Specification { SpecType = SpecificationType.MS, PrimaryID = "OFFGAS", PrimaryPropertyName = "TEMP", PrimaryPHASE = "T", ReferenceName = "", Operator = Specification.OperatorType.EQ, Value = new DoubleValue("F", 104) });
             Dictionary<string, BackDoor> columns = new Dictionary<string, BackDoor>();
 
@@ -126,7 +127,10 @@ namespace HYSYSHelper.Tests
             // The side draw: an inner stream drawn from tray 3, linked to the outer one.
             Assert.Same(column.ColumnFlowsheet.MaterialStreams["SIDE"], tray.Attached[":MaterialStream.505.0"]);
             Assert.Same(tray.SeparationStages[2], tray.Attached[":SepStage.501.0"]);
-            Assert.Same(simCase.Flowsheet.MaterialStreams["SIDE"], column.Attached[":Stream.511.1"]);
+            Assert.Same(simCase.Flowsheet.MaterialStreams["SIDE"], column.Attached[":Stream.511.2"]);
+            // The side duty: an inner energy stream into tray 3, its outer one the third feed.
+            Assert.Same(column.ColumnFlowsheet.EnergyStreams["ABS_Duty_1"], tray.Attached[":Stream.504.0"]);
+            Assert.Same(simCase.Flowsheet.EnergyStreams["ABS_Duty_1"], column.Attached[":Stream.500.2"]);
 
             Assert.Equal(200, tray.Variables[":Pressure.500.0"].Number);
             Assert.Equal(220, tray.Variables[":Pressure.500.4"].Number);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Aspentech.HYSYS;
 using Common;
 using HYSYSObjects;
@@ -131,6 +132,7 @@ namespace HYSYSHelper.Tests
             Assert.Equal(90, a2.Variables[":ExtraData.230.1"].Number);
             Blend blend = oil.Blends["B1"] as Blend;
             Assert.Equal(new[] { "A1" }, blend.AssayNames);
+            Assert.Equal("FEED8", blend.InstalledStream);
             Assert.False(simCase.BasisManager.IsChangingOil);
         }
 
@@ -201,6 +203,30 @@ namespace HYSYSHelper.Tests
 
             Assert.Same(list[1], simCase.Flowsheet.FluidPackage);
             Assert.Contains(string.Format(P2Globalization.GetString("DefaultMethodNotConverted"), "NRTL1", "PR1"), log);
+        }
+
+        [Fact]
+        public void ThermoPropertyMakesEachPackageInTheCaseByItsModel()
+        {
+            SimulationCaseClass simCase = new SimulationCaseClass();
+            HYSYSHelper helper = new HYSYSHelper();
+            // The case that InitHYSYS would have opened.
+            typeof(HYSYSHelper).GetField("_SimCase", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(helper, simCase);
+            HYSYSFluidPackages packages = new HYSYSFluidPackages();
+            packages.EOSFluidPackages.Add(new HYSYSFluidPackage("PR", false, true, "Peng-Robinson", null, null, "PR1"));
+            packages.ActivityFluidPackages.Add(new HYSYSFluidPackage("VANLAAR", true, false, "van Laar", null, null, "VL1"));
+
+            helper.SetThermoProperty(packages);
+
+            // An activity model is picked from the selection list, any other by its name.
+            FluidPackage vl = simCase.BasisManager.FluidPackages[0] as FluidPackage;
+            Assert.Equal("VL1", vl.name);
+            Assert.Equal(3, vl.Variables[":Enum.613"].Number);
+            Assert.Equal("van Laar", vl.Variables["PropPkg.300/ComPropPkgEditor.300 :Name.205"].Text);
+            FluidPackage pr = simCase.BasisManager.FluidPackages[1] as FluidPackage;
+            Assert.Equal("PR1", pr.name);
+            Assert.Equal(1, pr.Variables[":Enum.613"].Number);
+            Assert.Equal("Peng-Robinson", pr.PropertyPackageName);
         }
     }
 }

@@ -127,9 +127,16 @@ namespace HYSYSHelper.Tests
             SimulationCaseClass simCase;
             HYSYSTree tree;
             DEFINE def = ColumnFromStream(out simCase, out tree, "MINUS", "TEMP(C)");
-            simCase.Flowsheet.MaterialStreams.Add("S2", "");
-            def.SecondRefType = "STREAM";
-            def.SecondRefID = "S2";
+            // The second reference is a mixer whose pressure-drop define put a valve after it: its
+            // temperature is read on the valve's product.
+            HYSYSMixer mixer = new HYSYSMixer { UID = "M2" };
+            mixer.InletStreams.Add("S5");
+            mixer.OutletStreams.Add("S2");
+            mixer.GlobalDefine.Add(new DEFINE { MainProperty = "DP", OperatorName = "MINUS", FirstRefID = "S5", FirstRefProperty = "PRES(PSI)", SecondRefProperty = "10" });
+            new HYSYSMixerConverter(simCase, mixer);
+            tree._PFDObject.HYSYSMixers.Add(mixer);
+            def.SecondRefType = "MIXER";
+            def.SecondRefID = "M2";
 
             AddGlobalDefine(simCase, tree, "T1", def, 1);
 

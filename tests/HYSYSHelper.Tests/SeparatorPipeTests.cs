@@ -116,6 +116,15 @@ namespace HYSYSHelper.Tests
             Assert.Equal(0, Stream(simCase, "F4L").GetVariable("MolarFlow").Number);
             Assert.Equal(Variable.Empty, f4.GetVariable(":PressureDrop.500").Number);
             AssertValue(50, "C", Stream(simCase, "S9").GetVariable("Temperature"));
+
+            // A ratio of two stream rates: a Set ties the vapour's mass flow to the feed's.
+            HYSYSSeparator ratio = Separator("F5", HYSYSSeparatorType.Tank);
+            ratio.SPEC = new Specification { SpecType = SpecificationType.SystemSpec, Operator = Specification.OperatorType.DivOperator, PrimaryName = "STREAM", PrimaryID = "F5V", PrimaryPropertyName = "RATE(WT)", ReferenceName = "STREAM", ReferenceID = "F5F", ReferencePropertyName = "RATE(WT)", OperatorName = "DIVIDE", Value = new DoubleValue("", 2) };
+            new SeparatorConverter(simCase, ratio);
+            var set = Op<SetOp>(simCase, "SetOpObject", "Set_F5_Rate");
+            Assert.Same(Stream(simCase, "F5V").MassFlow, set.TargetVariable);
+            Assert.Same(Stream(simCase, "F5F"), set.SourceObject);
+            Assert.Equal(2, set.MultiplierValue);
         }
 
         private static SimulationCaseClass CaseWithComponents()

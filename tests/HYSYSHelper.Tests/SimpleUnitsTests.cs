@@ -210,16 +210,23 @@ namespace HYSYSHelper.Tests
         public void CutterJoinsTwoStreamsAndTiesTheOutletPressureOnADewPointTransfer()
         {
             SimulationCaseClass simCase = new SimulationCaseClass();
-            HYSYSCutter data = new HYSYSCutter { UID = "CUT1", TransferBasis = TransferBasisEnum.DewWithSetP };
+            simCase.BasisManager.FluidPackages.Add("PR2", "PR");
+            HYSYSFluidPackages packages = new HYSYSFluidPackages();
+            packages.EOSFluidPackages.Add(new HYSYSFluidPackage("PR", false, false, "PR", null, null, "PR2"));
+            HYSYSBaseObject.g_Map["FluidPackages"] = packages;
+            HYSYSCutter data = new HYSYSCutter { UID = "CUT1", TransferBasis = TransferBasisEnum.DewWithSetP, FluidPackage = "PR2" };
             data.InletStreams.Add("S1");
             data.OutletStreams.Add("S2");
 
             new HYSYSCutterConverter(simCase, data);
+            HYSYSBaseObject.g_Map.Remove("FluidPackages");
 
             StreamCutterOp cutter = Op<StreamCutterOp>(simCase, "StreamCutterOp", "CUT1");
             ProcessStream s2 = (ProcessStream)Stream(simCase, "S2");
             Assert.Same(Stream(simCase, "S1"), cutter.Attached[":Stream.500"]);
             Assert.Same(s2, cutter.Attached[":Stream.501"]);
+            // The outlet's package is named after the one given.
+            Assert.Equal("PR2", s2.FluidPackage.name);
             Assert.Equal(3, cutter.Variables["Transition.500(FluidPkgTransitionObject):Enum.300"].Number);
             Assert.Equal(1, s2.VapourFraction.Value);
             SetOp set = simCase.Flowsheet.Operations["SetOpObject"].Cast<SetOp>().Single();
