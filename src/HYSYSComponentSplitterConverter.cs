@@ -110,7 +110,7 @@ namespace HYSYSHelper
                 {
                     Aspentech.HYSYS.InternalRealVariable pressBD =
                         streamBD.get_BackDoorVariable(":Pressure.501.0").Variable as Aspentech.HYSYS.InternalRealVariable;
-                    Common.DoubleValue dpValue = P2DataMapResult.HYSYSUOMMap.GetConvertedValue(Common.UnitClassEnum.Pressure, _data.OVHDDP, "kpa");
+                    Common.DoubleValue dpValue = P2DataMapResult.HYSYSUOMMap.GetConvertedValue(Common.UnitClassEnum.PRESSUREDROP, _data.OVHDDP, "kpa");
                     // A zero or negative result is not set and is reported in the notes instead.
                     if (FeedPressure - dpValue.Value > 0)
                         pressBD.SetValue(FeedPressure - dpValue.Value, "");
@@ -144,7 +144,7 @@ namespace HYSYSHelper
                         streamBD.get_BackDoorVariable(":Temperature.501.0").Variable as Aspentech.HYSYS.InternalRealVariable;
                     // DT is converted to Celsius and added to the feed temperature; e.g. feed 80 C
                     // and DT 10 gives 90 C.
-                    Common.DoubleValue dtValue = P2DataMapResult.HYSYSUOMMap.GetConvertedValue(Common.UnitClassEnum.Temperature, _data.OVHDDT, "c");
+                    Common.DoubleValue dtValue = P2DataMapResult.HYSYSUOMMap.GetConvertedValue(Common.UnitClassEnum.Delta, _data.OVHDDT, "c");
                     tempBD.SetValue(FeedTemperature + dtValue.Value, "");
                     Common.CleanResource.ReleaseComObjectHelper(tempBD, false);
                 }
@@ -178,7 +178,7 @@ namespace HYSYSHelper
                 {
                     Aspentech.HYSYS.InternalRealVariable pressBD =
                         streamBD.get_BackDoorVariable(":Pressure.501.0").Variable as Aspentech.HYSYS.InternalRealVariable;
-                    Common.DoubleValue dpValue = P2DataMapResult.HYSYSUOMMap.GetConvertedValue(Common.UnitClassEnum.Pressure, _data.BTMSDP, "kpa");
+                    Common.DoubleValue dpValue = P2DataMapResult.HYSYSUOMMap.GetConvertedValue(Common.UnitClassEnum.PRESSUREDROP, _data.BTMSDP, "kpa");
                     pressBD.SetValue(FeedPressure - dpValue.Value, "");
                     Common.CleanResource.ReleaseComObjectHelper(pressBD, false);
                 }
@@ -202,7 +202,7 @@ namespace HYSYSHelper
                     bDTHasValue = true;
                     Aspentech.HYSYS.InternalRealVariable tempBD =
                         streamBD.get_BackDoorVariable(":Temperature.501.0").Variable as Aspentech.HYSYS.InternalRealVariable;
-                    Common.DoubleValue dtValue = P2DataMapResult.HYSYSUOMMap.GetConvertedValue(Common.UnitClassEnum.Temperature, _data.BTMSDT, "c");
+                    Common.DoubleValue dtValue = P2DataMapResult.HYSYSUOMMap.GetConvertedValue(Common.UnitClassEnum.Delta, _data.BTMSDT, "c");
                     tempBD.SetValue(FeedTemperature + dtValue.Value, "");
                     Common.CleanResource.ReleaseComObjectHelper(tempBD, false);
                 }

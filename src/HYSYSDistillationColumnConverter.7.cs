@@ -229,7 +229,7 @@ private void SetStreamTypeSpec(Common.Specification spec, HYSYSColumn columnData
             else
             {
                 dv = UnitConverter.GetHysysValue(UnitClassEnum.TEMPERATURE, spec.Value);
-                columnSpec = ColumnTemperatureSpec(columnData.UID, nDrawNo, dv, !spec.bInactiveSpec);
+                columnSpec = ColumnTemperatureSpec(drawpos, nDrawNo, dv, !spec.bInactiveSpec);
             }
         }
     }

@@ -113,7 +113,7 @@ namespace HYSYSHelper
                             // constructor's catch block logs the failure.
                             double curPress = System.Convert.ToDouble(curDef.SecondRefProperty);
                             //convert to SI Unit
-                            pressDrop = P2Objects.UnitConverter.GetHysysValue(UnitClassEnum.PRESSURE, curPress, unit);
+                            pressDrop = P2Objects.UnitConverter.GetHysysValue(UnitClassEnum.PRESSUREDROP, curPress, unit);
 
                             // add valve
                             AddValveToCorrectDefineOutPressure(curDef.FirstRefID, pressDrop);

@@ -383,6 +383,28 @@ namespace P2DataMapResult
         }
 
         /// <summary>
+        /// The basis that a flow unit is on: "M", "WT", "GV" for a standard gas volume ("sm3/h",
+        /// "scf/d", "MMSCFD"), "LV" for any other volume; empty for a unit that is not a flow the
+        /// class knows.
+        /// </summary>
+        internal static string GetBasis(UnitClassEnum unitClass, string unit)
+        {
+            Uom uom = GetKind(unitClass) == Kind.Flow ? Find(unitClass, unit) : null;
+            if (uom == null)
+            {
+                return string.Empty;
+            }
+            switch (uom.Internal)
+            {
+                case "kgmole/s":
+                    return "M";
+                case "kg/s":
+                    return "WT";
+            }
+            return Regex.IsMatch(Normalize(unit), "^(s|mms)") ? "GV" : "LV";
+        }
+
+        /// <summary>
         /// A value in its unit brought into the internal unit: its number and that unit's name.
         /// An empty unit means the value is already internal (for the basis). A unit that the
         /// class doesn't know is logged and the value is taken as it is, in the internal unit.

@@ -20,13 +20,14 @@ namespace P2Objects
 
         /// <summary>
         /// A value in a unit of the class on a basis ("M", "W"/"WT", "LV", "GV", ...), in the
-        /// internal unit; the basis is kept as the result's Type.
+        /// internal unit; the basis is kept as the result's Type. With no basis given, the Type
+        /// is the basis that a flow unit is on.
         /// </summary>
         public static TypeUnitValue GetHysysValue(UnitClassEnum unitClass, double value, string unit, string type)
         {
             string internalUnit;
             double converted = HYSYSUOMMap.ToInternal(unitClass, value, unit, type, out internalUnit);
-            return new TypeUnitValue(internalUnit, type ?? string.Empty, converted);
+            return new TypeUnitValue(internalUnit, string.IsNullOrEmpty(type) ? HYSYSUOMMap.GetBasis(unitClass, unit) : type, converted);
         }
 
         /// <summary>

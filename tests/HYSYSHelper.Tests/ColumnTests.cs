@@ -109,6 +109,7 @@ namespace HYSYSHelper.Tests
             data.TempProfileEstimate[1] = new DoubleValue("C", 30);
             data.DutySpec[1] = new Dictionary<int, TypeUnitValue> { { 3, new TypeUnitValue("kW", "", 50) { Name = "Q1" } } };
             data.LocalSpec.Add(new Specification { SpecType = SpecificationType.MS, PrimaryID = "OFFGAS", PrimaryPropertyName = "TEMP", PrimaryPHASE = "T", ReferenceName = "", Operator = Specification.OperatorType.EQ, Value = new DoubleValue("F", 104) });
+            data.LocalSpec.Add(new Specification { SpecType = SpecificationType.MS, PrimaryID = "RICHOIL", PrimaryPropertyName = "RATE(WT)", PrimaryPHASE = "L", Operator = Specification.OperatorType.FUNC, Value = new DoubleValue("kg/h", 6000) });
             Dictionary<string, BackDoor> columns = new Dictionary<string, BackDoor>();
 
             ColumnOp column = Convert(simCase, data, columns);
@@ -151,6 +152,10 @@ namespace HYSYSHelper.Tests
             Assert.Equal("kgmole/h", draw.Variables[":ExtraData.200"].Unit);
             Assert.Equal(3, draw.Variables[":Selection.300"].Number);
             Assert.True((column.ColumnFlowsheet.Specifications["ABS_DrawFlowRate_SIDE"] as ColumnSpecification).IsActive);
+            // A rate in kg/h is a mass draw spec (selection 4), whatever basis the name gives.
+            ColumnSpecification mass = column.ColumnFlowsheet.Specifications["ABS_DrawFlowRate_RICHOIL"] as ColumnSpecification;
+            Assert.Equal(4, mass.Variables[":Selection.300"].Number);
+            Assert.Equal(6000 / 3600.0, mass.Variables[":ExtraData.200"].Number, 9);
         }
 
         [Fact]
@@ -171,6 +176,7 @@ namespace HYSYSHelper.Tests
             Product(stripper, "SSVAP", 1, "V", 0, false);
             Product(stripper, "KERO", 3, "L", 0, false);
             data.SIDESTRIPPERS.Add(stripper);
+            data.LocalSpec.Add(new Specification { SpecType = SpecificationType.MS, PrimaryID = "KERO", PrimaryPropertyName = "TEMP", PrimaryPHASE = "L", ReferenceName = "", Operator = Specification.OperatorType.EQ, Value = new DoubleValue("C", 200) });
 
             ColumnOp column = Convert(simCase, data, new Dictionary<string, BackDoor>());
 
@@ -210,6 +216,8 @@ namespace HYSYSHelper.Tests
             Assert.Same(inside.MaterialStreams["KERO"], reboiler.Attached[":MaterialStream.500"]);
             Assert.Same(simCase.Flowsheet.MaterialStreams["KERO"], column.Attached[":Stream.511.3"]);
             Assert.Same(inside.EnergyStreams["SS1_Reb_Q"], reboiler.Attached[":EnergyStream.503"]);
+            // The kerosene's temperature spec is on the stripper's stage 3, its reboiler.
+            Assert.Equal("UnitOpObject.400(SS1_Reboiler)/SepStage.500", inside.Attached["ColumnSpec.500(SS1_Tray3_Temp):SepStage.200"]);
         }
 
         [Fact]

@@ -164,8 +164,8 @@ namespace HYSYSHelper.Tests
         {
             SimulationCaseClass simCase = CaseWithComponents();
             HYSYSComponentSplitter data = Splitter(simCase, "CS1");
-            data.OVHDDP = new DoubleValue("bar", 0.5);
-            data.OVHDDT = new DoubleValue("C", 10);
+            data.OVHDDP = new DoubleValue("psig", 5);
+            data.OVHDDT = new DoubleValue("F", 18);
             data.DUTY = new DoubleValue("kW", 15);
             data.OVHDSpecs.Add(Split("FRAC", "1", "2", "0.9"));
             data.BTMSSpecs.Add(Split("FRAC", "3", null, "0.3"));
@@ -182,8 +182,8 @@ namespace HYSYSHelper.Tests
             Assert.Equal(0.9, op.GetVariable(":MoleFraction.503.0.1").Number);
             Assert.Equal(0.9, op.GetVariable(":MoleFraction.503.0.2").Number);
             Assert.Equal(0.7, op.GetVariable(":MoleFraction.503.0.0").Number, 9);
-            // 500 kPa less 0.5 bar, 80 C plus 10 C.
-            AssertValue(450, "", ovhd.GetVariable(":Pressure.501.0"));
+            // Differences, not gauge pressures or temperatures: 500 kPa less 5 psi, 80 C plus 18 F.
+            Assert.Equal(465.526, ovhd.GetVariable(":Pressure.501.0").Number, 3);
             AssertValue(90, "", ovhd.GetVariable(":Temperature.501.0"));
             ProcessStream energy = op.Attached[":EnergyStream.503.0"] as ProcessStream;
             AssertValue(15, "kW", energy.GetVariable(":HeatFlow.501.0"));

@@ -47,11 +47,11 @@ namespace HYSYSHelper.Tests
             Assert.Equal("first note\n", m1.Variables[":Notes.400"].Text);
 
             // DP(M2) = P(S5) minus 10 psi: the product goes through a valve whose outlet pressure
-            // a Set ties to S5's, offset by -10 psi in kPa.
+            // a Set ties to S5's, offset by -10 psi in kPa (a drop: the gauge unit adds no offset).
             HYSYSMixer withDefine = new HYSYSMixer { UID = "M2" };
             withDefine.InletStreams.AddRange(new[] { "S5", "S6" });
             withDefine.OutletStreams.Add("S7");
-            DEFINE dp = new DEFINE { MainProperty = "DP", OperatorName = "MINUS", FirstRefID = "S5", FirstRefProperty = "PRES(PSI)", SecondRefProperty = "10" };
+            DEFINE dp = new DEFINE { MainProperty = "DP", OperatorName = "MINUS", FirstRefID = "S5", FirstRefProperty = "PRES(PSIG)", SecondRefProperty = "10" };
             withDefine.GlobalDefine.Add(dp);
 
             new HYSYSMixerConverter(simCase, withDefine);
