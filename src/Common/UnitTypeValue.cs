@@ -54,14 +54,5 @@ namespace Common
             get;
             set;
         }
-
-        /// <summary>
-        /// Constructor function
-        /// </summary>
-        public UnitTypeValues()
-        {
-            this.Values = new double[0];
-            this.UnitType = string.Empty;
-        }
     }
 }

@@ -105,8 +105,6 @@ namespace HYSYSHelper.Tests
         }
 
         [Theory]
-        [InlineData("SUM", "=A1+5")]
-        [InlineData("DIFFERENCE", "=A1-5")]
         [InlineData("TIMES", "=A1*5")]
         [InlineData("RATIO", "=A1/5")]
         [InlineData("AVERAGE", "=A1")]

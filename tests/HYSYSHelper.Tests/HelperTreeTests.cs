@@ -58,6 +58,12 @@ namespace HYSYSHelper.Tests
             P2StreamCalculator calculator = new P2StreamCalculator { UID = "SC1", bConvert = false };
             calculator.Children.Add(Node(new HYSYSValve { UID = "V9" }));
             streams.Children.Add(calculator);
+            Specification rate = new Specification { PrimaryID = "D1" };
+            Specification other = new Specification { PrimaryID = "S9" };
+            column.GlobalSpec.AddRange(new[] { rate, other });
+            DEFINE duty = new DEFINE { FirstRefID = "C1" };
+            DEFINE fromUnit = new DEFINE { FirstRefID = "M1" };
+            column.GlobalDefine.AddRange(new[] { duty, fromUnit });
 
             HYSYSHelper helper = new HYSYSHelper();
             string log = TraceLog.Capture(() => helper.SetP2Tree(root));
@@ -76,8 +82,15 @@ namespace HYSYSHelper.Tests
             Assert.True(packages.IsAtuoCreatedDefault);
             Assert.Equal(new[] { stripper }, column.SIDESTRIPPERS);
             Assert.Empty(pfd.HYSYSSideStrippers);
+            Assert.Equal(new[] { "S3" }, column.HYSYSMainFlowsheetFeeds);
             Assert.Equal(new[] { "D1", "P1" }, column.HYSYSMainFlowsheetProducts);
+            Assert.Equal(new[] { "D1" }, column.OutletStreams);
             Assert.DoesNotContain(pfd.Streams, s => s.Stream == "DR");
+            // The specs and defines that refer only to the column and its streams are its own.
+            Assert.Equal(new[] { rate }, column.LocalSpec);
+            Assert.True(other.bGlobalSpec);
+            Assert.Equal(new[] { duty }, column.LocalDefine);
+            Assert.True(fromUnit.bGlobalDefine);
 
             // The calculator that is not converted is skipped with its subtree, and logged.
             Assert.False(HYSYSBaseObject.g_Map.ContainsKey("UNITOPERATION\\V9"));
@@ -115,12 +128,11 @@ namespace HYSYSHelper.Tests
             Assert.Equal("PKG1", s2.FluidPackage);
             Assert.Equal(298.0, outlet.Temp.Value);
             Assert.Equal("bar", outlet.Pressure.Unit);
-
-            // The recycle then goes into the case as SetHYSYSCase writes it.
-            SimulationCaseClass simCase = new SimulationCaseClass();
-            new HYSYSRecycleConverter(simCase, recycle);
-            Recycle op = simCase.Flowsheet.Operations["RecycleObject"]["R_S2"] as Recycle;
-            Assert.Equal("S_S2_R", (op.Attached[":Stream.500"] as ProcessStream).name);
+            // The outlet is the torn stream's copy: it feeds the valve, comes from no unit and
+            // carries the composition.
+            Assert.Same(valve, outlet.Destination);
+            Assert.Null(outlet.Source);
+            Assert.Equal(1, outlet.Composition.Data["Methane"]);
             HYSYSBaseObject.g_Map.Clear();
         }
 

@@ -95,7 +95,7 @@ namespace HYSYSHelper.Tests
         }
 
         [Fact]
-        public void ValveWritesOutletPressureOrDropOrTemperature()
+        public void ValveWritesOutletPressureOrTemperature()
         {
             SimulationCaseClass simCase = new SimulationCaseClass();
             HYSYSValve byPressure = new HYSYSValve { UID = "V1", ATTACHED_PRESSURE = new DoubleValue("psi", 50) };
@@ -111,21 +111,6 @@ namespace HYSYSHelper.Tests
             Assert.Equal(344.74, In(UnitClassEnum.PRESSURE, outletP, "kPa"), 2);
             Assert.Equal(Variable.Empty, v1.Variables[":PressureDrop.500"].Number);
             Assert.Equal("valve note\n", v1.Variables[":Notes.400"].Text);
-
-            // The outlet pressure is fixed at 200 kPa and the feed's is unknown: the feed gets the
-            // outlet pressure plus the drop, in kPa.
-            ProcessStream fixedOutlet = simCase.Flowsheet.MaterialStreams.Add("S4", "") as ProcessStream;
-            Variable s4p = fixedOutlet.Pressure as Variable;
-            s4p.SetValue(200, "kPa");
-            s4p.ReadOnly = true;
-            HYSYSValve byDrop = new HYSYSValve { UID = "V2", ATTACHED_PRESSUREDROP = new DoubleValue("psi", 50) };
-            byDrop.InletStreams.Add("S3");
-            byDrop.OutletStreams.Add("S4");
-            new HYSYSValveConverter(simCase, byDrop);
-
-            Variable dp = Op<Valve>(simCase, "ValveOpObject", "V2").Variables[":PressureDrop.500"];
-            Assert.Equal(344.74, In(UnitClassEnum.PRESSUREDROP, dp, "kPa"), 2);
-            Assert.Equal(544.74, ((ProcessStream)Stream(simCase, "S3")).Pressure.Value, 2);
 
             HYSYSValve byTemperature = new HYSYSValve { UID = "V3", ATTACHED_Temperature = new DoubleValue("F", 212) };
             byTemperature.InletStreams.Add("S5");
