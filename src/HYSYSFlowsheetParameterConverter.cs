@@ -2979,7 +2979,7 @@ namespace HYSYSHelper
             {
                 case "PRES":
                 {
-                    strm = GetProcessStream((string)react.AttachedProducts[0]);
+                    strm = GetProcessStream(((string[])(react.AttachedProducts.Names))[0]);
                     if (_Import && impVarColl.Keys.Contains(strm.name + "_PRES"))
                     {
                         var = impVarColl[strm.name + "_PRES"];
@@ -3023,7 +3023,7 @@ namespace HYSYSHelper
                 }
                 case "TEMP":
                 {
-                    strm = GetProcessStream((string)react.AttachedProducts[0]);
+                    strm = GetProcessStream(((string[])(react.AttachedProducts.Names))[0]);
                     
                     if (_Import && impVarColl.Keys.Contains(UID + "_TEMP"))
                     {
@@ -3081,7 +3081,7 @@ namespace HYSYSHelper
             {
                 case "PRES":
                     {
-                        strm = GetProcessStream((string)react.AttachedProducts[0]);
+                        strm = GetProcessStream(((string[])(react.AttachedProducts.Names))[0]);
                         if (_Import && impVarColl.Keys.Contains(strm.name + "_PRES"))
                         {
                             var = impVarColl[strm.name + "_PRES"];
@@ -3124,7 +3124,7 @@ namespace HYSYSHelper
                     }
                 case "TEMP":
                     {
-                        strm = GetProcessStream((string)react.AttachedProducts[0]);
+                        strm = GetProcessStream(((string[])(react.AttachedProducts.Names))[0]);
 
                         if (_Import && impVarColl.Keys.Contains(strm.name + "_TEMP"))
                         {
@@ -3180,7 +3180,7 @@ namespace HYSYSHelper
             {
                 case "TEMP":
                     {
-                        strm = GetProcessStream((string)react.AttachedProducts[0]);
+                        strm = GetProcessStream(((string[])(react.AttachedProducts.Names))[0]);
                         if (_Import && impVarColl.Keys.Contains(strm.name + "_TEMP"))
                         {
                             var = impVarColl[strm.name + "_TEMP"];
@@ -3199,7 +3199,7 @@ namespace HYSYSHelper
                     }
                 case "PRES":
                     {
-                        strm = GetProcessStream((string)react.AttachedProducts[0]);
+                        strm = GetProcessStream(((string[])(react.AttachedProducts.Names))[0]);
                         if (_Import && impVarColl.Keys.Contains(strm.name + "_PRES"))
                         {
                             var = impVarColl[strm.name + "_PRES"];
@@ -3439,7 +3439,7 @@ namespace HYSYSHelper
             switch (varType)
             {
                 case "TEMP":
-                    strm = GetProcessStream((string)cstr.AttachedProducts[0]);
+                    strm = GetProcessStream(((string[])(cstr.AttachedProducts.Names))[0]);
                     if (_Import && impVarColl.Keys.Contains(strm.name + "_TEMP"))
                     {
                         var = impVarColl[strm.name + "_TEMP"];
@@ -3456,7 +3456,7 @@ namespace HYSYSHelper
                     }
                     break;
                 case "PRES":
-                    strm = GetProcessStream((string)cstr.AttachedProducts[0]);
+                    strm = GetProcessStream(((string[])(cstr.AttachedProducts.Names))[0]);
                     if (_Import && impVarColl.Keys.Contains(strm.name + "_PRES"))
                     {
                         var = impVarColl[strm.name + "_PRES"];

@@ -79,7 +79,7 @@ namespace HYSYSHelper.Tests
         }
 
         [Fact]
-        public void DefineBetweenTwoValvesBecomesSetOperation()
+        public void ValveDefineFromAValveBecomesSetOperationAndFromAReactorASpreadsheet()
         {
             SimulationCaseClass simCase = new SimulationCaseClass();
             Valve v1 = (Valve)simCase.Flowsheet.Operations.Add("V1", "ValveOpObject");
@@ -102,6 +102,17 @@ namespace HYSYSHelper.Tests
             Assert.Equal(Variable.Empty, ((Variable)v2.PressureDrop).Number);
             Assert.Null(Spreadsheet(simCase));
             Assert.True(def.bConverted);
+
+            // A reactor's pressure is read on its first product, the vapour, into a spreadsheet.
+            new HYSYSEquilibriumReactorConverter(simCase, new HYSYSEquilibriumReactor { UID = "EQR-1", V = "EV", L = "EL", InletStreams = { "F1" } });
+            DEFINE fromReactor = new DEFINE { MainProperty = "PRES", FirstRefType = "EQUREACTOR", FirstRefID = "EQR-1", FirstRefProperty = "PRES(KPA)", OperatorName = "MINUS", SecondRefProperty = "15" };
+
+            AddGlobalDefine(simCase, tree, "V1", fromReactor, 4);
+
+            SpreadsheetOp sheet = Spreadsheet(simCase);
+            Assert.Same(((ProcessStream)simCase.Flowsheet.MaterialStreams["EV"]).Pressure, sheet.Cells["A1"].ImportedVariable);
+            Assert.Same(v1.ProductPressure, sheet.Cells["A2"].ExportedVariable);
+            Assert.Equal("=A1-15", sheet.Cells["A2"].CellText);
         }
 
         [Theory]
