@@ -37,6 +37,7 @@ namespace HYSYSHelper
         }
         private void CreateAssay()
         {       
+            int nAssayCountBefore = m_OilManager.Assays.Count;
             if (m_AssayData.DistillationType == DistillationTypeEnum.TBP)
             {
                 Aspentech.HYSYS.AssayTBP  hysysAssay = m_OilManager.Assays.Add(m_AssayData.AssayName, "TBP") as Aspentech.HYSYS.AssayTBP;
@@ -55,10 +56,9 @@ namespace HYSYSHelper
                 m_OilManager.Assays.Add(m_AssayData.AssayName, "ASTMD2887");
             }                
             // The assay just added is taken to be the last one in the collection. If no
-            // distillation type matched above, nothing was added, so this picks whatever assay is
-            // already last, or none when the collection is empty.
+            // distillation type matched above, nothing was added, so no assay is picked.
             int nAssayIndex = m_OilManager.Assays.Count - 1;
-            if (nAssayIndex >= 0)
+            if (nAssayIndex >= nAssayCountBefore)
             {
                 m_BdAssay = m_OilManager.Assays[nAssayIndex] as Aspentech.HYSYS.BackDoor;
             }
