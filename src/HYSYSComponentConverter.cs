@@ -163,6 +163,7 @@ namespace HYSYSHelper
         {
             m_SimCase.BasisManager.StartOilChange();
             SetAssayCorrelation();
+            if (components.Assays != null)
             foreach (HYSYSComponent.HYSYSAssay assay in components.Assays)
             {
                 // An assay needs at least two boiling-percent points to build a curve. Assays with
@@ -176,6 +177,7 @@ namespace HYSYSHelper
                 new HYSYSAssayConverter(m_SimCase, assay);
             }
 
+            if (components.Blends != null)
             foreach (HYSYSComponent.HYSYSBlend blend in components.Blends)
             {
                 AddBlend(blend);

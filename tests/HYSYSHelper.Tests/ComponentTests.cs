@@ -191,6 +191,10 @@ namespace HYSYSHelper.Tests
             Assert.Equal(new[] { "A3" }, (string[])simCase.BasisManager.OilManager.Assays.Names);
             Assert.Equal(0, simCase.BasisManager.OilManager.Blends.Count);
             Assert.Contains("PROPERTY STREAM \"FEED9\"  LIGHTEND " + P2Globalization.GetString("WasNotConverted"), log);
+
+            // With no packages to fill and no assays or blends, the oil change still ends.
+            new HYSYSComponentConverter(simCase, new List<FluidPackage>(), new HYSYSComponent(), packages, false);
+            Assert.False(simCase.BasisManager.IsChangingOil);
         }
 
         [Fact]
