@@ -72,10 +72,10 @@ namespace HYSYSHelper
                     string packageName = HYSYSFluidPackages.GetMethodName(this._Data.FluidPackage);
                     if (!string.IsNullOrEmpty(packageName))
                     {
-                        // The package is linked to the outlet stream by name, so that stream can
+                        // The package is assigned to the outlet stream, so that stream can
                         // use a package other than the inlet's. This line throws if packageName is
                         // not in the case basis.
-                        ps.FluidPackage.name = (this._SimCase.BasisManager.FluidPackages[packageName] as FluidPackage).name;
+                        ps.FluidPackage = this._SimCase.BasisManager.FluidPackages[packageName] as FluidPackage;
                     }
                 }
 

@@ -210,8 +210,10 @@ namespace HYSYSHelper.Tests
             ProcessStream s2 = (ProcessStream)Stream(simCase, "S2");
             Assert.Same(Stream(simCase, "S1"), cutter.Attached[":Stream.500"]);
             Assert.Same(s2, cutter.Attached[":Stream.501"]);
-            // The outlet's package is named after the one given.
+            // The outlet takes the package given; the flowsheet's own keeps its name.
             Assert.Equal("PR2", s2.FluidPackage.name);
+            Assert.Same(simCase.BasisManager.FluidPackages["PR2"], s2.FluidPackage);
+            Assert.NotEqual("PR2", simCase.Flowsheet.FluidPackage.name);
             Assert.Equal(3, cutter.Variables["Transition.500(FluidPkgTransitionObject):Enum.300"].Number);
             Assert.Equal(1, s2.VapourFraction.Value);
             SetOp set = simCase.Flowsheet.Operations["SetOpObject"].Cast<SetOp>().Single();
