@@ -31,6 +31,7 @@ namespace HYSYSHelper
 
         private void AddColumnTray(string columnID, ColumnTray colTray, bool bMain, ref int tsSectionNumber, ref int iTotalNumber)
         {
+            bool bSectionAdded = false;
             try
             {
                 // Only the first section for a column creates the sizing utility. Later trays and
@@ -60,6 +61,7 @@ namespace HYSYSHelper
                     _tsUtlBD.SendAttachObject(":TraySection.500", traySecBD);
                 }
                 _tsUtlBD.SendBackDoorMessage("AddSection");
+                bSectionAdded = true;
 
                 // Main and side columns keep their own tray section and stage offset, and both are
                 // chosen by the same bMain flag used for the back door above.
@@ -187,14 +189,16 @@ namespace HYSYSHelper
                     RealVarsmallLength.SetValue(colTray.OffCenterDCTopWidth.Value, colTray.OffCenterDCTopWidth.Unit);
                 }
 
-                // The counter advances only when the section finishes. If an exception is thrown
-                // earlier, the number is not advanced, so the next entry reuses the same section
-                // index.
+                // The counter advances when the section finishes. If an exception is thrown after
+                // the section was added, the catch below advances it, so the next entry gets its
+                // own section index.
                 tsSectionNumber++;
 
             }
             catch (Exception)
             {
+                if (bSectionAdded)
+                    tsSectionNumber++;
                 DebugPrint.OutputDebugString(DebugLevel.NORMAL, WarningLevel.WARNING, string.Format(P2Globalization.GetString("AddTraySizingUtilityFailed"), _Data.UID));
 
             }
@@ -208,6 +212,7 @@ namespace HYSYSHelper
         {
             string packTypeMoniker = string.Empty;
             string packTypeName = string.Empty;
+            bool bSectionAdded = false;
             try
             {
                 // packTypeName is set only for types that have no record. Plastic Super IMTP and
@@ -235,6 +240,7 @@ namespace HYSYSHelper
                 // If packing follows trays on the same utility, it is attached again.
                 _tsUtlBD.SendAttachObject(":TraySection.500", traySecBD);
                 _tsUtlBD.SendBackDoorMessage("AddSection");
+                bSectionAdded = true;
 
                 TraySection traySec = _TraySectionMainTS;
                 int trayDiff = _InternalTrayNumberDiff;
@@ -283,6 +289,8 @@ namespace HYSYSHelper
             }
             catch (Exception)
             {
+                if (bSectionAdded)
+                    tsSectionNumber++;
                 DebugPrint.OutputDebugString(DebugLevel.NORMAL, WarningLevel.WARNING, string.Format(P2Globalization.GetString("AddTraySizingUtilityFailed"), _Data.UID));
 
             }
