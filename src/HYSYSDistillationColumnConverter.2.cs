@@ -487,16 +487,16 @@ namespace HYSYSHelper
                         QPA = (_ColumnFlowsheet.MaterialStreams.Add(draw, "") as Aspentech.HYSYS.ProcessStream);
                         attachStreamObjectName = string.Format(":{0}.{1}", drawObjName, _AttachNumber);
                         TNOBD.SendAttachObject(attachStreamObjectName, QPA);
-                        // Stages are indexed on _TraySectionMainTS even when tsMainTS is a side
+                        // Stages are indexed on tsMainTS, which is the main or the side
                         // tray section.
-                        paBD = _TraySectionMainTS.SeparationStages[(sourceTrayNo - 1)] as Aspentech.HYSYS.BackDoor;
+                        paBD = tsMainTS.SeparationStages[(sourceTrayNo - 1)] as Aspentech.HYSYS.BackDoor;
                         attachStreamObjectName = string.Format(":{0}.{1}", retObjName, _AttachNumber);
                         TNOBD.SendAttachObject(attachStreamObjectName, paBD);
 
                         _AttachNumber = GetAttachedFeedNumber(columnID, tsMainTS, true);
                         attachStreamObjectName = string.Format(":Stream.504.{0}", _AttachNumber);
                         TNOBD.SendAttachObject(attachStreamObjectName, QPA);
-                        paBD = _TraySectionMainTS.SeparationStages[(topTrayNo - 1)] as Aspentech.HYSYS.BackDoor;
+                        paBD = tsMainTS.SeparationStages[(topTrayNo - 1)] as Aspentech.HYSYS.BackDoor;
                         attachStreamObjectName = string.Format(":SepStage.500.{0}", _AttachNumber);
                         TNOBD.SendAttachObject(attachStreamObjectName, paBD);
                     }
@@ -515,7 +515,7 @@ namespace HYSYSHelper
                         HeaterBD.SendAttachObject(":MaterialStream.400", QPA);
                         attachStreamObjectName = string.Format(":{0}.{1}", drawObjName, _AttachNumber);
                         TNOBD.SendAttachObject(attachStreamObjectName, QPA);
-                        paBD = _TraySectionMainTS.SeparationStages[(sourceTrayNo - 1)] as Aspentech.HYSYS.BackDoor;
+                        paBD = tsMainTS.SeparationStages[(sourceTrayNo - 1)] as Aspentech.HYSYS.BackDoor;
                         attachStreamObjectName = string.Format(":{0}.{1}", retObjName, _AttachNumber);
                         TNOBD.SendAttachObject(attachStreamObjectName, paBD);
 
@@ -525,7 +525,7 @@ namespace HYSYSHelper
                         HeaterBD.SendAttachObject(":MaterialStream.401", QPA);
                         attachStreamObjectName = string.Format(":Stream.504.{0}", _AttachNumber);
                         TNOBD.SendAttachObject(attachStreamObjectName, QPA);
-                        paBD = _TraySectionMainTS.SeparationStages[(topTrayNo - 1)] as Aspentech.HYSYS.BackDoor;
+                        paBD = tsMainTS.SeparationStages[(topTrayNo - 1)] as Aspentech.HYSYS.BackDoor;
                         attachStreamObjectName = string.Format(":SepStage.500.{0}", _AttachNumber);
                         TNOBD.SendAttachObject(attachStreamObjectName, paBD);
 
@@ -574,7 +574,7 @@ namespace HYSYSHelper
                         CoolerBD.SendAttachObject(":MaterialStream.400", QPA);
                         attachStreamObjectName = string.Format(":{0}.{1}", drawObjName, _AttachNumber);
                         TNOBD.SendAttachObject(attachStreamObjectName, QPA);
-                        paBD = _TraySectionMainTS.SeparationStages[(sourceTrayNo - 1)] as Aspentech.HYSYS.BackDoor;
+                        paBD = tsMainTS.SeparationStages[(sourceTrayNo - 1)] as Aspentech.HYSYS.BackDoor;
                         attachStreamObjectName = string.Format(":{0}.{1}", retObjName, _AttachNumber);
                         TNOBD.SendAttachObject(attachStreamObjectName, paBD);
 
@@ -584,7 +584,7 @@ namespace HYSYSHelper
                         CoolerBD.SendAttachObject(":MaterialStream.401", QPA);
                         attachStreamObjectName = string.Format(":Stream.504.{0}", _AttachNumber);
                         TNOBD.SendAttachObject(attachStreamObjectName, QPA);
-                        paBD = _TraySectionMainTS.SeparationStages[(topTrayNo - 1)] as Aspentech.HYSYS.BackDoor;
+                        paBD = tsMainTS.SeparationStages[(topTrayNo - 1)] as Aspentech.HYSYS.BackDoor;
                         attachStreamObjectName = string.Format(":SepStage.500.{0}", _AttachNumber);
                         TNOBD.SendAttachObject(attachStreamObjectName, paBD);
 
