@@ -375,9 +375,9 @@ namespace HYSYSHelper
                     _AttachNumber = GetAttachedFeedNumber(_Data.UID, _TraySectionMainTS, true); //change to bottom feed
                     ProcessStream Tmp1 = (ProcessStream)_ColumnFlowsheet.MaterialStreams[eachfeed];
                     _MainTSBD.SendAttachObject(":Stream.504." + _AttachNumber.ToString(), (BackDoor)Tmp1);
-                    // This index uses stageNumber minus the offset minus 1. For example,
-                    // stageNumber 20 with offset 3 gives SeparationStages[16].
-                    BackDoor thermosStage = (BackDoor)_TraySectionMainTS.SeparationStages[_Data.stageNumber - _InternalTrayNumberDiff - 1];
+                    // This index uses stageNumber minus the offset minus 2. For example,
+                    // stageNumber 20 with offset 3 gives SeparationStages[15].
+                    BackDoor thermosStage = (BackDoor)_TraySectionMainTS.SeparationStages[_Data.stageNumber - _InternalTrayNumberDiff - 2];
                     _MainTSBD.SendAttachObject($":SepStage.500.{_AttachNumber}", (BackDoor)thermosStage);
                 }
             }
