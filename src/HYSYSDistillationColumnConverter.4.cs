@@ -153,9 +153,9 @@ namespace HYSYSHelper
                     _MainTSBD.SendAttachObject($":Stream.504.{_AttachNumber}", stream);
                     // Tray section stages are zero-based, and the column's stage numbering may
                     // include stages outside the tray section, so the shift is removed before the
-                    // index is taken. For example, stage 20 with a difference of 1 gives index 18,
-                    // which is the 19th tray.
-                    var Stage = _TraySectionMainTS.SeparationStages[_Data.stageNumber - _InternalTrayNumberDiff - 1] as BackDoor;
+                    // index is taken. For example, a reboiler at stage 20 with a difference of 1
+                    // gives index 17 for the stage above it, which is the 18th tray.
+                    var Stage = _TraySectionMainTS.SeparationStages[_Data.stageNumber - 1 - _InternalTrayNumberDiff - 1] as BackDoor;
                     _MainTSBD.SendAttachObject($":SepStage.500.{_AttachNumber}", Stage);
                 }
             }
@@ -301,7 +301,7 @@ namespace HYSYSHelper
                         // Without a reboiler, the bottom stage takes the feed as the tray
                         // section's vapour inlet. Without a condenser, the top stage takes it as
                         // the liquid inlet.
-                        if ((stageNumber == data1.stageNumber) && !data1.bReboilerExist)
+                        if ((data1.ColumnFeeds[strID] == data1.stageNumber) && !data1.bReboilerExist)
                         {
                             tsec.VapourFeedStream = oStream;
                         }
@@ -672,6 +672,7 @@ namespace HYSYSHelper
                 }
                 if (data1.HeatLossGainSpec.Count == 0)
                     return;
+                int hlgAttached = 0;
                 foreach (int j in data1.HeatLossGainSpec.Keys)
                 {
                     var spec = data1.HeatLossGainSpec[j];
@@ -684,9 +685,11 @@ namespace HYSYSHelper
                         continue;
                     if ((stageNumber == data1.stageNumber) && data1.bReboilerExist)
                         continue;
-                    // The slot number comes from the tray section's feed count, but the stream and
-                    // stage are attached on the column's 607 slots under that number.
-                    _AttachNumber = GetAttachedFeedNumber(columnID, tsec, true);
+                    // The slot number comes from the tray section's feed count plus the heat-loss
+                    // streams already attached in this call, and the stream and stage are attached
+                    // on the column's 607 slots under that number.
+                    _AttachNumber = GetAttachedFeedNumber(columnID, tsec, true) + hlgAttached;
+                    hlgAttached++;
                     var energyStream = _Flowsheet.EnergyStreams.Add($"{data1.UID}_HLG_{j}", "") as ProcessStream;
                     _ColumnBD = _Column as BackDoor;
                     _ColumnBD.SendAttachObject($":Stream.607.{_AttachNumber}", energyStream);

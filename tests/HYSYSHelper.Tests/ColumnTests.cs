@@ -108,6 +108,8 @@ namespace HYSYSHelper.Tests
             data.ColumnBottomPressure = new DoubleValue("kPa", 220);
             data.TempProfileEstimate[1] = new DoubleValue("C", 30);
             data.DutySpec[1] = new Dictionary<int, TypeUnitValue> { { 3, new TypeUnitValue("kW", "", 50) { Name = "Q1" } } };
+            data.HeatLossGainSpec[1] = new Dictionary<int, DoubleValue> { { 2, new DoubleValue("kW", 5) } };
+            data.HeatLossGainSpec[2] = new Dictionary<int, DoubleValue> { { 4, new DoubleValue("kW", 8) } };
             data.LocalSpec.Add(new Specification { SpecType = SpecificationType.MS, PrimaryID = "OFFGAS", PrimaryPropertyName = "TEMP", PrimaryPHASE = "T", ReferenceName = "", Operator = Specification.OperatorType.EQ, Value = new DoubleValue("F", 104) });
             data.LocalSpec.Add(new Specification { SpecType = SpecificationType.MS, PrimaryID = "RICHOIL", PrimaryPropertyName = "RATE(WT)", PrimaryPHASE = "L", Operator = Specification.OperatorType.FUNC, Value = new DoubleValue("kg/h", 6000) });
             Dictionary<string, BackDoor> columns = new Dictionary<string, BackDoor>();
@@ -132,6 +134,11 @@ namespace HYSYSHelper.Tests
             // The side duty: an inner energy stream into tray 3, its outer one the third feed.
             Assert.Same(column.ColumnFlowsheet.EnergyStreams["ABS_Duty_1"], tray.Attached[":Stream.504.0"]);
             Assert.Same(simCase.Flowsheet.EnergyStreams["ABS_Duty_1"], column.Attached[":Stream.500.2"]);
+            // Each heat loss takes its own slot after the tray section's one feed.
+            Assert.Same(simCase.Flowsheet.EnergyStreams["ABS_HLG_1"], column.Attached[":Stream.607.1"]);
+            Assert.Same(tray.SeparationStages[1], column.Attached[":SepStage.607.1"]);
+            Assert.Same(simCase.Flowsheet.EnergyStreams["ABS_HLG_2"], column.Attached[":Stream.607.2"]);
+            Assert.Same(tray.SeparationStages[3], column.Attached[":SepStage.607.2"]);
 
             Assert.Equal(200, tray.Variables[":Pressure.500.0"].Number);
             Assert.Equal(220, tray.Variables[":Pressure.500.4"].Number);
