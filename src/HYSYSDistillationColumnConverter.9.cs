@@ -161,10 +161,14 @@ namespace HYSYSHelper
                             else if (define.MainProperty.ToUpper().Trim().StartsWith("DNAM"))  //duty name
                             {
                                 // If no duty has this name, an empty string comes back and
-                                // int.Parse on the next line throws.
+                                // the define is left unconverted for another column.
                                 string duty = GetDutyIDFromDutyName(columnData, define.MainProperty);
 
-                                int dutyID = int.Parse(duty);
+                                int dutyID;
+                                if (!int.TryParse(duty, out dutyID))
+                                {
+                                    continue;
+                                }
 
                                 if (paDutyID.Keys.Contains(dutyID))
                                 {
@@ -1043,6 +1047,7 @@ namespace HYSYSHelper
                     }
                 }
 
+                iIndex = 0;
                 foreach (int compID in DenominatorComps)
                 {
                     //Since HYSYS does not support CompGroup in P2. ignore the CompGroup.
@@ -1054,10 +1059,9 @@ namespace HYSYSHelper
 
                         if (hysysComp != null)
                         {
-                            // Denominator components continue from the numerator's index rather
-                            // than restarting at 0. For example, 2 numerator components use slots
-                            // 0 and 1, so the first denominator component is attached at
-                            // ":Comp.400.2".
+                            // Denominator components restart at index 0 in their own list. For
+                            // example, 2 numerator components use slots 0 and 1, and the first
+                            // denominator component is attached at ":Comp.400.0".
                             objCompRatioSpec.SendAttachObject(":Comp.400." + iIndex.ToString(), hysysComp);
                             iIndex++;
                         }
