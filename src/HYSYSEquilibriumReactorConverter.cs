@@ -44,12 +44,13 @@ namespace HYSYSHelper
                     as EquilibriumReactor;
 
                 // Exceptions that CreateEquilibriumReactor does not catch itself, and any failure
-                // in the add, are dropped here without logging.
+                // in the add, are logged here.
                 this.CreateEquilibriumReactor();
 
             }
             catch (System.Exception ex)
             {
+                DebugPrint.OutputDebugString(DebugLevel.Message, WarningLevel.Important, ex.ToString());
             }
 
 
