@@ -1,7 +1,7 @@
 using Common;
 using HYSYSObjects;
 using System;
-
+using System.Linq;
 using System.Text;
 
 namespace HYSYSHelper
@@ -31,13 +31,14 @@ namespace HYSYSHelper
             try
             {
                 // The operation is added under the block's UID, so that UID must be unique within
-                // the flowsheet. Any exception here or in CreateExpander is swallowed, so a failed
-                // block leaves no expander and writes no warning.
+                // the flowsheet. Any exception here or escaping CreateExpander is logged as a
+                // warning.
                 this._Expander = this._Flowsheet.Operations["ExpandOp"].Add(data.UID, "ExpandOp") as Aspentech.HYSYS.ExpandOp;
                 this.CreateExpander();
             }
             catch (Exception exception)
             {
+                DebugPrint.OutputDebugString(DebugLevel.NORMAL, WarningLevel.WARNING, exception.Message);
             }
         }
         /// <summary>
@@ -92,10 +93,12 @@ namespace HYSYSHelper
                 #endregion
 
                 #region 获取流股对象和流股背板对象
-                // Only the first outlet and first inlet names are used. An empty list throws here,
-                // before any stream is attached, and the outer handler only catches COMException.
-                psProduct = GetProcessStream(_Data.OutletStreams[0].Trim());
-                psFeed = GetProcessStream(_Data.InletStreams[0].Trim());
+                // Only the first outlet and first inlet names are used. A null or empty list
+                // leaves the matching stream null.
+                if (_Data.OutletStreams != null && _Data.OutletStreams.Any())
+                    psProduct = GetProcessStream(_Data.OutletStreams[0].Trim());
+                if (_Data.InletStreams != null && _Data.InletStreams.Any())
+                    psFeed = GetProcessStream(_Data.InletStreams[0].Trim());
                 #endregion
 
                 #region 创建能量背板
