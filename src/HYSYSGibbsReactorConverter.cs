@@ -36,13 +36,13 @@ namespace HYSYSHelper
             try
             {
                 // The operation is named by the data UID. Any failure here or during setup is
-                // swallowed by the empty catch, so the converter can exist with _GibbsReactor
+                // logged by the catch below, so the converter can exist with _GibbsReactor
                 // still null.
                 _GibbsReactor = _Flowsheet.Operations["GibbsReactorOp"].Add(data.UID, "GibbsReactorOp") as GibbsReactor;
                 CreateGibbsReactor();
             }
-            catch (Exception)
-            { }
+            catch (Exception ex)
+            { DebugPrint.OutputDebugString(DebugLevel.OutputOriginalInfo, WarningLevel.Normal, string.Format("{0}: {1}", data == null ? string.Empty : data.UID, ex.ToString())); }
         }
 
         #endregion
