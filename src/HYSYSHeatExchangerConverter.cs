@@ -1041,10 +1041,10 @@ namespace HYSYSHelper
                 InternalRealVariable varSSidePressureDrop = heatExBD.get_BackDoorVariable(":PressureDrop.540").Variable as InternalRealVariable;
                 if (_Data.SSDPSHELL != null)
                 {
-                    // The per-shell drop is scaled by shells in series times shells in parallel.
-                    // For example, 10 kPa with 2 in series and 1 in parallel gives 20 kPa. If
-                    // either count is 0, the result is 0.
-                    varSSidePressureDrop.SetValue(_Data.SSDPSHELL.Value * _Data.ShellInSeries * _Data.ShellInParallel, _Data.SSDPSHELL.Unit);
+                    // The per-shell drop is scaled by the number of shells in series; parallel
+                    // shells add no drop. For example, 10 kPa with 2 in series gives 20 kPa. A
+                    // series count of 0 is treated as 1.
+                    varSSidePressureDrop.SetValue(_Data.SSDPSHELL.Value * Math.Max(_Data.ShellInSeries, 1), _Data.SSDPSHELL.Unit);
                 }
 
                 // The per-unit drop is written after the per-shell one, so when both are present
@@ -1192,7 +1192,7 @@ namespace HYSYSHelper
                 {
                     // The per-shell drop is scaled the same way as on the shell side, and the
                     // per-unit value below overrides it when both are given.
-                    varTSidePressureDrop.SetValue(_Data.TSDPSHELL.Value * _Data.ShellInParallel * _Data.ShellInSeries, _Data.TSDPSHELL.Unit);
+                    varTSidePressureDrop.SetValue(_Data.TSDPSHELL.Value * Math.Max(_Data.ShellInSeries, 1), _Data.TSDPSHELL.Unit);
                 }
 
                 if (_Data.TSDPUNIT != null)
@@ -1680,7 +1680,8 @@ namespace HYSYSHelper
             ProcessStream tempStm = null;
             // This creates a Set that makes the target's pressure equal the source's pressure
             // minus the offset. For example, 500 kPa with an offset of 20 gives 480 kPa.
-            SetOp setForDP = _Flowsheet.get_Operations("SetOpObject").Add("Set_" + _Data.UID + "_CDP", "SetOpObject") as SetOp;
+            string dpSuffix = (_Data.HotSideOutletStreams != null && targetStm == _Data.HotSideOutletStreams[0].Trim()) ? "_HDP" : "_CDP";
+            SetOp setForDP = _Flowsheet.get_Operations("SetOpObject").Add("Set_" + _Data.UID + dpSuffix, "SetOpObject") as SetOp;
             tempStm = GetProcessStream(targetStm);
             setForDP.TargetVariable = tempStm.Pressure;
             tempStm = GetProcessStream(sourceStm);
@@ -1723,7 +1724,6 @@ namespace HYSYSHelper
             // The stream-connect configuration flag is set before the duplicate and reference
             // streams are fetched and connected.
             localVar.Value = 1;
-            CleanResource.ReleaseComObjectHelper(flowSheetBD);
             CleanResource.ReleaseComObjectHelper(localVar);
             ProcessStream sfStm = GetProcessStream(inletStm);
             // The reference operation writes to a separate "Dupl_" copy of the outlet, which is

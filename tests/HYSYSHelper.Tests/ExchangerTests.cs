@@ -73,6 +73,9 @@ namespace HYSYSHelper.Tests
             data.TEMAType = "AEX";
             data.TubeOD = new DoubleValue("mm", 25);
             data.TubeID = new DoubleValue("mm", 21);
+            data.ShellInSeries = 2;
+            data.ShellInParallel = 3;
+            data.SSDPSHELL = new DoubleValue("kPa", 10);
 
             new HYSYSHeatExchangerConverter(simCase, data, bEDR).Dispose();
 
@@ -89,6 +92,8 @@ namespace HYSYSHelper.Tests
             Assert.Equal(Variable.Empty, hx.GetVariable(":Selection.515").Number);
             var notes = hx.GetVariable(":Notes.400").Text;
             Assert.Contains("The TEMA type AEX of the heat exchanger E2", notes);
+            // A drop per shell counts once for each shell in series; parallel shells add none.
+            Assert.Equal(20, hx.GetVariable(":PressureDrop.540").Number);
 
             var wall = hx.GetVariable("ExchPerf.500/ExchangerDesign.300/HTFSplusCalculation.300:ExtraData.800.0(TubeWallThk)");
             if (bEDR)
