@@ -48,8 +48,14 @@ namespace HYSYSHelper
                 SetThermoEnthalpyAndDensity(_HYSYSTree._BasicManager.Packages);
                 new HYSYSReactionSetConverter(_SimCase.BasisManager, _HYSYSTree._BasicManager.HYSYSRXSets, _HYSYSTree._BasicManager.Packages.DefaultMehodeName);
             }
-            catch (Exception)
-            { }
+            catch (Exception ex)
+            {
+                DebugPrint.OutputDebugString(DebugLevel.Error, WarningLevel.Error, ex.Message);
+                if (null == _SimCase)
+                {
+                    return;
+                }
+            }
             // The basis must be left before any flowsheet object is made. If it cannot be, the
             // user fixes it by hand or cancels, which ends the conversion with nothing saved.
             if (_SimCase.BasisManager.IsChangingBasis)
@@ -239,8 +245,10 @@ namespace HYSYSHelper
                     Columnlist[key].SendBackDoorMessage("Run");
                 }
             }
-            catch (Exception)
-            { }
+            catch (Exception ex)
+            {
+                DebugPrint.OutputDebugString(DebugLevel.Error, WarningLevel.Error, ex.Message);
+            }
             finally
             {
                 var debugMessage = string.Format(P2Globalization.GetString("ConvertingCompleted"));
@@ -384,8 +392,10 @@ namespace HYSYSHelper
                     HandleRecycles(cutStreams);
                 }
             }
-            catch (Exception)
-            { }
+            catch (Exception ex)
+            {
+                DebugPrint.OutputDebugString(DebugLevel.Error, WarningLevel.Error, ex.Message);
+            }
         }
 
         /// <summary>
@@ -1183,7 +1193,7 @@ namespace HYSYSHelper
                 bool isFound = false;
                 foreach (HYSYSStream Stream in _HYSYSTree._PFDObject.Streams)
                 {
-                    if (Stream.Stream.ToUpper().Trim() == strM.ToUpper().Trim())
+                    if (!string.IsNullOrEmpty(Stream.Stream) && Stream.Stream.ToUpper().Trim() == strM.ToUpper().Trim())
                     {
                         isFound = true;
                         Stream.bSourceIsTFlow = true;
