@@ -54,8 +54,15 @@ namespace HYSYSHelper
 					string methodName = HYSYSFluidPackages.GetMethodName(_data.FluidPackage);
 					if (!string.IsNullOrEmpty(methodName))
 					{
-						backDoor4 = (_SimCase.BasisManager.FluidPackages[methodName] as BackDoor);
-						backDoor.SendAttachObject(":CompList.300", backDoor4);
+						// A package missing from the basis is skipped and the rest of the pump is still built.
+						try
+						{
+							backDoor4 = (_SimCase.BasisManager.FluidPackages[methodName] as BackDoor);
+							backDoor.SendAttachObject(":CompList.300", backDoor4);
+						}
+						catch (Exception)
+						{
+						}
 					}
 				}
 				if (_data.InletStreams != null)
