@@ -28,8 +28,9 @@ namespace HYSYSHelper
                 _Recycle = _Flowsheet.Operations["RecycleObject"].Add(data.UID, "RecycleObject") as Recycle;
                 CreateRecycle();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                DebugPrint.OutputDebugString(DebugLevel.INFO, WarningLevel.LEVEL_DETAIL, data.UID + ": Create Recycle Error: " + ex.Message);
             }
         }
 
