@@ -38,8 +38,8 @@ namespace HYSYSHelper
 		double totalMassFlow=0;
 		double totalStdLV=0;
 		/// <summary>
-		/// Any exception while adding or building the tee is swallowed here, so callers get no
-		/// signal that the block was not converted.
+		/// Any exception while adding or building the tee is logged here and not rethrown, so
+		/// callers continue with a possibly null tee.
 		/// </summary>
 		public HYSYSSplitterConverter(SimulationCase simulationCase, HYSYSSplitter data)
 			: base(simulationCase)
@@ -54,7 +54,9 @@ namespace HYSYSHelper
 			}
 			catch (Exception ex)
 			{
-
+				DebugPrint.OutputDebugString(DebugLevel.HIGH,
+					WarningLevel.HIGH, string.Format(P2Globalization.GetString("UOConverter_Failed"),
+					"HYSYS Splitter unit operation block", _Data.UID));
 			}
 		}
 
