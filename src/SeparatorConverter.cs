@@ -251,10 +251,13 @@ namespace HYSYSHelper
             var fluidPackage = HYSYSFluidPackages.GetMethodName(_Data.FluidPackage);
             if (!string.IsNullOrEmpty(fluidPackage))
             {
-                // Unlike the flash tank path, this indexes the basis by name without first
-                // checking that the package exists.
-                var fluidPackageBD = _SimCase.BasisManager.FluidPackages[fluidPackage] as BackDoor;
-                _SepBD.SendAttachObject(":CompList.300", fluidPackageBD);
+                // As in the flash tank path, the package is attached only if a package of that
+                // name already exists in the basis.
+                if (((string[])_SimCase.BasisManager.FluidPackages.Names).Contains(fluidPackage))
+                {
+                    var fluidPackageBD = _SimCase.BasisManager.FluidPackages[fluidPackage] as BackDoor;
+                    _SepBD.SendAttachObject(":CompList.300", fluidPackageBD);
+                }
             }
 
             //add stream
@@ -388,8 +391,8 @@ namespace HYSYSHelper
                     _InternalVal.SetValue(_Data.InletDeltaPressure.Value, _Data.InletDeltaPressure.Unit);
                 }
 
-                // The fluid package is attached again here with an existence check, after the
-                // three-phase creation step has already attached it without one.
+                // The fluid package is attached again here with the same existence check that the
+                // three-phase creation step already applied.
                 var fluidPackage = HYSYSFluidPackages.GetMethodName(_Data.FluidPackage);
                 if (!string.IsNullOrEmpty(fluidPackage))
                 {
