@@ -427,34 +427,34 @@ namespace HYSYSHelper
         /// </summary>
         private void CleanProductInfo(Aspentech.HYSYS.BackDoor productBD)
         {
-            Aspentech.HYSYS.InternalRealVariable item1 = null;
-            Aspentech.HYSYS.InternalRealVariable item2 = null;
+            Aspentech.HYSYS.InternalRealVariable flowVariable = null;
+            Aspentech.HYSYS.InternalRealVariable fractionVariable = null;
             try
             {
-                item1 = productBD.get_BackDoorVariable(":MolarFlow.502.0").Variable as Aspentech.HYSYS.InternalRealVariable;
+                flowVariable = productBD.get_BackDoorVariable(":MolarFlow.502.0").Variable as Aspentech.HYSYS.InternalRealVariable;
                 // Molar flow is tried first; when it cannot be modified, mass flow, then liquid
                 // volume flow is cleared instead.
-                if (item1.Value != -32767d)
+                if (flowVariable.Value != -32767d)
                 {
-                    if (item1.CanModify)
+                    if (flowVariable.CanModify)
                     {
-                        item1.Value = -32767d;
+                        flowVariable.Value = -32767d;
                     }
                     else
                     {
-                        // item1 is reassigned here, so the earlier molar flow reference is not
+                        // flowVariable is reassigned here, so the earlier molar flow reference is not
                         // released by the finally block.
-                        item1 = productBD.get_BackDoorVariable(":MassFlow.502.0").Variable as Aspentech.HYSYS.InternalRealVariable;
-                        if (item1.CanModify)
+                        flowVariable = productBD.get_BackDoorVariable(":MassFlow.502.0").Variable as Aspentech.HYSYS.InternalRealVariable;
+                        if (flowVariable.CanModify)
                         {
-                            item1.Value = -32767d;
+                            flowVariable.Value = -32767d;
                         }
                         else
                         {
-                            item1 = productBD.get_BackDoorVariable(":LiqVolFlow.502.0").Variable as Aspentech.HYSYS.InternalRealVariable;
-                            if (item1.CanModify)
+                            flowVariable = productBD.get_BackDoorVariable(":LiqVolFlow.502.0").Variable as Aspentech.HYSYS.InternalRealVariable;
+                            if (flowVariable.CanModify)
                             {
-                                item1.Value = -32767d;
+                                flowVariable.Value = -32767d;
                             }
                         }
                     }
@@ -462,10 +462,10 @@ namespace HYSYSHelper
 
                 // Only the first component's fraction is checked; if it is set, the whole
                 // composition is erased and accepted.
-                item2 = productBD.get_BackDoorVariable(":MoleFraction.530.0.0").Variable as Aspentech.HYSYS.InternalRealVariable;
-                if (item2.Value != -32767d)
+                fractionVariable = productBD.get_BackDoorVariable(":MoleFraction.530.0.0").Variable as Aspentech.HYSYS.InternalRealVariable;
+                if (fractionVariable.Value != -32767d)
                 {
-                    item2.Value = -32767d;
+                    fractionVariable.Value = -32767d;
                     productBD.SendBackDoorMessage("EraseComp");
                     productBD.SendBackDoorMessage("AcceptComp");
                 }
@@ -478,8 +478,8 @@ namespace HYSYSHelper
             }
             finally
             {
-                Common.CleanResource.ReleaseComObjectHelper(item1, false);
-                Common.CleanResource.ReleaseComObjectHelper(item2, false);
+                Common.CleanResource.ReleaseComObjectHelper(flowVariable, false);
+                Common.CleanResource.ReleaseComObjectHelper(fractionVariable, false);
             }
         }
     }

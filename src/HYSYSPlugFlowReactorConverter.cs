@@ -59,8 +59,8 @@ namespace HYSYSHelper
 					// that method name; otherwise the reactor keeps its default.
 					if (((string[])base._SimCase.BasisManager.FluidPackages.Names).Contains(methodName))
 					{
-						Aspentech.HYSYS.BackDoor value = (base._SimCase.BasisManager.FluidPackages[methodName] as Aspentech.HYSYS.FluidPackage) as Aspentech.HYSYS.BackDoor;
-						_BdPFReactor.SendAttachObject(":CompList.300", value);
+						Aspentech.HYSYS.BackDoor fluidPackageBD = (base._SimCase.BasisManager.FluidPackages[methodName] as Aspentech.HYSYS.FluidPackage) as Aspentech.HYSYS.BackDoor;
+						_BdPFReactor.SendAttachObject(":CompList.300", fluidPackageBD);
 					}
 				}
 			}
@@ -103,12 +103,12 @@ namespace HYSYSHelper
 				_InterReal = (_BdPFReactor.get_BackDoorVariable(":Fraction.501").Variable as Aspentech.HYSYS.InternalRealVariable);
 				_InterReal.SetValue(_Data.ParticleSphericity.Value, _Data.ParticleSphericity.Unit);
 			}
-			Aspentech.HYSYS.InternalTextVariable internalTextVariable = (_BdPFReactor.get_BackDoorTextVariable(":Notes.400").Variable as Aspentech.HYSYS.InternalTextVariable);
+			Aspentech.HYSYS.InternalTextVariable variableNote = (_BdPFReactor.get_BackDoorTextVariable(":Notes.400").Variable as Aspentech.HYSYS.InternalTextVariable);
 			foreach (string convertNote in _Data.ConvertNotes)
 			{
 				// Each note is appended on its own line, after any text the notes field already
 				// holds.
-				internalTextVariable.Value = internalTextVariable.Value + convertNote + "\n";
+				variableNote.Value = variableNote.Value + convertNote + "\n";
 			}
 		}
 
@@ -118,39 +118,39 @@ namespace HYSYSHelper
 		/// </summary>
 		private void SetStreams()
 		{
-			Aspentech.HYSYS.BackDoor backDoor = null;
-			Aspentech.HYSYS.ProcessStream process = null;
+			Aspentech.HYSYS.BackDoor streamBD = null;
+			Aspentech.HYSYS.ProcessStream stream = null;
 			try
 			{
 				for (int i = 0; i < _Data.InletStreams.Count; i++)
 				{
-					process = GetProcessStream(_Data.InletStreams[i].Trim());
-					backDoor = (process as Aspentech.HYSYS.BackDoor);
-					_BdPFReactor.SendAttachObject(":MaterialStream.501." + i, backDoor);
+					stream = GetProcessStream(_Data.InletStreams[i].Trim());
+					streamBD = (stream as Aspentech.HYSYS.BackDoor);
+					_BdPFReactor.SendAttachObject(":MaterialStream.501." + i, streamBD);
 				}
-				process = GetProcessStream(_Data.Product.Trim());
-				backDoor = (process as Aspentech.HYSYS.BackDoor);
-				_BdPFReactor.SendAttachObject(":MaterialStream.500", backDoor);
+				stream = GetProcessStream(_Data.Product.Trim());
+				streamBD = (stream as Aspentech.HYSYS.BackDoor);
+				_BdPFReactor.SendAttachObject(":MaterialStream.500", streamBD);
 				// A given product pressure clears Selection.556 before the outlet pressure is
 				// written on the product stream.
 				if (_Data.ProductPressure != null)
 				{
 					_InterReal = (_BdPFReactor.get_BackDoorVariable(":Selection.556").Variable as Aspentech.HYSYS.InternalRealVariable);
 					_InterReal.Value = 0.0;
-					process.Pressure.SetValue(_Data.ProductPressure.Value, _Data.ProductPressure.Unit);
+					stream.Pressure.SetValue(_Data.ProductPressure.Value, _Data.ProductPressure.Unit);
 				}
 				if (_Data.OutletStreamTemperature != null)
 				{
-					process.Temperature.SetValue(_Data.OutletStreamTemperature.Value, _Data.OutletStreamTemperature.Unit);
+					stream.Temperature.SetValue(_Data.OutletStreamTemperature.Value, _Data.OutletStreamTemperature.Unit);
 				}
-				// From here process refers to the energy stream, so the duty is written on that
+				// From here stream refers to the energy stream, so the duty is written on that
 				// stream rather than on the product.
-				process = GetEnergyStream(_Data.EnergyName.Trim());
-				backDoor = (process as Aspentech.HYSYS.BackDoor);
-				_BdPFReactor.SendAttachObject(":EnergyStream.500", backDoor);
+				stream = GetEnergyStream(_Data.EnergyName.Trim());
+				streamBD = (stream as Aspentech.HYSYS.BackDoor);
+				_BdPFReactor.SendAttachObject(":EnergyStream.500", streamBD);
 				if (_Data.Duty != null)
 				{
-					_InterReal = (backDoor.get_BackDoorVariable(":HeatFlow.501.0").Variable as Aspentech.HYSYS.InternalRealVariable);
+					_InterReal = (streamBD.get_BackDoorVariable(":HeatFlow.501.0").Variable as Aspentech.HYSYS.InternalRealVariable);
 					_InterReal.SetValue(_Data.Duty.Value, _Data.Duty.Unit);
 				}
 			}

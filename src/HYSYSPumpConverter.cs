@@ -33,22 +33,22 @@ namespace HYSYSHelper
 
 		private void CreatePump()
 		{
-			BackDoor backDoor = null;
-			ProcessStream process = null;
-			ProcessStream process2 = null;
-			ProcessStream process3 = null;
-			BackDoor backDoor2 = null;
-			BackDoor backDoor3 = null;
-			BackDoor backDoor4 = null;
-			InternalRealVariable internalRealVariable = null;
-			InternalRealVariable internalRealVariable2 = null;
+			BackDoor pumpBD = null;
+			ProcessStream psFeed = null;
+			ProcessStream psProduct = null;
+			ProcessStream psEnergyStream = null;
+			BackDoor streamBD = null;
+			BackDoor energyStreamBD = null;
+			BackDoor fluidPackageBD = null;
+			InternalRealVariable variablePressureDrop = null;
+			InternalRealVariable variableEfficiency = null;
 			try
 			{
-				backDoor = (_pump as BackDoor);
+				pumpBD = (_pump as BackDoor);
 				// Only the first inlet and first outlet are used; an empty list throws and the
 				// catch logs the failure.
-				process2 = GetProcessStream(_data.OutletStreams[0].Trim());
-				process = GetProcessStream(_data.InletStreams[0].Trim());
+				psProduct = GetProcessStream(_data.OutletStreams[0].Trim());
+				psFeed = GetProcessStream(_data.InletStreams[0].Trim());
 				if (!string.IsNullOrEmpty(_data.FluidPackage))
 				{
 					string methodName = HYSYSFluidPackages.GetMethodName(_data.FluidPackage);
@@ -57,8 +57,8 @@ namespace HYSYSHelper
 						// A package missing from the basis is skipped and the rest of the pump is still built.
 						try
 						{
-							backDoor4 = (_SimCase.BasisManager.FluidPackages[methodName] as BackDoor);
-							backDoor.SendAttachObject(":CompList.300", backDoor4);
+							fluidPackageBD = (_SimCase.BasisManager.FluidPackages[methodName] as BackDoor);
+							pumpBD.SendAttachObject(":CompList.300", fluidPackageBD);
 						}
 						catch (Exception)
 						{
@@ -67,55 +67,55 @@ namespace HYSYSHelper
 				}
 				if (_data.InletStreams != null)
 				{
-					backDoor2 = (process as BackDoor);
-					backDoor.SendAttachObject(":MaterialStream.500", backDoor2);
+					streamBD = (psFeed as BackDoor);
+					pumpBD.SendAttachObject(":MaterialStream.500", streamBD);
 				}
 				if (_data.OutletStreams != null)
 				{
-					backDoor2 = (process2 as BackDoor);
-					backDoor.SendAttachObject(":MaterialStream.501", backDoor2);
+					streamBD = (psProduct as BackDoor);
+					pumpBD.SendAttachObject(":MaterialStream.501", streamBD);
 				}
 				// Each pump always gets a freshly named energy stream; no existing one is reused.
 				string name = NameHelper.CreateEnergyStreamName();
-				process3 = (_Flowsheet.EnergyStreams.Add(name, "") as ProcessStream);
-				backDoor3 = (process3 as BackDoor);
-				backDoor.SendAttachObject(":EnergyStream.502", backDoor3);
+				psEnergyStream = (_Flowsheet.EnergyStreams.Add(name, "") as ProcessStream);
+				energyStreamBD = (psEnergyStream as BackDoor);
+				pumpBD.SendAttachObject(":EnergyStream.502", energyStreamBD);
 				// The three pressure specifications are applied in order, so a later one overrides
 				// an earlier one. Each sets the values the others use to -32767.0, which leaves
 				// them for the simulator to calculate.
 				if (_data.ATTACHED_PRESSUREDROP != null)
 				{
-					process2.Pressure.Value = -32767.0;
-					process2.Temperature.Value = -32767.0;
-					internalRealVariable = (backDoor.get_BackDoorVariable(":PressureDrop.500").Variable as InternalRealVariable);
-					internalRealVariable.SetValue(_data.ATTACHED_PRESSUREDROP.Value, _data.ATTACHED_PRESSUREDROP.Unit);
+					psProduct.Pressure.Value = -32767.0;
+					psProduct.Temperature.Value = -32767.0;
+					variablePressureDrop = (pumpBD.get_BackDoorVariable(":PressureDrop.500").Variable as InternalRealVariable);
+					variablePressureDrop.SetValue(_data.ATTACHED_PRESSUREDROP.Value, _data.ATTACHED_PRESSUREDROP.Unit);
 				}
 				// An efficiency of 0 is treated as not given and leaves the pump default.
 				if (_data.AdiabaticEfficiency != 0.0)
 				{
-					internalRealVariable2 = (backDoor.get_BackDoorVariable(":Percent.500").Variable as InternalRealVariable);
-					internalRealVariable2.Value = _data.AdiabaticEfficiency;
+					variableEfficiency = (pumpBD.get_BackDoorVariable(":Percent.500").Variable as InternalRealVariable);
+					variableEfficiency.Value = _data.AdiabaticEfficiency;
 				}
 				if (_data.ATTACHED_PRESSURE != null)
 				{
-					internalRealVariable = (backDoor.get_BackDoorVariable(":PressureDrop.500").Variable as InternalRealVariable);
-					internalRealVariable.Value = -32767.0;
-					process2.Temperature.Value = -32767.0;
-					process2.Pressure.SetValue(_data.ATTACHED_PRESSURE.Value, _data.ATTACHED_PRESSURE.Unit);
+					variablePressureDrop = (pumpBD.get_BackDoorVariable(":PressureDrop.500").Variable as InternalRealVariable);
+					variablePressureDrop.Value = -32767.0;
+					psProduct.Temperature.Value = -32767.0;
+					psProduct.Pressure.SetValue(_data.ATTACHED_PRESSURE.Value, _data.ATTACHED_PRESSURE.Unit);
 				}
 				// A pressure ratio overrides both the pressure drop and the outlet pressure.
 				if (_data.PRATIO != 0.0)
 				{
-					internalRealVariable = (backDoor.get_BackDoorVariable(":PressureDrop.500").Variable as InternalRealVariable);
-					internalRealVariable.Value = -32767.0;
-					process2.Temperature.Value = -32767.0;
-					process2.Pressure.Value = -32767.0;
-					((backDoor.get_BackDoorVariable(":Ratio.501").Variable) as InternalRealVariable).Value = _data.PRATIO;
+					variablePressureDrop = (pumpBD.get_BackDoorVariable(":PressureDrop.500").Variable as InternalRealVariable);
+					variablePressureDrop.Value = -32767.0;
+					psProduct.Temperature.Value = -32767.0;
+					psProduct.Pressure.Value = -32767.0;
+					((pumpBD.get_BackDoorVariable(":Ratio.501").Variable) as InternalRealVariable).Value = _data.PRATIO;
 				}
-				InternalTextVariable internalTextVariable = (backDoor.get_BackDoorTextVariable(":Notes.400").Variable as InternalTextVariable);
+				InternalTextVariable variableNote = (pumpBD.get_BackDoorTextVariable(":Notes.400").Variable as InternalTextVariable);
 				foreach (string convertNote in _data.ConvertNotes)
 				{
-					internalTextVariable.Value = internalTextVariable.Value + convertNote + "\n";
+					variableNote.Value = variableNote.Value + convertNote + "\n";
 				}
 			}
 			catch (Exception)
@@ -124,16 +124,16 @@ namespace HYSYSHelper
 			}
 			finally
 			{
-				CleanResource.ReleaseComObjectHelper(backDoor, isGC: false);
-				CleanResource.ReleaseComObjectHelper(process2, isGC: false);
-				CleanResource.ReleaseComObjectHelper(process, isGC: false);
-				CleanResource.ReleaseComObjectHelper(process3, isGC: false);
-				CleanResource.ReleaseComObjectHelper(backDoor3, isGC: false);
-				CleanResource.ReleaseComObjectHelper(backDoor2, isGC: false);
-				CleanResource.ReleaseComObjectHelper(internalRealVariable2, isGC: false);
-				CleanResource.ReleaseComObjectHelper(backDoor4, isGC: false);
-				CleanResource.ReleaseComObjectHelper(internalRealVariable, isGC: false);
-				CleanResource.ReleaseComObjectHelper(internalRealVariable2, isGC: false);
+				CleanResource.ReleaseComObjectHelper(pumpBD, isGC: false);
+				CleanResource.ReleaseComObjectHelper(psProduct, isGC: false);
+				CleanResource.ReleaseComObjectHelper(psFeed, isGC: false);
+				CleanResource.ReleaseComObjectHelper(psEnergyStream, isGC: false);
+				CleanResource.ReleaseComObjectHelper(energyStreamBD, isGC: false);
+				CleanResource.ReleaseComObjectHelper(streamBD, isGC: false);
+				CleanResource.ReleaseComObjectHelper(variableEfficiency, isGC: false);
+				CleanResource.ReleaseComObjectHelper(fluidPackageBD, isGC: false);
+				CleanResource.ReleaseComObjectHelper(variablePressureDrop, isGC: false);
+				CleanResource.ReleaseComObjectHelper(variableEfficiency, isGC: false);
 			}
 		}
 	}
