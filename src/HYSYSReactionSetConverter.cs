@@ -60,8 +60,8 @@ namespace HYSYSHelper
         /// </summary>
         private void CreateReactionSet(HYSYSReactionSet rxset)
         {
-            BackDoor bd1 = null;
-            BackDoor bd2 = null;
+            BackDoor basisBD = null;
+            BackDoor rxnPackageBD = null;
 
             ConversionReaction convRxn = null;
             EquilibriumReaction eqRxn = null;
@@ -77,12 +77,12 @@ namespace HYSYSHelper
             // The do-while(false) runs the body exactly once.
             do
             {
-                bd1 = _BasisManager as BackDoor;
+                basisBD = _BasisManager as BackDoor;
                 rxnPackage = _BasisManager.ReactionPackageManager;
                 // The set is added under rxset.ID before any reaction is attached, because the
                 // attach paths below address the set by that ID.
                 rxnPackage.ReactionSets.Add(rxset.ID, "RxnSetObject");
-                bd2 = rxnPackage as BackDoor;
+                rxnPackageBD = rxnPackage as BackDoor;
                 for (var i = 0; i < rxset.HYSYSReactions.Count; i++)
                 {
                     convRxn = null;
@@ -95,11 +95,11 @@ namespace HYSYSHelper
                     // created. Sets that mix property types therefore switch it between reactions.
                     if (rxset.HYSYSReactions[i].IsAspenPlusProperty)
                     {
-                        (bd2.get_BackDoorVariable(":Enum.786").Variable as InternalRealVariable).Value = 1;
+                        (rxnPackageBD.get_BackDoorVariable(":Enum.786").Variable as InternalRealVariable).Value = 1;
                     }
                     else
                     {
-                        (bd2.get_BackDoorVariable(":Enum.786").Variable as InternalRealVariable).Value = 0;
+                        (rxnPackageBD.get_BackDoorVariable(":Enum.786").Variable as InternalRealVariable).Value = 0;
                     }
 
                     string rxId = rxset.HYSYSReactions[i].ID;
@@ -136,7 +136,7 @@ namespace HYSYSHelper
                         }
                         // The reaction is attached to slot i of the set, so slots follow the order
                         // of HYSYSReactions.
-                        bd1.SendAttachObject("RxnPackageManager.300/RxnSet.300(" + rxset.ID + "):Rxn.400." + i, convRxn);
+                        basisBD.SendAttachObject("RxnPackageManager.300/RxnSet.300(" + rxset.ID + "):Rxn.400." + i, convRxn);
                     }
                     else if (rxset.HYSYSReactions[i].GetType() == typeof(HYSYSEquilibriumReaction))
                     {
@@ -148,7 +148,7 @@ namespace HYSYSHelper
                         {
                             eqRxn = rxnPackage.Reactions[rxId] as EquilibriumReaction;
                         }
-                        bd1.SendAttachObject("RxnPackageManager.300/RxnSet.300(" + rxset.ID + "):Rxn.400." + i, eqRxn);
+                        basisBD.SendAttachObject("RxnPackageManager.300/RxnSet.300(" + rxset.ID + "):Rxn.400." + i, eqRxn);
                     }
                     else if (rxset.HYSYSReactions[i].GetType() == typeof(HYSYSKineticReaction))
                     {
@@ -160,7 +160,7 @@ namespace HYSYSHelper
                         {
                             kiRxn = rxnPackage.Reactions[rxId] as KineticReaction;
                         }
-                        bd1.SendAttachObject("RxnPackageManager.300/RxnSet.300(" + rxset.ID + "):Rxn.400." + i, kiRxn);
+                        basisBD.SendAttachObject("RxnPackageManager.300/RxnSet.300(" + rxset.ID + "):Rxn.400." + i, kiRxn);
                     }
                     try
                     {
@@ -196,8 +196,8 @@ namespace HYSYSHelper
                             // stay the same length and in the same order.
                             for (var j = 0; j < 4; j++)
                             {
-                                bd1.SendAttachObject2("RxnPackageManager.300/Rxn.300(" + rxId + "):AbstractComp.400." + j, "ComponentList.200(Master Component List)/AbstractComp.300(" + bstrComponentArray[j] + ") ");
-                                (bd1.get_BackDoorVariable("RxnPackageManager.300/Rxn.300(" + rxId + "):Index.500." + j).Variable as InternalRealVariable).SetValue(bstrCoefficientArray[j], "");
+                                basisBD.SendAttachObject2("RxnPackageManager.300/Rxn.300(" + rxId + "):AbstractComp.400." + j, "ComponentList.200(Master Component List)/AbstractComp.300(" + bstrComponentArray[j] + ") ");
+                                (basisBD.get_BackDoorVariable("RxnPackageManager.300/Rxn.300(" + rxId + "):Index.500." + j).Variable as InternalRealVariable).SetValue(bstrCoefficientArray[j], "");
                             }
 
                         }
@@ -221,8 +221,8 @@ namespace HYSYSHelper
 
                             for (var k = 0; k < 4; k++)
                             {
-                                bd1.SendAttachObject2("RxnPackageManager.300/Rxn.300(" + rxId + "):AbstractComp.400." + k, "ComponentList.200(Master Component List)/AbstractComp.300(" + bstrComponentArray[k] + ") ");
-                                (bd1.get_BackDoorVariable("RxnPackageManager.300/Rxn.300(" + rxId + "):Index.500." + k).Variable as InternalRealVariable).SetValue(bstrCoefficientArray[k], "");
+                                basisBD.SendAttachObject2("RxnPackageManager.300/Rxn.300(" + rxId + "):AbstractComp.400." + k, "ComponentList.200(Master Component List)/AbstractComp.300(" + bstrComponentArray[k] + ") ");
+                                (basisBD.get_BackDoorVariable("RxnPackageManager.300/Rxn.300(" + rxId + "):Index.500." + k).Variable as InternalRealVariable).SetValue(bstrCoefficientArray[k], "");
                             }
                         }
                         else
@@ -238,8 +238,8 @@ namespace HYSYSHelper
                                 }
                                 double value = pair.Value;
                                 {
-                                    bd1.SendAttachObject2("RxnPackageManager.300/Rxn.300(" + rxId + "):AbstractComp.400." + iStoi, "ComponentList.200(Master Component List)/AbstractComp.300(" + compkey + ") ");
-                                    (bd1.get_BackDoorVariable("RxnPackageManager.300/Rxn.300(" + rxId + "):Index.500." + iStoi).Variable as InternalRealVariable).SetValue(value, "");
+                                    basisBD.SendAttachObject2("RxnPackageManager.300/Rxn.300(" + rxId + "):AbstractComp.400." + iStoi, "ComponentList.200(Master Component List)/AbstractComp.300(" + compkey + ") ");
+                                    (basisBD.get_BackDoorVariable("RxnPackageManager.300/Rxn.300(" + rxId + "):Index.500." + iStoi).Variable as InternalRealVariable).SetValue(value, "");
 
                                     iStoi++;
                                     if (value < 0)
@@ -283,7 +283,7 @@ namespace HYSYSHelper
                                             baseComp = P2Component.GetPlusCompNameFromHYSYS(baseComp);
                                         }
 
-                                        bd1.SendAttachObject2("RxnPackageManager.300/Rxn.300(" + rxId + "):Comp.500", "ComponentList.200(Master Component List)/AbstractComp.300(" + baseComp + ")");
+                                        basisBD.SendAttachObject2("RxnPackageManager.300/Rxn.300(" + rxId + "):Comp.500", "ComponentList.200(Master Component List)/AbstractComp.300(" + baseComp + ")");
                                     }
                                     else
                                     {
@@ -292,19 +292,19 @@ namespace HYSYSHelper
                                         // and the rest of the setup is skipped.
                                         var iterator = dict.Keys.ToArray();
                                         var component1 = iterator[0];
-                                        bd1.SendAttachObject2("RxnPackageManager.300/Rxn.300(" + rxId + "):Comp.500", "ComponentList.200(Master Component List)/AbstractComp.300(" + component1 + ")");
+                                        basisBD.SendAttachObject2("RxnPackageManager.300/Rxn.300(" + rxId + "):Comp.500", "ComponentList.200(Master Component List)/AbstractComp.300(" + component1 + ")");
                                     }
                                     if (conRx.ReactionBasis.ReactionPhase == HYSYSConversionReactionPhase.VaporLiquidEquilibria)
                                     {
-                                        (bd2.get_BackDoorVariable("Rxn.300(" + rxId + ") :Selection.501").Variable as InternalRealVariable).SetValue(1, "");
+                                        (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + ") :Selection.501").Variable as InternalRealVariable).SetValue(1, "");
                                     }
                                     else if (conRx.ReactionBasis.ReactionPhase == HYSYSConversionReactionPhase.Heterogeneous)
                                     {
-                                        (bd2.get_BackDoorVariable("Rxn.300(" + rxId + ") :Selection.501").Variable as InternalRealVariable).SetValue(0, "");
+                                        (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + ") :Selection.501").Variable as InternalRealVariable).SetValue(0, "");
                                     }
                                     else
                                     {
-                                        (bd2.get_BackDoorVariable("Rxn.300(" + rxId + ") :Selection.501").Variable as InternalRealVariable).SetValue(5, "");
+                                        (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + ") :Selection.501").Variable as InternalRealVariable).SetValue(5, "");
                                     }
       
                                 }
@@ -313,15 +313,15 @@ namespace HYSYSHelper
                                 // the HYSYS default stays in place.
                                 if (conRx.C0 != 0.0)
                                 {
-                                    (bd2.get_BackDoorVariable("Rxn.300(" + rxId + ") :ExtraData.600.0").Variable as InternalRealVariable).SetValue(conRx.C0 * 100, "");
+                                    (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + ") :ExtraData.600.0").Variable as InternalRealVariable).SetValue(conRx.C0 * 100, "");
                                 }
                                 if (conRx.C1 != 0.0)
                                 {
-                                    (bd2.get_BackDoorVariable("Rxn.300(" + rxId + ") :ExtraData.600.1").Variable as InternalRealVariable).SetValue(conRx.C1 * 100, "");
+                                    (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + ") :ExtraData.600.1").Variable as InternalRealVariable).SetValue(conRx.C1 * 100, "");
                                 }
                                 if (conRx.C2 != 0.0)
                                 {
-                                    (bd2.get_BackDoorVariable("Rxn.300(" + rxId + ") :ExtraData.600.2").Variable as InternalRealVariable).SetValue(conRx.C2 * 100, "");
+                                    (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + ") :ExtraData.600.2").Variable as InternalRealVariable).SetValue(conRx.C2 * 100, "");
                                 }
                             }
                         }
@@ -334,11 +334,11 @@ namespace HYSYSHelper
                                 var baseComp = eqRx.BaseComponent;
                                 if (eqRx.Phase == EquilibriumReactionPhase.VaporLiquidEquilibria)
                                 {
-                                    (bd2.get_BackDoorVariable("Rxn.300(" + rxId + ") :Selection.501").Variable as InternalRealVariable).SetValue(1, "");
+                                    (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + ") :Selection.501").Variable as InternalRealVariable).SetValue(1, "");
                                 }
                                 else if (eqRx.Phase == EquilibriumReactionPhase.Heterogeneous)
                                 {
-                                    (bd2.get_BackDoorVariable("Rxn.300(" + rxId + ") :Selection.501").Variable as InternalRealVariable).SetValue(0, "");
+                                    (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + ") :Selection.501").Variable as InternalRealVariable).SetValue(0, "");
                                 }
                                 // Keq parameters equal to zero are skipped, which leaves the HYSYS
                                 // defaults for those terms.
@@ -346,54 +346,54 @@ namespace HYSYSHelper
                                 {
                                     if (eqRx.KeqParams.A != 0.0)
                                     {
-                                        (bd2.get_BackDoorVariable("Rxn.300(" + rxId + "):Ratio.600").Variable as InternalRealVariable).Value = eqRx.KeqParams.A;
+                                        (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + "):Ratio.600").Variable as InternalRealVariable).Value = eqRx.KeqParams.A;
                                     }
                                     if (eqRx.KeqParams.B != 0.0)
                                     {
-                                        (bd2.get_BackDoorVariable("Rxn.300(" + rxId + "):Ratio.601").Variable as InternalRealVariable).Value = eqRx.KeqParams.B;
+                                        (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + "):Ratio.601").Variable as InternalRealVariable).Value = eqRx.KeqParams.B;
                                     }
                                     if (eqRx.KeqParams.C != 0.0)
                                     {
-                                        (bd2.get_BackDoorVariable("Rxn.300(" + rxId + "):Ratio.602").Variable as InternalRealVariable).Value = eqRx.KeqParams.C;
+                                        (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + "):Ratio.602").Variable as InternalRealVariable).Value = eqRx.KeqParams.C;
                                     }
                                     if (eqRx.KeqParams.D != 0.0)
                                     {
-                                        (bd2.get_BackDoorVariable("Rxn.300(" + rxId + "):Ratio.603").Variable as InternalRealVariable).Value = eqRx.KeqParams.D;
+                                        (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + "):Ratio.603").Variable as InternalRealVariable).Value = eqRx.KeqParams.D;
                                     }
                                     if (eqRx.KeqParams.E != 0.0)
                                     {
-                                        (bd2.get_BackDoorVariable("Rxn.300(" + rxId + "):Ratio.604").Variable as InternalRealVariable).Value = eqRx.KeqParams.E;
+                                        (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + "):Ratio.604").Variable as InternalRealVariable).Value = eqRx.KeqParams.E;
                                     }
                                     if (eqRx.KeqParams.F != 0.0)
                                     {
-                                        (bd2.get_BackDoorVariable("Rxn.300(" + rxId + "):Ratio.605").Variable as InternalRealVariable).Value = eqRx.KeqParams.F;
+                                        (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + "):Ratio.605").Variable as InternalRealVariable).Value = eqRx.KeqParams.F;
                                     }
                                     if (eqRx.KeqParams.G != 0.0)
                                     {
-                                        (bd2.get_BackDoorVariable("Rxn.300(" + rxId + "):Ratio.606").Variable as InternalRealVariable).Value = eqRx.KeqParams.G;
+                                        (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + "):Ratio.606").Variable as InternalRealVariable).Value = eqRx.KeqParams.G;
                                     }
                                     if (eqRx.KeqParams.H != 0.0)
                                     {
-                                        (bd2.get_BackDoorVariable("Rxn.300(" + rxId + "):Ratio.607").Variable as InternalRealVariable).Value = eqRx.KeqParams.H;
+                                        (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + "):Ratio.607").Variable as InternalRealVariable).Value = eqRx.KeqParams.H;
                                     }
                                 }
                                 if (eqRx.DT != null)
                                 {
-                                    (bd2.get_BackDoorVariable("Rxn.300(" + rxId + "):DeltaTemp.600").Variable as InternalRealVariable).SetValue(eqRx.DT.Value, eqRx.DT.Unit);
+                                    (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + "):DeltaTemp.600").Variable as InternalRealVariable).SetValue(eqRx.DT.Value, eqRx.DT.Unit);
                                 }
                                 // Scaled to percent, as for conversion reactions: 0.5 is written
                                 // as 50.
                                 if (eqRx.C0 != 0.0)
                                 {
-                                    (bd2.get_BackDoorVariable("Rxn.300(" + rxId + "):Multiplier.600.0").Variable as InternalRealVariable).Value = eqRx.C0 * 100;
+                                    (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + "):Multiplier.600.0").Variable as InternalRealVariable).Value = eqRx.C0 * 100;
                                 }
                                 if (eqRx.C1 != 0.0)
                                 {
-                                    (bd2.get_BackDoorVariable("Rxn.300(" + rxId + "):Multiplier.600.1").Variable as InternalRealVariable).Value = eqRx.C1 * 100;
+                                    (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + "):Multiplier.600.1").Variable as InternalRealVariable).Value = eqRx.C1 * 100;
                                 }
                                 if (eqRx.C2 != 0.0)
                                 {
-                                    (bd2.get_BackDoorVariable("Rxn.300(" + rxId + "):Multiplier.600.2").Variable as InternalRealVariable).Value = eqRx.C2 * 100;
+                                    (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + "):Multiplier.600.2").Variable as InternalRealVariable).Value = eqRx.C2 * 100;
                                 }
                             }
                         }
@@ -404,36 +404,36 @@ namespace HYSYSHelper
                             {
                                 if (kiRx.FrequencyFactor != 0.0)
                                 {
-                                    (bd2.get_BackDoorVariable("Rxn.300(" + rxId + ") :Ratio.600").Variable as InternalRealVariable).SetValue(kiRx.FrequencyFactor, "");
+                                    (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + ") :Ratio.600").Variable as InternalRealVariable).SetValue(kiRx.FrequencyFactor, "");
                                 }
                                 if (kiRx.ActivationEnergy != null)
                                 {
-                                    (bd2.get_BackDoorVariable("Rxn.300(" + rxId + "):Enthalpy.600").Variable as InternalRealVariable).SetValue(kiRx.ActivationEnergy.Value, kiRx.ActivationEnergy.Unit);
+                                    (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + "):Enthalpy.600").Variable as InternalRealVariable).SetValue(kiRx.ActivationEnergy.Value, kiRx.ActivationEnergy.Unit);
                                 }
-                                (bd2.get_BackDoorVariable("Rxn.300(" + rxId + "):Multiplier.600").Variable as InternalRealVariable).SetValue(kiRx.ExtReacRateConst, string.Empty);
+                                (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + "):Multiplier.600").Variable as InternalRealVariable).SetValue(kiRx.ExtReacRateConst, string.Empty);
                                 if (kiRx.Basis == RXBasis.Pressure)
                                 {
-                                    (bd2.get_BackDoorVariable("Rxn.300(" + rxId + "):Selection.600").Variable as InternalRealVariable).SetValue(1, string.Empty);
+                                    (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + "):Selection.600").Variable as InternalRealVariable).SetValue(1, string.Empty);
                                 }
                                 else if (kiRx.Basis == RXBasis.Mole)
                                 {
-                                    (bd2.get_BackDoorVariable("Rxn.300(" + rxId + "):Selection.600").Variable as InternalRealVariable).SetValue(3, string.Empty);
+                                    (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + "):Selection.600").Variable as InternalRealVariable).SetValue(3, string.Empty);
                                 }
                                 else if (kiRx.Basis == RXBasis.MoleByVol)
                                 {
-                                    (bd2.get_BackDoorVariable("Rxn.300(" + rxId + "):Selection.600").Variable as InternalRealVariable).SetValue(9, string.Empty);
+                                    (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + "):Selection.600").Variable as InternalRealVariable).SetValue(9, string.Empty);
                                 }
                                 else if (kiRx.Basis == RXBasis.MoleMassByVol)
                                 {
-                                    (bd2.get_BackDoorVariable("Rxn.300(" + rxId + "):Selection.600").Variable as InternalRealVariable).SetValue(6, string.Empty);
+                                    (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + "):Selection.600").Variable as InternalRealVariable).SetValue(6, string.Empty);
                                 }
                                 else if (kiRx.Basis == RXBasis.Mass)
                                 {
-                                    (bd2.get_BackDoorVariable("Rxn.300(" + rxId + "):Selection.600").Variable as InternalRealVariable).SetValue(5, string.Empty);
+                                    (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + "):Selection.600").Variable as InternalRealVariable).SetValue(5, string.Empty);
                                 }
                                 else if (kiRx.Basis == RXBasis.LiquidVolume)
                                 {
-                                    (bd2.get_BackDoorVariable("Rxn.300(" + rxId + "):Selection.600").Variable as InternalRealVariable).SetValue(2, string.Empty);
+                                    (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + "):Selection.600").Variable as InternalRealVariable).SetValue(2, string.Empty);
                                 }
                                 if (!string.IsNullOrEmpty(kiRx.BaseComponent))
                                 {
@@ -443,7 +443,7 @@ namespace HYSYSHelper
                                         baseComp = P2Component.GetPlusCompNameFromHYSYS(baseComp);
                                     }
 
-                                    bd1.SendAttachObject2("RxnPackageManager.300/Rxn.300(" + rxId + "):Comp.500", "ComponentList.200(Master Component List)/AbstractComp.300(" + baseComp + ")");
+                                    basisBD.SendAttachObject2("RxnPackageManager.300/Rxn.300(" + rxId + "):Comp.500", "ComponentList.200(Master Component List)/AbstractComp.300(" + baseComp + ")");
                                 }
                                 if (!string.IsNullOrEmpty(kiRx.RxnPhase))
                                 {
@@ -451,15 +451,15 @@ namespace HYSYSHelper
                                     // and "L" both select the liquid phase.
                                     if (kiRx.RxnPhase.StartsWith("L"))
                                     {
-                                        (bd2.get_BackDoorVariable("Rxn.300(" + rxId + ") :Selection.501").Variable as InternalRealVariable).SetValue(1, "");
+                                        (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + ") :Selection.501").Variable as InternalRealVariable).SetValue(1, "");
                                     }
                                     else if (kiRx.RxnPhase.StartsWith("V"))
                                     {
-                                        (bd2.get_BackDoorVariable("Rxn.300(" + rxId + ") :Selection.501").Variable as InternalRealVariable).SetValue(0, "");
+                                        (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + ") :Selection.501").Variable as InternalRealVariable).SetValue(0, "");
                                     }
                                     else
                                     {
-                                        (bd2.get_BackDoorVariable("Rxn.300(" + rxId + ") :Selection.501").Variable as InternalRealVariable).SetValue(5, "");
+                                        (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + ") :Selection.501").Variable as InternalRealVariable).SetValue(5, "");
                                     }
 
                                 }
@@ -477,7 +477,7 @@ namespace HYSYSHelper
                                             if (pair.Key == k.Key)
                                                 break;
                                         }
-                                        (bd2.get_BackDoorVariable("Rxn.300(" + rxId + "):ExtraData.600." + i1.ToString()).Variable as InternalRealVariable).Value = pair.Value;
+                                        (rxnPackageBD.get_BackDoorVariable("Rxn.300(" + rxId + "):ExtraData.600." + i1.ToString()).Variable as InternalRealVariable).Value = pair.Value;
                                     }
                                 }
                             }
@@ -490,7 +490,7 @@ namespace HYSYSHelper
                 }
 
                 // The set is made the tracked set before it is attached to the fluid package.
-                bd2.SendAttachObject2(":RxnSet.301", "RxnSet.300(" + rxset.ID + ")");
+                rxnPackageBD.SendAttachObject2(":RxnSet.301", "RxnSet.300(" + rxset.ID + ")");
                 if (_BasisManager.FluidPackages.Names != null)
                 {
                     // The first fluid package is the default; a package whose name equals
@@ -500,7 +500,7 @@ namespace HYSYSHelper
                     {
                         fp = _BasisManager.FluidPackages[_DefaultFPName] as FluidPackage;
                     }
-                    bd2.SendBackDoorMessage(":attachTrackedSetToFPkg \"" + fp.name + "\"");
+                    rxnPackageBD.SendBackDoorMessage(":attachTrackedSetToFPkg \"" + fp.name + "\"");
                 }
             } while (false);            
         }
