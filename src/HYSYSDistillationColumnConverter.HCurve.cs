@@ -5,7 +5,7 @@ using HYSYSObjects;
 namespace HYSYSHelper
 {
     /// <summary>
-    /// The heating curves of the column's exchangers, which SetHCurve (part .11) hands to the
+    /// The heating curves of the column's exchangers, which SetHCurve hands to the
     /// condenser, the reboiler or the side heater or cooler of the curve's duty.
     /// </summary>
     public partial class HYSYSDistillationColumnConverter

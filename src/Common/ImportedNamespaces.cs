@@ -1,5 +1,7 @@
-// The column converter's parts import these namespaces (HYSYSDistillationColumnConverter.4.cs
-// and .8.cs) and use nothing from them; they are declared here so that the imports resolve.
+// Two parts of the column converter import these namespaces
+// (HYSYSDistillationColumnConverter.UnbaffledReboilerSideColumnsEnergyStreams.cs and
+// .InternalStreamSpecAndLocalDefines.cs) and use nothing from them; they are declared here so
+// that the imports resolve.
 namespace HYSYSObjects.DataMap
 {
 }
