@@ -98,7 +98,7 @@ namespace HYSYSHelper
                     {
                         // set compList here
                         BackDoor bdFluidPackage1 =
-                            this._SimCase.BasisManager.FluidPackages[packageName] as FluidPackage as BackDoor;
+                            this._SimCase.BasisManager.FluidPackages[packageName] as BackDoor;
                         this._BdCSTReactor.SendAttachObject(":CompList.300", bdFluidPackage1);
                     }
                 }

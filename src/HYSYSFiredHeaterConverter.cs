@@ -64,7 +64,7 @@ namespace HYSYSHelper
                     string fluid = HYSYSFluidPackages.GetMethodName(_data.FluidPackage);
                     if (!string.IsNullOrEmpty(fluid))
                     {
-                        clFluidBD = this._SimCase.BasisManager.FluidPackages[fluid] as FluidPackage as Aspentech.HYSYS.BackDoor;
+                        clFluidBD = this._SimCase.BasisManager.FluidPackages[fluid] as Aspentech.HYSYS.BackDoor;
                         firedHeaterBD.SendAttachObject(":CompList.300", clFluidBD);
                     }
                 }

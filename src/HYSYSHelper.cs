@@ -2004,7 +2004,7 @@ namespace HYSYSHelper
                         // package unless its destination names one.
                         if (!string.IsNullOrEmpty(pStream.FluidPackage)&&pStream.FluidPackage.ToUpper().Trim()!="DEFAULT")
                         {
-                            Bdkp = (_SimCase.BasisManager.FluidPackages[pStream.FluidPackage] as HYSYS.FluidPackage) as HYSYS.BackDoor;
+                            Bdkp = _SimCase.BasisManager.FluidPackages[pStream.FluidPackage] as HYSYS.BackDoor;
                         }
                         // The stream's own package wins over the destination's package. The attach
                         // is sent only when it would change the package.
@@ -2018,7 +2018,7 @@ namespace HYSYSHelper
                             if (dest!=null&&!string.IsNullOrEmpty(dest.FluidPackage) && packages.Contains(dest.FluidPackage))
                             {
 
-                                Bdkp = (_SimCase.BasisManager.FluidPackages[dest.FluidPackage] as HYSYS.FluidPackage) as HYSYS.BackDoor;
+                                Bdkp = _SimCase.BasisManager.FluidPackages[dest.FluidPackage] as HYSYS.BackDoor;
 
                                 if (OProcessStream.FluidPackage.name != dest.FluidPackage)
                                 {

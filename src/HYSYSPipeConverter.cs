@@ -269,7 +269,7 @@ namespace HYSYSHelper
                         return;
                     }
                     InternalRealVariable variableSch = pipeBD.get_BackDoorVariable(":Selection.513").Variable as InternalRealVariable;
-                    variableSch.Value = Convert.ToDouble((Array.IndexOf(schedules,sch)+1).ToString(System.Globalization.CultureInfo.InvariantCulture)+".000000000000e+000", System.Globalization.CultureInfo.InvariantCulture);
+                    variableSch.Value = Array.IndexOf(schedules, sch) + 1;
                     
                     string strMsg = "SelectNomDiam {0} {1}";                    
                     int hCategory = -1;

@@ -59,7 +59,7 @@ namespace HYSYSHelper
 					// that method name; otherwise the reactor keeps its default.
 					if (((string[])base._SimCase.BasisManager.FluidPackages.Names).Contains(methodName))
 					{
-						Aspentech.HYSYS.BackDoor fluidPackageBD = (base._SimCase.BasisManager.FluidPackages[methodName] as Aspentech.HYSYS.FluidPackage) as Aspentech.HYSYS.BackDoor;
+						Aspentech.HYSYS.BackDoor fluidPackageBD = base._SimCase.BasisManager.FluidPackages[methodName] as Aspentech.HYSYS.BackDoor;
 						_BdPFReactor.SendAttachObject(":CompList.300", fluidPackageBD);
 					}
 				}
