@@ -1088,7 +1088,7 @@ namespace HYSYSHelper
         {
             // Only 1 item in the dict for each streamID.
             var ItemDict = columnData.ColumnProducts[streamID];
-            bool flag = false;
+            bool bTopLiquidDrawFound = false;
             //plateNumber is the tray #
             foreach (int plateNumber in ItemDict.Keys)
             {
@@ -1107,7 +1107,7 @@ namespace HYSYSHelper
                             Common.TypeUnitValue flowTempPlatenNo = temp[plateNumber];
                             if ((flowTempPlatenNo.Name != "V") && (flowTempPlatenNo.Name != "W") && (flowTempPlatenNo.Name != "L2") && (flowTempPlatenNo.Value > 0))
                             {
-                                flag = true;
+                                bTopLiquidDrawFound = true;
                                 break;
                             }
                         }
@@ -1142,7 +1142,7 @@ namespace HYSYSHelper
                     {
                         spec = true;
                     }
-                    else if ((plateNumber == 1) && (flow.Name == "V") && (flag == true))
+                    else if ((plateNumber == 1) && (flow.Name == "V") && (bTopLiquidDrawFound == true))
                     {
                         spec = false;
                     }

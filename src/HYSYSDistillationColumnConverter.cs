@@ -386,9 +386,9 @@ namespace HYSYSHelper
                         Dictionary<int, TypeUnitValue> productProps = _Data.ColumnProducts[key];
                         foreach (int trayNr in productProps.Keys)
                         {
-                            string str1 = string.Empty;
-                            string str2 = string.Empty;
-                            string str3 = string.Empty;
+                            string strPrdLink = string.Empty;
+                            string strPrdIDLink = string.Empty;
+                            string strLink = string.Empty;
                             if (trayNr == 1 && _Data.bCondenserExist)
                             {
                                 continue;
@@ -398,22 +398,22 @@ namespace HYSYSHelper
                                 continue;
                             }
                             TypeUnitValue value = productProps[trayNr];
-                            // A phase name other than V, L or W leaves str1 and str2 empty, so the
+                            // A phase name other than V, L or W leaves strPrdLink and strPrdIDLink empty, so the
                             // attach keys would be malformed.
                             if (value.Name == "V")
                             {
-                                str1 = "MaterialStream.506";
-                                str2 = "SepStage.502";
+                                strPrdLink = "MaterialStream.506";
+                                strPrdIDLink = "SepStage.502";
                             }
                             else if (value.Name == "L")
                             {
-                                str1 = "MaterialStream.505";
-                                str2 = "SepStage.501";
+                                strPrdLink = "MaterialStream.505";
+                                strPrdIDLink = "SepStage.501";
                             }
                             else if (value.Name == "W")
                             {
-                                str1 = "MaterialStream.507";
-                                str2 = "SepStage.503";
+                                strPrdLink = "MaterialStream.507";
+                                strPrdIDLink = "SepStage.503";
                             }
                             // Because stage 1 is skipped above when a condenser exists, this
                             // branch only handles columns without a condenser. The bottom-liquid
@@ -432,12 +432,12 @@ namespace HYSYSHelper
 
                             _MainTSBD = _TraySectionMainTS as BackDoor;
                             _AttachNumber = GetAttachedProductNumber(_Data.UID, _TraySectionMainTS, true, value.Name);
-                            str3 = ":" + str1 + "." + _AttachNumber.ToString();
+                            strLink = ":" + strPrdLink + "." + _AttachNumber.ToString();
                             ProcessStream tempStream = _ColumnFlowsheet.MaterialStreams.Add(key, "")as ProcessStream;
-                            _MainTSBD.SendAttachObject(str3, tempStream);
+                            _MainTSBD.SendAttachObject(strLink, tempStream);
                             BackDoor bdsep = _TraySectionMainTS.SeparationStages[columnTrayNr - 1] as BackDoor;
-                            str3 = ":" + str2 + "." + _AttachNumber.ToString();
-                            _MainTSBD.SendAttachObject(str3, bdsep);
+                            strLink = ":" + strPrdIDLink + "." + _AttachNumber.ToString();
+                            _MainTSBD.SendAttachObject(strLink, bdsep);
 
                             _AttachNumber = GetAttachedProductNumber(_Data.UID, _TraySectionMainTS, false, "");
                             tempStream = _Flowsheet.MaterialStreams[key] as ProcessStream;
