@@ -442,8 +442,8 @@ namespace HYSYSHelper
                     }
                     else
                     {
-                        // flowVariable is reassigned here, so the earlier molar flow reference is not
-                        // released by the finally block.
+                        // flowVariable is reassigned here, so the earlier molar flow reference is
+                        // not released by the finally block.
                         flowVariable = productBD.get_BackDoorVariable(":MassFlow.502.0").Variable as Aspentech.HYSYS.InternalRealVariable;
                         if (flowVariable.CanModify)
                         {

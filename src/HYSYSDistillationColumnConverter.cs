@@ -398,8 +398,8 @@ namespace HYSYSHelper
                                 continue;
                             }
                             TypeUnitValue value = productProps[trayNr];
-                            // A phase name other than V, L or W leaves strPrdLink and strPrdIDLink empty, so the
-                            // attach keys would be malformed.
+                            // A phase name other than V, L or W leaves strPrdLink and strPrdIDLink
+                            // empty, so the attach keys would be malformed.
                             if (value.Name == "V")
                             {
                                 strPrdLink = "MaterialStream.506";
