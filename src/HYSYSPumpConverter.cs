@@ -2,6 +2,7 @@ using Aspentech.HYSYS;
 using Common;
 using HYSYSObjects;
 using System;
+using System.Linq;
 
 namespace HYSYSHelper
 {
@@ -54,14 +55,12 @@ namespace HYSYSHelper
 					string methodName = HYSYSFluidPackages.GetMethodName(_data.FluidPackage);
 					if (!string.IsNullOrEmpty(methodName))
 					{
-						// A package missing from the basis is skipped and the rest of the pump is still built.
-						try
+						// A package missing from the basis is not attached, and the rest of the pump is
+						// still built.
+						if (((string[])_SimCase.BasisManager.FluidPackages.Names).Contains(methodName))
 						{
 							fluidPackageBD = (_SimCase.BasisManager.FluidPackages[methodName] as BackDoor);
 							pumpBD.SendAttachObject(":CompList.300", fluidPackageBD);
-						}
-						catch (Exception)
-						{
 						}
 					}
 				}
