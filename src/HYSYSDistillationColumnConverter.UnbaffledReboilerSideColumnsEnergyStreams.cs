@@ -155,7 +155,7 @@ namespace HYSYSHelper
                     // include stages outside the tray section, so the shift is removed before the
                     // index is taken. For example, a reboiler at stage 20 with a difference of 1
                     // gives index 17 for the stage above it, which is the 18th tray.
-                    var Stage = _TraySectionMainTS.SeparationStages[_Data.stageNumber - 1 - _InternalTrayNumberDiff - 1] as BackDoor;
+                    var Stage = _TraySectionMainTS.SeparationStages[_Data.stageNumber - _InternalTrayNumberDiff - 2] as BackDoor;
                     _MainTSBD.SendAttachObject($":SepStage.500.{_AttachNumber}", Stage);
                 }
             }

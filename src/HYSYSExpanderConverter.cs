@@ -1,7 +1,7 @@
 using Common;
 using HYSYSObjects;
 using System;
-using System.Linq;
+
 using System.Text;
 
 namespace HYSYSHelper
@@ -95,9 +95,9 @@ namespace HYSYSHelper
                 #region 获取流股对象和流股背板对象
                 // Only the first outlet and first inlet names are used. A null or empty list
                 // leaves the matching stream null.
-                if (_Data.OutletStreams != null && _Data.OutletStreams.Any())
+                if (_Data.OutletStreams != null && _Data.OutletStreams.Count > 0)
                     psProduct = GetProcessStream(_Data.OutletStreams[0].Trim());
-                if (_Data.InletStreams != null && _Data.InletStreams.Any())
+                if (_Data.InletStreams != null && _Data.InletStreams.Count > 0)
                     psFeed = GetProcessStream(_Data.InletStreams[0].Trim());
                 #endregion
 
