@@ -73,8 +73,8 @@ namespace HYSYSHelper
         /// </summary>
         static string _ColumnName = "A";
         /// <summary>
-        /// Row of the last handed-out cell, in the range 0..20. Zero means no cell has been used
-        /// yet, so the first name is A1.
+        /// Row of the last handed-out cell, in the range 0..20 up to column E, where it goes on
+        /// past 20. Zero means no cell has been used yet, so the first name is A1.
         /// </summary>
         static int _RowNumber = 0;
         /// <summary>
@@ -442,7 +442,8 @@ namespace HYSYSHelper
 
         /// <summary>
         /// Makes sure the shared "GlobalDefines" spreadsheet exists, sized to 20 rows by 5 columns.
-        /// This grid matches the A1..E20 range GetSpreadsheetCellName hands out.
+        /// This grid matches the A1..E20 range GetSpreadsheetCellName hands out first; it adds the
+        /// rows past E20.
         /// </summary>
         private void InitializeSpreadsheet()
         {
@@ -1098,13 +1099,12 @@ namespace HYSYSHelper
                             }
                             else
                             {
-                                // On the driven side the returned variable is replaced by the
-                                // pump's pressure-drop variable, and it is erased when zero. The
-                                // caller then receives that drop variable rather than
-                                // ProductPressure.
-                                var = pumpBD.get_BackDoorVariable(":PressureDrop.500").Variable as RealVariable;
-                                if (var.Value == 0)
-                                    var.Erase();
+                                // On the driven side the pump's pressure-drop variable is erased
+                                // when zero, so that the product pressure written by the formula
+                                // is not competing with a specified drop.
+                                RealVariable pressureDrop = pumpBD.get_BackDoorVariable(":PressureDrop.500").Variable as RealVariable;
+                                if (pressureDrop.Value == 0)
+                                    pressureDrop.Erase();
                             }
                         }
                         _ImpKey = UID + "_PRES";
@@ -1314,9 +1314,11 @@ namespace HYSYSHelper
                     _ImpKey = UID + "_RRAT";
                     break;
                 case "TEMP":
-                    if (impVarColl.Keys.Contains(UID + "_TEMP"))
+                    // The key carries the tray, so temperatures of different trays get their own
+                    // variables.
+                    if (impVarColl.Keys.Contains(UID + "_TEMP_" + _Def.TrayNumber))
                     {
-                        var = impVarColl[UID + "_TEMP"];
+                        var = impVarColl[UID + "_TEMP_" + _Def.TrayNumber];
                         _ImpVarExist = true;
                     }
                     else
@@ -1329,9 +1331,9 @@ namespace HYSYSHelper
                             StageNO--;
                         string sTempPath = "FlowSht.600/ColumnStage.500." + StageNO.ToString() + "/SepStage.300/Fluid.300:Temperature.0";
                         var = BDTower.get_BackDoorVariable(sTempPath).Variable as RealVariable;
-                        impVarColl.Add(UID + "_TEMP", var);
+                        impVarColl.Add(UID + "_TEMP_" + _Def.TrayNumber, var);
                     }
-                    _ImpKey = UID + "_TEMP";
+                    _ImpKey = UID + "_TEMP_" + _Def.TrayNumber;
                     break;
                 case "DUTY":
                     // The duty number is the first argument in parentheses. For example,
@@ -1415,9 +1417,9 @@ namespace HYSYSHelper
                     _AddSpecialVar = true;
                    break;
                 case "PRES":
-                    if (_Import && impVarColl.Keys.Contains(UID + "_PRES"))
+                    if (_Import && impVarColl.Keys.Contains(UID + "_PRES_" + _Def.TrayNumber))
                     {
-                        var = impVarColl[UID + "_PRES"];
+                        var = impVarColl[UID + "_PRES_" + _Def.TrayNumber];
                         _ImpVarExist = true;
                     }
                     else
@@ -1427,9 +1429,12 @@ namespace HYSYSHelper
                             StageNO2--;
                         string sPath2 = "FlowSht.600/ColumnStage.500." + StageNO2.ToString() + ":Pressure.300";
                         var = BDTower.get_BackDoorVariable(sPath2).Variable as RealVariable;
-                        impVarColl.Add(UID+"_PRES", var);
+                        if (_Import == true)
+                        {
+                            impVarColl.Add(UID + "_PRES_" + _Def.TrayNumber, var);
+                        }
                     }
-                    _ImpKey = UID + "_PRES";
+                    _ImpKey = UID + "_PRES_" + _Def.TrayNumber;
                     break;
                 default:
                     break;
@@ -2211,9 +2216,9 @@ namespace HYSYSHelper
                     }
                     else
                     {
-                        // Bubble-point (true) or dew-point (false) temperature of the cold outlet.
-                        // It is taken from _Data, the driven unit, not from the UID argument.
-                        var = GetHXRefStreamVariable(((HySysDataTrans.HYSYSHeatExchanger)_Data).ColdSideOutletStreams[0].Trim(), true);
+                        // Bubble-point (true) or dew-point (false) temperature of the cold outlet
+                        // of the heater named by UID.
+                        var = GetHXRefStreamVariable(_HyTree._PFDObject.HYSYSHeatExchanges.First(hx => hx.UID == UID).ColdSideOutletStreams[0].Trim(), true);
                         if (_Import == true)
                         {
                             impVarColl.Add(UID + "_CDTB", var);
@@ -2231,7 +2236,7 @@ namespace HYSYSHelper
                     }
                     else
                     {
-                        var = GetHXRefStreamVariable(((HySysDataTrans.HYSYSHeatExchanger)_Data).ColdSideOutletStreams[0].Trim(), false);
+                        var = GetHXRefStreamVariable(_HyTree._PFDObject.HYSYSHeatExchanges.First(hx => hx.UID == UID).ColdSideOutletStreams[0].Trim(), false);
                         if (_Import == true)
                         {
                             impVarColl.Add(UID + "_CDTA", var);
@@ -2366,7 +2371,7 @@ namespace HYSYSHelper
                     }
                     else
                     {
-                        var = GetHXRefStreamVariable(((HySysDataTrans.HYSYSHeatExchanger)_Data).HotSideOutletStreams[0].Trim(), true);
+                        var = GetHXRefStreamVariable(_HyTree._PFDObject.HYSYSHeatExchanges.First(hx => hx.UID == UID).HotSideOutletStreams[0].Trim(), true);
                         if (_Import == true)
                         {
                             impVarColl.Add(UID + "_HDTB", var);
@@ -2384,7 +2389,7 @@ namespace HYSYSHelper
                     }
                     else
                     {
-                        var = GetHXRefStreamVariable(((HySysDataTrans.HYSYSHeatExchanger)_Data).HotSideOutletStreams[0].Trim(), false);
+                        var = GetHXRefStreamVariable(_HyTree._PFDObject.HYSYSHeatExchanges.First(hx => hx.UID == UID).HotSideOutletStreams[0].Trim(), false);
                         if (_Import == true)
                         {
                             impVarColl.Add(UID + "_HDTA", var);
@@ -2571,7 +2576,7 @@ namespace HYSYSHelper
                     }
                     else
                     {
-                        var = GetHXRefStreamVariable(((HySysDataTrans.HYSYSHeatExchanger)_Data).ColdSideOutletStreams[0].Trim(), true);
+                        var = GetHXRefStreamVariable(_HyTree._PFDObject.HYSYSHeatExchanges.First(hx => hx.UID == UID).ColdSideOutletStreams[0].Trim(), true);
                         if (_Import == true)
                         {
                             impVarColl.Add(UID + "_CDTB", var);
@@ -2589,7 +2594,7 @@ namespace HYSYSHelper
                     }
                     else
                     {
-                        var = GetHXRefStreamVariable(((HySysDataTrans.HYSYSHeatExchanger)_Data).ColdSideOutletStreams[0].Trim(), false);
+                        var = GetHXRefStreamVariable(_HyTree._PFDObject.HYSYSHeatExchanges.First(hx => hx.UID == UID).ColdSideOutletStreams[0].Trim(), false);
                         if (_Import == true)
                         {
                             impVarColl.Add(UID + "_CDTA", var);
@@ -2666,7 +2671,7 @@ namespace HYSYSHelper
                     }
                     else
                     {
-                        var = GetHXRefStreamVariable(((HySysDataTrans.HYSYSHeatExchanger)_Data).HotSideOutletStreams[0].Trim(), true);
+                        var = GetHXRefStreamVariable(_HyTree._PFDObject.HYSYSHeatExchanges.First(hx => hx.UID == UID).HotSideOutletStreams[0].Trim(), true);
                         if (_Import == true)
                         {
                             impVarColl.Add(UID + "_HDTB", var);
@@ -2684,7 +2689,7 @@ namespace HYSYSHelper
                     }
                     else
                     {
-                        var = GetHXRefStreamVariable(((HySysDataTrans.HYSYSHeatExchanger)_Data).HotSideOutletStreams[0].Trim(), false);
+                        var = GetHXRefStreamVariable(_HyTree._PFDObject.HYSYSHeatExchanges.First(hx => hx.UID == UID).HotSideOutletStreams[0].Trim(), false);
                         if (_Import == true)
                         {
                             impVarColl.Add(UID + "_HDTA", var);
@@ -2871,9 +2876,8 @@ namespace HYSYSHelper
         }
 
         /// <summary>
-        /// LNG exchanger variables. "TDUTY" is total duty and "MITA" is minimum approach
-        /// temperature. The code is matched whole, so the five-letter "TDUTY" needs callers that
-        /// pass the untruncated name.
+        /// LNG exchanger variables. "TDUT" is total duty, "TDUTY" shortened to four letters as the
+        /// callers pass it, and "MITA" is minimum approach temperature.
         /// </summary>
         private RealVariable GetLNGVarGeneral(string UID, string varType)
         {
@@ -2884,7 +2888,7 @@ namespace HYSYSHelper
 
             switch (varType)
             {                
-                case "TDUTY":
+                case "TDUT":
                 {
                     if (_Import && impVarColl.Keys.Contains(UID + "_TDUTY"))
                     {
@@ -3859,7 +3863,7 @@ namespace HYSYSHelper
                 }
                 else if (varName.ToUpper().Trim().StartsWith("DP"))
                 {
-                    var = GetFlashPressureVar(UID);
+                    var = GetFlashDPVar(UID);
                 }
                 else if (varName.ToUpper().Trim().StartsWith("DUTY"))
                 {
@@ -4245,76 +4249,84 @@ namespace HYSYSHelper
             bool bFirst = true;
             bool bPare = false;
             // Approach-temperature targets start the formula with an imported feed or product
-            // temperature of this exchanger. Example: "=A3+(A1-A2)", where A3 holds the reference
-            // temperature. bFirst is cleared so the next term is joined with "+".
+            // temperature of this exchanger, joined to the bracketed reference terms by
+            // sApproachOp. Example: "=A3+(A1-A2)", where A3 holds that temperature. A hot inlet to
+            // cold outlet approach is taken off the hot inlet temperature: "=A3-(A1-A2)".
+            string sApproachOp = string.Empty;
             if (_Def.MainProperty.ToUpper().Trim().StartsWith("HOCI"))
             {
                 string inPath = string.Empty;
-                // Reuses the cell recorded for _ImpKey. That key is left by the last getter call,
-                // which here is the export lookup in GetExportCell.
-                if (_ImpVarExist)
+                HeatExchanger HX = _Flowsheet.Operations["HeatExOpObject"][_MainUID] as HeatExchanger;
+                // The cell is recorded under the imported stream's temperature key, as
+                // GetImportCells records the streams of a reference approach, so both reuse it.
+                _ImpKey = HX.TubeSideFeed.name + "_TEMP";
+                if (impCellCol.Keys.Contains(_ImpKey))
                     inPath = impCellCol[_ImpKey];
                 else
                 {
                     inPath = GetSpreadsheetCellName();
                     impCellCol.Add(_ImpKey, inPath);
+                    impVarColl[_ImpKey] = HX.TubeSideFeed.Temperature;
                 }
                 SpreadsheetCell inCN = _GlobalDefine.get_Cell(inPath, "");
-                HeatExchanger HX = _Flowsheet.Operations["HeatExOpObject"][_MainUID] as HeatExchanger;
                 inCN.ImportedVariable = HX.TubeSideFeed.Temperature;
                 expCN.CellText = "=" + inPath;
-                bFirst = false;
+                sApproachOp = "+";
             }
             else if (_Def.MainProperty.ToUpper().Trim().StartsWith("HOCO"))
             {
                 string inPath = string.Empty;
-                if (_ImpVarExist)
+                HeatExchanger HX = _Flowsheet.Operations["HeatExOpObject"][_MainUID] as HeatExchanger;
+                _ImpKey = HX.TubeSideProduct.name + "_TEMP";
+                if (impCellCol.Keys.Contains(_ImpKey))
                     inPath = impCellCol[_ImpKey];
                 else
                 {
                     inPath = GetSpreadsheetCellName();
                     impCellCol.Add(_ImpKey, inPath);
+                    impVarColl[_ImpKey] = HX.TubeSideProduct.Temperature;
                 }
                 SpreadsheetCell inCN = _GlobalDefine.get_Cell(inPath, "");
-                HeatExchanger HX = _Flowsheet.Operations["HeatExOpObject"][_MainUID] as HeatExchanger;
                 inCN.ImportedVariable = HX.TubeSideProduct.Temperature;
                 expCN.CellText = "=" + inPath;
-                bFirst = false;
+                sApproachOp = "+";
             }
             else if (_Def.MainProperty.ToUpper().Trim().StartsWith("HICO"))
             {
                 string inPath = string.Empty;
-                if (_ImpVarExist)
+                HeatExchanger HX = _Flowsheet.Operations["HeatExOpObject"][_MainUID] as HeatExchanger;
+                _ImpKey = HX.ShellSideFeed.name + "_TEMP";
+                if (impCellCol.Keys.Contains(_ImpKey))
                     inPath = impCellCol[_ImpKey];
                 else
                 {
                     inPath = GetSpreadsheetCellName();
                     impCellCol.Add(_ImpKey, inPath);
+                    impVarColl[_ImpKey] = HX.ShellSideFeed.Temperature;
                 }
                 SpreadsheetCell inCN = _GlobalDefine.get_Cell(inPath, "");
-                HeatExchanger HX = _Flowsheet.Operations["HeatExOpObject"][_MainUID] as HeatExchanger;
                 inCN.ImportedVariable = HX.ShellSideFeed.Temperature;
                 expCN.CellText = "=" + inPath;
-                bFirst = false;
+                sApproachOp = "-";
             }
             else
             {
                 expCN.CellText = "=";
             }
             bPare = false;
-            // Parentheses are added only when a side has several terms. Example: first {A1, M_A2}
-            // and second {A3} with "/" gives "=(A1-A2)/A3".
-            if (impCells.Count > 1)
+            // Parentheses are added only when a side has several terms, or after an approach
+            // temperature. Example: first {A1, M_A2} and second {A3} with "/" gives "=(A1-A2)/A3".
+            if (impCells.Count > 1 || !string.IsNullOrEmpty(sApproachOp))
                 bPare = true;
             if(bPare)
-                expCN.CellText += "(";
+                expCN.CellText += sApproachOp + "(";
             foreach (string key in impCells.Keys)
             {
-                SpreadsheetCell inCN = _GlobalDefine.get_Cell(key, "");
+                // A key starting with "M_" marks a term to subtract. The prefix is stripped to get
+                // the real cell name, so "M_A2" imports into A2 and is written as "-A2".
+                SpreadsheetCell inCN = _GlobalDefine.get_Cell(key.StartsWith("M_") ? key.Remove(0, 2) : key, "");
                 if (impCells[key] != null)
                     inCN.ImportedVariable = impCells[key];
-                // A key starting with "M_" marks a term to subtract. The prefix is stripped to get
-                // the real cell name, so "M_A2" is written as "-A2".
                 if (key.StartsWith("M_"))
                     expCN.CellText += "-" + key.Remove(0, 2);
                 else if(bFirst == false)
@@ -4337,7 +4349,7 @@ namespace HYSYSHelper
                 bFirst = true;
                 foreach (string key in impSeconds.Keys)
                 {
-                    SpreadsheetCell inCN = _GlobalDefine.get_Cell(key, "");
+                    SpreadsheetCell inCN = _GlobalDefine.get_Cell(key.StartsWith("M_") ? key.Remove(0, 2) : key, "");
                     if (impSeconds[key] != null)
                         inCN.ImportedVariable = impSeconds[key];
                     if (key.StartsWith("M_"))
@@ -4474,7 +4486,7 @@ namespace HYSYSHelper
                                 importCN = GetSpreadsheetCellName();
                                 temp = strm.Temperature;
                                 impCellCol.Add(strm.name + "_TEMP", importCN);
-                                impVarColl.Add(strm.name + "_TEMP", temp);
+                                impVarColl[strm.name + "_TEMP"] = temp;
                             }
 
                             if (string.IsNullOrEmpty(importCN))
@@ -4497,7 +4509,7 @@ namespace HYSYSHelper
                                 temp = strm.Temperature;
 
                                 impCellCol.Add(strm.name + "_TEMP", importCN);
-                                impVarColl.Add(strm.name + "_TEMP", temp);
+                                impVarColl[strm.name + "_TEMP"] = temp;
                             }
 
                             if (string.IsNullOrEmpty(importCN))
@@ -4526,7 +4538,7 @@ namespace HYSYSHelper
                                 importCN = GetSpreadsheetCellName();
                                 temp = strm.Temperature;
                                 impCellCol.Add(strm.name + "_TEMP", importCN);
-                                impVarColl.Add(strm.name + "_TEMP", temp);
+                                impVarColl[strm.name + "_TEMP"] = temp;
                             }
 
                             if (string.IsNullOrEmpty(importCN))
@@ -4548,7 +4560,7 @@ namespace HYSYSHelper
                                 importCN = GetSpreadsheetCellName();
                                 temp = strm.Temperature;
                                 impCellCol.Add(strm.name + "_TEMP", importCN);
-                                impVarColl.Add(strm.name + "_TEMP", temp);
+                                impVarColl[strm.name + "_TEMP"] = temp;
                             }
 
                             if (string.IsNullOrEmpty(importCN))
@@ -4577,7 +4589,7 @@ namespace HYSYSHelper
                                 importCN = GetSpreadsheetCellName();
                                 temp = strm.Temperature;
                                 impCellCol.Add(strm.name + "_TEMP", importCN);
-                                impVarColl.Add(strm.name + "_TEMP", temp);
+                                impVarColl[strm.name + "_TEMP"] = temp;
                             }
 
                             if (string.IsNullOrEmpty(importCN))
@@ -4599,7 +4611,7 @@ namespace HYSYSHelper
                                 importCN = GetSpreadsheetCellName();
                                 temp = strm.Temperature;
                                 impCellCol.Add(strm.name + "_TEMP", importCN);
-                                impVarColl.Add(strm.name + "_TEMP", temp);
+                                impVarColl[strm.name + "_TEMP"] = temp;
                             }
 
                             if (string.IsNullOrEmpty(importCN))
@@ -4607,7 +4619,7 @@ namespace HYSYSHelper
                             columns.Add("M_" + importCN, temp);
                         }
                     }
-                    else if (sourceType.StartsWith("DPCO"))
+                    else if (sourceType.StartsWith("COLU") && varName.StartsWith("DPCO"))
                     {
                         RealVariable pTop = null;
                         string pTopKey = string.Empty;
@@ -4758,15 +4770,15 @@ namespace HYSYSHelper
                 }
 
                 impCellCol.Add(UID + "_PTOP", importCN);
-                impVarColl.Add(UID + "_PTOP", var);
+                impVarColl[UID + "_PTOP"] = var;
             }
 
             return var;
         }
 
         /// <summary>
-        /// Bottom stage pressure of a column. The stage count is taken from _Data, the driven unit,
-        /// and the result is cached under "UID_DPCO".
+        /// Bottom stage pressure of a column. The stage count is taken from that column's data, and
+        /// the result is cached under "UID_DPCO".
         /// </summary>
         private RealVariable GetImpColumnPBottomVar(ref string importCN, string UID)
         {
@@ -4790,10 +4802,10 @@ namespace HYSYSHelper
             {
                 importCN = GetSpreadsheetCellName();
 
-                int StageNO1 = (_Data as HySysDataTrans.HYSYSColumn).stageNumber;
-                if ((_Data as HySysDataTrans.HYSYSColumn).bCondenserExist)
+                int StageNO1 = columnData.stageNumber;
+                if (columnData.bCondenserExist)
                     StageNO1 -= 1;
-                if ((_Data as HySysDataTrans.HYSYSColumn).bReboilerExist)
+                if (columnData.bReboilerExist)
                     StageNO1 -= 1;
                 string sPath1 = "FlowSht.600/ColumnStage.500." + StageNO1.ToString() + ":Pressure.300";
                 var = BDTower.get_BackDoorVariable(sPath1).Variable as RealVariable;
@@ -4808,8 +4820,8 @@ namespace HYSYSHelper
         /// <summary>
         /// Converts a constant from its given unit into the current HYSYS display unit for the
         /// property kind. Pressure, top pressure and pressure drop all use the delta-pressure unit,
-        /// because the constant is an offset added to a pressure. Kinds other than PRES, DP, TEMP
-        /// and DUTY return null.
+        /// because the constant is an offset added to a pressure; a temperature is likewise
+        /// converted as a difference. Kinds other than PRES, DP, TEMP and DUTY return null.
         /// </summary>
         private DoubleValue GetSpecValue(string sProp, double value, string sUnit, string flowbasis)
         {
@@ -4838,9 +4850,9 @@ namespace HYSYSHelper
                     DValue = HYSYSUOMMap.GetConvertedValue(UnitClassEnum.PRESSURE, DValue, sExpUnit);
                     break;
                 case "TEMP":
-                    DValue = UnitConverter.GetHysysValue(UnitClassEnum.TEMPERATURE, value, sUnit);
+                    DValue = UnitConverter.GetHysysValue(UnitClassEnum.Delta, value, sUnit);
                     sExpUnit = GetHysysDisplayUnit(sProp, flowbasis);
-                    DValue = HYSYSUOMMap.GetConvertedValue(UnitClassEnum.TEMPERATURE, DValue, sExpUnit);
+                    DValue = HYSYSUOMMap.GetConvertedValue(UnitClassEnum.Delta, DValue, sExpUnit);
                     break;
                 case "DUTY":
                     DValue = UnitConverter.GetHysysValue(UnitClassEnum.DUTY, value, sUnit);
@@ -4853,8 +4865,9 @@ namespace HYSYSHelper
 
         /// <summary>
         /// Links same-kind units with a HYSYS Set operation: target = multiplier × source + offset.
-        /// The definition's constant is stored as a negated offset, so a value of 5 gives an offset
-        /// of -5. The offset is always converted as a pressure.
+        /// A constant added or subtracted is the offset, with its sign, so "minus 5" gives an offset
+        /// of -5; a constant multiplied or divided by is already the multiplier. The offset is
+        /// converted as a temperature difference for a temperature source, else as a pressure.
         /// </summary>
         private void HandlePropRefToSameObjWithSet(double mulitiVal, string defProp, string flowbasis)
         {
@@ -4866,7 +4879,8 @@ namespace HYSYSHelper
             BackDoor source = GetSourceBD(_Def.FirstRefID, _Def.FirstRefType);
             BD.SendAttachObject(":FlowSheetObject.501", source);
             set.MultiplierValue = mulitiVal;
-            if (!string.IsNullOrEmpty(_Def.OperatorName))
+            string operN = string.IsNullOrEmpty(_Def.OperatorName) ? string.Empty : getOperator(_Def.OperatorName.ToUpper().Trim());
+            if (operN == "+" || operN == "-")
             {
                 double offsetV = System.Convert.ToDouble(_Def.SecondRefProperty);
                 string sUnit = string.Empty;
@@ -4874,22 +4888,25 @@ namespace HYSYSHelper
                 {
                     sUnit = ParseUtilty.GetParentheses(_Def.FirstRefProperty);
                 }
-                DoubleValue DValue = UnitConverter.GetHysysValue(UnitClassEnum.PRESSURE, offsetV, sUnit);
-                set.Offset.SetValue(DValue.Value * -1, DValue.Unit);
+                DoubleValue DValue = UnitConverter.GetHysysValue(_Def.FirstRefProperty.ToUpper().StartsWith("TEMP") ? UnitClassEnum.Delta : UnitClassEnum.PRESSURE, offsetV, sUnit);
+                set.Offset.SetValue(operN == "-" ? DValue.Value * -1 : DValue.Value, DValue.Unit);
             }
             _Def.bConverted = true;
         }
 
         /// <summary>
         /// Hands out spreadsheet cells row by row, A1..A20, then B1..B20, and so on to E. Example:
-        /// after A20 comes B1. After E20 the column stays E and the row restarts at 1.
+        /// after A20 comes B1. After E20 column E goes on with E21, E22 and so on, and the
+        /// spreadsheet grows by a row for each.
         /// </summary>
         private string GetSpreadsheetCellName()
         {
             string name = string.Empty;
-            if (_RowNumber < 20)
+            if (_RowNumber < 20 || _ColumnName == "E")
             {
                 _RowNumber++;
+                if (_RowNumber > _GlobalDefine.NumberOfRows)
+                    _GlobalDefine.NumberOfRows = _RowNumber;
             }
             else
             {
