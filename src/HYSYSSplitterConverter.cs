@@ -299,16 +299,17 @@ namespace HYSYSHelper
 						   unitvalue=UnitConverter.GetHysysValue(UnitClassEnum.FlowRate,currentSpec.Value.Value, currentSpec.Value.Unit, "WT");
 						    doubleValue=new DoubleValue(unitvalue.Unit,unitvalue.Value);
                            doubleValue=HYSYSUOMMap.GetConvertedValue(UnitClassEnum.FlowRate,doubleValue, "kg/h","WT");
-                               // With a component mole fraction, e.g. 50 kg/h over fraction 0.5
-                               // and feed 200 kg/h gives ratio 0.5; a zero fraction falls back to
-                               // dividing by the total only.
+                               // A component rate is divided by that component's mass fraction,
+                               // e.g. 50 kg/h over fraction 0.5 and feed 200 kg/h gives ratio 0.5;
+                               // an unknown composition (mole fraction 0) falls back to dividing by
+                               // the total only.
                                if(DI&&totalMassFlow!=0)
                                {
                                if(_ratioVariable.CanModify)
                                {
                                if(component!=0)   
                                {
-                                 _ratioVariable.Value=doubleValue.Value/component/totalMassFlow;
+                                 _ratioVariable.Value=doubleValue.Value/((double[])_firstOutlet.ComponentMassFraction.Values)[currentSpec.ReferenceStartComponent-1]/totalMassFlow;
                                }
                                else
                                {
@@ -336,7 +337,7 @@ namespace HYSYSHelper
                                {
                                    if(component!=0)   
                                {
-                                 _ratioVariable.Value=doubleValue.Value/component/totalStdLV;
+                                 _ratioVariable.Value=doubleValue.Value/((double[])_firstOutlet.ComponentVolumeFraction.Values)[currentSpec.ReferenceStartComponent-1]/totalStdLV;
                                }
                                else
                                {

@@ -92,6 +92,21 @@ namespace HYSYSHelper.Tests
             // Percentages of all outlets become fractions of the feed.
             Assert.Equal(0.25, tee.Variables[":Ratio.500.0"].Number, 9);
             Assert.Equal(0.75, tee.Variables[":Ratio.500.1"].Number, 9);
+
+            // A component's mass rate is taken over that component's mass fraction of the feed:
+            // 50 kg/h of the second component, half the mass, out of 200 kg/h is a ratio of 0.5.
+            HYSYSSplitter byMass = new HYSYSSplitter { UID = "T2" };
+            byMass.InletStreams.Add("F2");
+            byMass.OutletStreams.AddRange(new[] { "C", "D" });
+            byMass.LocalSpec.Add(new Specification { SpecType = SpecificationType.Specification, Operator = Specification.OperatorType.Percentage, PrimaryID = "C", PrimaryPropertyName = "RATE(WT,kg/h)", ReferenceStartComponent = 2, ReferenceName = "", Value = new DoubleValue("kg/h", 50) });
+            ((ProcessStream)simCase.Flowsheet.MaterialStreams.Add("F2", "")).GetVariable(":MassFlow.502.0").SetValue(200 / 3600.0, "kg/s");
+            ProcessStream outlet = (ProcessStream)simCase.Flowsheet.MaterialStreams.Add("C", "");
+            outlet.GetVariable(":MoleFraction.530.0.1").SetValue(0.25, "");
+            outlet.ComponentMassFraction.SetValues(new[] { 0.5, 0.5 }, "");
+
+            new HYSYSSplitterConverter(simCase, byMass);
+
+            Assert.Equal(0.5, Op<TeeOp>(simCase, "TeeOpObject", "T2").Variables[":Ratio.500.0"].Number, 9);
         }
 
         [Fact]
