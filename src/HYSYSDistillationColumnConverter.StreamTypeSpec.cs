@@ -338,17 +338,17 @@ private void SetStreamTypeSpec(Common.Specification spec, HYSYSColumn columnData
     }
     else if (spec.PrimaryPropertyName.ToUpper().Trim().StartsWith("ENTR"))
     {
-        dv = UnitConverter.GetHysysValue(UnitClassEnum.MASS_SPECIFIC_ENTHALPY, spec.Value);
+        dv = UnitConverter.GetHysysValue(UnitClassEnum.MASS_SPECIFIC_ENTROPY, spec.Value);
         columnSpec = ColumnStreamPropertySpec(columnData.UID, spec.PrimaryID, "Standard", "Mass Entropy", dv, !spec.bInactiveSpec);
     }
     else if (spec.PrimaryPropertyName.ToUpper().Trim().StartsWith("CP"))
     {
-        dv = UnitConverter.GetHysysValue(UnitClassEnum.MASS_SPECIFIC_ENTHALPY, spec.Value);
+        dv = UnitConverter.GetHysysValue(UnitClassEnum.MASS_SPECIFIC_HEAT_CAPACITY, spec.Value);
         columnSpec = ColumnStreamPropertySpec(columnData.UID, spec.PrimaryID, "Standard", "Mass Heat Capacity", dv, !spec.bInactiveSpec);
     }
     else if (spec.PrimaryPropertyName.ToUpper().Trim().StartsWith("CV"))
     {
-        dv = UnitConverter.GetHysysValue(UnitClassEnum.MASS_SPECIFIC_ENTHALPY, spec.Value);
+        dv = UnitConverter.GetHysysValue(UnitClassEnum.MASS_SPECIFIC_HEAT_CAPACITY, spec.Value);
         columnSpec = ColumnStreamPropertySpec(columnData.UID, spec.PrimaryID, "Standard", "Mass Cv", dv, !spec.bInactiveSpec);
     }
     else if (spec.PrimaryPropertyName.ToUpper().Trim().StartsWith("MW"))

@@ -43,6 +43,8 @@ namespace Common
         SURFACE_TENSION,
         SurfaceTension,
         MASS_SPECIFIC_ENTHALPY,
+        MASS_SPECIFIC_ENTROPY,
+        MASS_SPECIFIC_HEAT_CAPACITY,
         InverseMW,
         API,
     }

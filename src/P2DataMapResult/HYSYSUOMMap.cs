@@ -44,6 +44,7 @@ namespace P2DataMapResult
             ThermalConductivity,
             SurfaceTension,
             MassEnthalpy,
+            MassEntropy,
             InverseMW,
         }
 
@@ -99,6 +100,8 @@ namespace P2DataMapResult
             { UnitClassEnum.SURFACE_TENSION, Kind.SurfaceTension },
             { UnitClassEnum.SurfaceTension, Kind.SurfaceTension },
             { UnitClassEnum.MASS_SPECIFIC_ENTHALPY, Kind.MassEnthalpy },
+            { UnitClassEnum.MASS_SPECIFIC_ENTROPY, Kind.MassEntropy },
+            { UnitClassEnum.MASS_SPECIFIC_HEAT_CAPACITY, Kind.MassEntropy },
             { UnitClassEnum.InverseMW, Kind.InverseMW },
         };
 
@@ -246,6 +249,12 @@ namespace P2DataMapResult
             Add(Kind.MassEnthalpy, "kcal/kg", Kcal, 0, "kJ/kg", "cal/g");
             Add(Kind.MassEnthalpy, "Btu/lb", 2.326, 0, "kJ/kg");
 
+            // Entropy and heat capacity per mass share their units, per degree of difference.
+            Add(Kind.MassEntropy, "kJ/kg-C", 1, 0, "kJ/kg-C", "kj/kg-k", "j/g-c", "j/g-k");
+            Add(Kind.MassEntropy, "J/kg-K", 1e-3, 0, "kJ/kg-C", "j/kg-c");
+            Add(Kind.MassEntropy, "kcal/kg-C", Kcal, 0, "kJ/kg-C", "kcal/kg-k", "cal/g-c", "cal/g-k");
+            Add(Kind.MassEntropy, "Btu/lb-F", Btu / Lb * 1.8, 0, "kJ/kg-C", "btu/lb-r");
+
             Add(Kind.InverseMW, "kgmole/kg", 1, 0, "kgmole/kg", "lbmole/lb", "gmole/g");
         }
 
@@ -376,6 +385,8 @@ namespace P2DataMapResult
                     return "dyne/cm";
                 case Kind.MassEnthalpy:
                     return "kJ/kg";
+                case Kind.MassEntropy:
+                    return "kJ/kg-C";
                 case Kind.InverseMW:
                     return "kgmole/kg";
             }

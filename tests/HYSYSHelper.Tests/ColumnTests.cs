@@ -112,6 +112,7 @@ namespace HYSYSHelper.Tests
             data.HeatLossGainSpec[2] = new Dictionary<int, DoubleValue> { { 4, new DoubleValue("kW", 8) } };
             data.LocalSpec.Add(new Specification { SpecType = SpecificationType.MS, PrimaryID = "OFFGAS", PrimaryPropertyName = "TEMP", PrimaryPHASE = "T", ReferenceName = "", Operator = Specification.OperatorType.EQ, Value = new DoubleValue("F", 104) });
             data.LocalSpec.Add(new Specification { SpecType = SpecificationType.MS, PrimaryID = "RICHOIL", PrimaryPropertyName = "RATE(WT)", PrimaryPHASE = "L", Operator = Specification.OperatorType.FUNC, Value = new DoubleValue("kg/h", 6000) });
+            data.LocalSpec.Add(new Specification { SpecType = SpecificationType.MS, PrimaryID = "OFFGAS", PrimaryPropertyName = "ENTROPY", PrimaryPHASE = "V", Operator = Specification.OperatorType.FUNC, Value = new DoubleValue("Btu/lb-F", 1) });
             Dictionary<string, BackDoor> columns = new Dictionary<string, BackDoor>();
 
             ColumnOp column = Convert(simCase, data, columns);
@@ -163,6 +164,10 @@ namespace HYSYSHelper.Tests
             ColumnSpecification mass = column.ColumnFlowsheet.Specifications["ABS_DrawFlowRate_RICHOIL"] as ColumnSpecification;
             Assert.Equal(4, mass.Variables[":Selection.300"].Number);
             Assert.Equal(6000 / 3600.0, mass.Variables[":ExtraData.200"].Number, 9);
+            // An entropy per degree: 1 Btu/lb-F is 4.1868 kJ/kg-C.
+            Variable entropy = (column.ColumnFlowsheet.Specifications["ABS_OFFGAS_Mass Entropy"] as ColumnSpecification).Variables[":ExtraData.200"];
+            Assert.Equal(4.1868, entropy.Number, 9);
+            Assert.Equal("kJ/kg-C", entropy.Unit);
         }
 
         [Fact]
