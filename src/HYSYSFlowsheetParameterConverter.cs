@@ -47,8 +47,7 @@ namespace HYSYSHelper
         /// </summary>
         private bool _AddSpecialVar = false;
         /// <summary>
-        /// True when the last lookup found the variable already in impVarColl. The spreadsheet cell
-        /// stored under _ImpKey in impCellCol can then be reused instead of a new cell being taken.
+        /// True when the last lookup found the variable already in impVarColl.
         /// </summary>
         private bool _ImpVarExist = false;
         /// <summary>
@@ -64,7 +63,8 @@ namespace HYSYSHelper
         private static SpreadsheetOp _GlobalDefine = null;
         /// <summary>
         /// Cache key of the variable resolved last, built as UID or stream name plus a suffix such
-        /// as "_PRES". It pairs with _ImpVarExist to find an already assigned cell.
+        /// as "_PRES". An approach-temperature target sets it to its imported stream's key, under
+        /// which impCellCol keeps that stream's cell.
         /// </summary>
         private string _ImpKey = string.Empty;
         /// <summary>
