@@ -2218,7 +2218,7 @@ namespace HYSYSHelper
                     {
                         // Bubble-point (true) or dew-point (false) temperature of the cold outlet
                         // of the heater named by UID.
-                        var = GetHXRefStreamVariable(_HyTree._PFDObject.HYSYSHeatExchanges.First(hx => hx.UID == UID).ColdSideOutletStreams[0].Trim(), true);
+                        var = GetHXRefStreamVariable(GetHeatExchangerProduct(UID, false).name, true);
                         if (_Import == true)
                         {
                             impVarColl.Add(UID + "_CDTB", var);
@@ -2236,7 +2236,7 @@ namespace HYSYSHelper
                     }
                     else
                     {
-                        var = GetHXRefStreamVariable(_HyTree._PFDObject.HYSYSHeatExchanges.First(hx => hx.UID == UID).ColdSideOutletStreams[0].Trim(), false);
+                        var = GetHXRefStreamVariable(GetHeatExchangerProduct(UID, false).name, false);
                         if (_Import == true)
                         {
                             impVarColl.Add(UID + "_CDTA", var);
@@ -2371,7 +2371,7 @@ namespace HYSYSHelper
                     }
                     else
                     {
-                        var = GetHXRefStreamVariable(_HyTree._PFDObject.HYSYSHeatExchanges.First(hx => hx.UID == UID).HotSideOutletStreams[0].Trim(), true);
+                        var = GetHXRefStreamVariable(GetHeatExchangerProduct(UID, true).name, true);
                         if (_Import == true)
                         {
                             impVarColl.Add(UID + "_HDTB", var);
@@ -2389,7 +2389,7 @@ namespace HYSYSHelper
                     }
                     else
                     {
-                        var = GetHXRefStreamVariable(_HyTree._PFDObject.HYSYSHeatExchanges.First(hx => hx.UID == UID).HotSideOutletStreams[0].Trim(), false);
+                        var = GetHXRefStreamVariable(GetHeatExchangerProduct(UID, true).name, false);
                         if (_Import == true)
                         {
                             impVarColl.Add(UID + "_HDTA", var);
@@ -2576,7 +2576,7 @@ namespace HYSYSHelper
                     }
                     else
                     {
-                        var = GetHXRefStreamVariable(_HyTree._PFDObject.HYSYSHeatExchanges.First(hx => hx.UID == UID).ColdSideOutletStreams[0].Trim(), true);
+                        var = GetHXRefStreamVariable(GetHeatExchangerProduct(UID, false).name, true);
                         if (_Import == true)
                         {
                             impVarColl.Add(UID + "_CDTB", var);
@@ -2594,7 +2594,7 @@ namespace HYSYSHelper
                     }
                     else
                     {
-                        var = GetHXRefStreamVariable(_HyTree._PFDObject.HYSYSHeatExchanges.First(hx => hx.UID == UID).ColdSideOutletStreams[0].Trim(), false);
+                        var = GetHXRefStreamVariable(GetHeatExchangerProduct(UID, false).name, false);
                         if (_Import == true)
                         {
                             impVarColl.Add(UID + "_CDTA", var);
@@ -2671,7 +2671,7 @@ namespace HYSYSHelper
                     }
                     else
                     {
-                        var = GetHXRefStreamVariable(_HyTree._PFDObject.HYSYSHeatExchanges.First(hx => hx.UID == UID).HotSideOutletStreams[0].Trim(), true);
+                        var = GetHXRefStreamVariable(GetHeatExchangerProduct(UID, true).name, true);
                         if (_Import == true)
                         {
                             impVarColl.Add(UID + "_HDTB", var);
@@ -2689,7 +2689,7 @@ namespace HYSYSHelper
                     }
                     else
                     {
-                        var = GetHXRefStreamVariable(_HyTree._PFDObject.HYSYSHeatExchanges.First(hx => hx.UID == UID).HotSideOutletStreams[0].Trim(), false);
+                        var = GetHXRefStreamVariable(GetHeatExchangerProduct(UID, true).name, false);
                         if (_Import == true)
                         {
                             impVarColl.Add(UID + "_HDTA", var);
